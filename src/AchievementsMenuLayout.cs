@@ -131,7 +131,7 @@ public class AchievementsMenuLayout : PosterMenu {
 	{
 		base.Open ();
 		// Lets the scroll area recompute its bounds after the menu has become visible.
-		scrollArea.InvokeCalculateContentExtents(Time.deltaTime);
+		scrollArea.InvokeCalculateContentExtents(UnityEngine.Time.deltaTime);
 	}
 	
 	private void ClearItems()

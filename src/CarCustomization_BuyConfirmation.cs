@@ -17,7 +17,7 @@ public class CarCustomization_BuyConfirmation : CarCustomization
     public tk2dUIItem ConfirmBuyButton;
     public tk2dUIItem CancelBuyButton;
 
-    private buyCurrency BuyCurrency;
+    private ShoppingCartItem.buyCurrency BuyCurrency;
 
     [SerializeField]
     private Color GoldCoinColor1 = Color.green;
@@ -54,13 +54,13 @@ public class CarCustomization_BuyConfirmation : CarCustomization
     {
         switch (BuyCurrency)
         {
-            case buyCurrency.Silvers:
+            case ShoppingCartItem.buyCurrency.Silvers:
                 // The price is read back from the label text, so that text must stay a plain
                 // integer; float.ToString on a fractional or very large value would make int.Parse
                 // throw.
                 MetaGame.instance.Silvers -= int.Parse(price.text.ToString());
                 break;
-            case buyCurrency.Golds: MetaGame.instance.Golds -= int.Parse(price.text.ToString()); break;
+            case ShoppingCartItem.buyCurrency.Golds: MetaGame.instance.Golds -= int.Parse(price.text.ToString()); break;
             default:
                 break;
         }
@@ -102,7 +102,7 @@ public class CarCustomization_BuyConfirmation : CarCustomization
         // The label text is what ConfirmBuyButton_OnClick later parses as the amount to charge.
         this.price.text = price.ToString();
         // Set last; it decides which balance the confirm button takes from.
-        BuyCurrency = buyCurrency.Silvers;
+        BuyCurrency = ShoppingCartItem.buyCurrency.Silvers;
     }
 
     public void BuyWithGolds(float price)
@@ -112,6 +112,6 @@ public class CarCustomization_BuyConfirmation : CarCustomization
         this.price.color2 = GoldCoinColor2;
         CurrencyIcon.SetSprite("gold_coinx1");
         this.price.text = price.ToString();
-        BuyCurrency = buyCurrency.Golds;
+        BuyCurrency = ShoppingCartItem.buyCurrency.Golds;
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CarCustomization_CurrencyItem : MonoBehaviour
 {
-    public buyCurrency BuyCurrency;
+    public ShoppingCartItem.buyCurrency BuyCurrency;
     public CarCustomization_BuyCurrency BuyCurrencyWindow;
     public tk2dTextMesh PriceText;
 
@@ -30,11 +30,11 @@ public class CarCustomization_CurrencyItem : MonoBehaviour
         // A click with too little currency does nothing, not even the tap sound.
         if (CanBuy())
         {
-            if (BuyCurrency == buyCurrency.Golds)
+            if (BuyCurrency == ShoppingCartItem.buyCurrency.Golds)
             {
                 BuyCurrencyWindow.OnClickGold();
             }
-            else if (BuyCurrency == buyCurrency.Silvers)
+            else if (BuyCurrency == ShoppingCartItem.buyCurrency.Silvers)
             {
                 BuyCurrencyWindow.OnClickSilvers();
             }
@@ -47,11 +47,11 @@ public class CarCustomization_CurrencyItem : MonoBehaviour
     // true if the player has enough of this item's currency to pay the price
     private bool CanBuy()
     {
-        if (BuyCurrency == buyCurrency.Golds)
+        if (BuyCurrency == ShoppingCartItem.buyCurrency.Golds)
         {
             return MetaGame.instance.Golds >= Price;
         }
-        if (BuyCurrency == buyCurrency.Silvers)
+        if (BuyCurrency == ShoppingCartItem.buyCurrency.Silvers)
         {
             return MetaGame.instance.Silvers >= Price;
         }

@@ -139,7 +139,7 @@ public class DiamondGUI : MonoBehaviour {
                 soundPlayer.EssentialSFXCatagory = SoundData.Catagory_EssentialSFX.CatagoryEnum.CashSpent;
             }
 
-            soundPlayer.Play(supress_in_debug: true);
+            soundPlayer.Play(true);
         }
     }
 

@@ -218,7 +218,7 @@ public class ExperienceBar : MonoBehaviour {
 
         if (soundPlayer != null)
         {
-            soundPlayer.Play(supress_in_debug: true);
+            soundPlayer.Play(true);
         }
 
         GarageManager.instance.OnGainLevel(newLevel);

@@ -287,7 +287,7 @@ public class GarageCarComponents : ScriptableObject
         /// </summary>
         public string GetLocalizedName()
         {
-            return MetaGame.instance.LanguageSelected == (int)Languages.arabic ? ArabicSupport.ArabicFixer.Fix(Arabic) : English;
+            return MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic ? ArabicSupport.ArabicFixer.Fix(Arabic) : English;
         }
     }
 

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+
+namespace Example
+{
+	// The engine's player: starts a run of the game, registers the scene builders, and drives
+	// frames, taps, drags, keys and contacts as a phone and Unity would. It holds no game rule:
+	// whatever it prints was computed by the game's code.
+	public static class Player
+	{
+		static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+
+		// A fresh run, as a new launch of the app: the engine's world and the game's static state
+		// start over, and the saved preferences are read from prefsFile (null: the default file).
+		public static void NewRun(string prefsFile)
+		{
+			EngineHost.Reset(prefsFile);
+			foreach (Assembly assembly in new[] { typeof(MetaGame).Assembly, typeof(tk2dUIItem).Assembly })
+				ResetStatics(assembly);
+			Scenes.Register();
+		}
+
+		public static void Start()
+		{
+			EngineHost.Boot(0);
+		}
+
+		static void ResetStatics(Assembly assembly)
+		{
+			foreach (Type type in assembly.GetTypes())
+			{
+				if (type.IsGenericTypeDefinition)
+					continue;
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				if (type.TypeInitializer != null)
+					RunTypeInitializer(type);
+			}
+		}
+
+		// Runs the static field initializers again, as a new process would (reflection's Invoke
+		// of a type initializer does nothing once it has run).
+		static void RunTypeInitializer(Type type)
+		{
+			DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+			ILGenerator il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			rerun.Invoke(null, null);
+		}
+
+		// The object a command names: an active one first, else any with that name.
+		public static GameObject Find(string name)
+		{
+			GameObject active = EngineHost.SceneObjects.FirstOrDefault(o => o && o.name == name && o.activeInHierarchy);
+			return active ? active : EngineHost.Find(name);
+		}
+
+		// A tap on a tk2dUIItem, or a touch through the game's TouchManager on the object's collider.
+		public static bool Tap(string name)
+		{
+			return Drag(name, 0, 0);
+		}
+
+		public static bool Drag(string name, float dx, float dy)
+		{
+			GameObject target = Find(name);
+			if (!target)
+				return false;
+			tk2dUIItem item = target.GetComponent<tk2dUIItem>();
+			if (item && dx == 0 && dy == 0)
+			{
+				bool tapped = item.SimulateTap();
+				EngineHost.Frame();
+				return tapped;
+			}
+			Collider collider = target.GetComponent<Collider>();
+			Camera camera = collider ? TouchCamera(collider) : null;
+			if (!camera)
+				return false;
+			Vector3 start = camera.WorldToScreenPoint(collider.bounds.center);
+			Vector2 position = new Vector2(start.x, start.y);
+			Vector2 step = new Vector2(dx / 4f, dy / 4f);
+			EngineHost.SetTouches(NewTouch(TouchPhase.Began, position, Vector2.zero));
+			EngineHost.Frame();
+			for (int i = 0; i < 4 && (dx != 0 || dy != 0); i++)
+			{
+				position += step;
+				EngineHost.SetTouches(NewTouch(TouchPhase.Moved, position, step));
+				EngineHost.Frame();
+			}
+			EngineHost.SetTouches(NewTouch(TouchPhase.Ended, position, Vector2.zero));
+			EngineHost.Frame();
+			EngineHost.Frame();
+			return true;
+		}
+
+		// The raycasting camera of a TouchManager that sees the collider first along its ray.
+		static Camera TouchCamera(Collider collider)
+		{
+			foreach (GameObject o in EngineHost.SceneObjects.ToList())
+				foreach (TouchManager manager in o.GetComponents<TouchManager>())
+				{
+					Camera camera = manager.RaycastingCamera;
+					if (!camera || !manager.enabled || !o.activeInHierarchy)
+						continue;
+					RaycastHit hit;
+					Ray ray = camera.ScreenPointToRay(camera.WorldToScreenPoint(collider.bounds.center));
+					if (Physics.Raycast(ray, out hit, Mathf.Infinity, camera.cullingMask) && hit.collider == collider)
+						return camera;
+				}
+			return null;
+		}
+
+		static Touch NewTouch(TouchPhase phase, Vector2 position, Vector2 delta)
+		{
+			return new Touch { fingerId = 0, phase = phase, position = position, deltaPosition = delta };
+		}
+
+		// What `show` prints: the object's active state and what its text, sprite and game
+		// components hold.
+		public static string Show(string name)
+		{
+			GameObject o = Find(name);
+			if (!o)
+				return name + ": not found";
+			List<string> parts = new List<string> { name + ": " + (o.activeInHierarchy ? "active" : "inactive") };
+			tk2dTextMesh text = o.GetComponent<tk2dTextMesh>();
+			if (text)
+				parts.Add("text \"" + text.text + "\"");
+			tk2dBaseSprite sprite = o.GetComponent<tk2dBaseSprite>();
+			if (sprite && sprite.CurrentSprite != null)
+				parts.Add("sprite " + sprite.CurrentSprite.name);
+			// A garage car, on the object or under it (the car holder): its body and part tiers.
+			GarageCar car = o.GetComponent<GarageCar>();
+			if (!car)
+				car = o.GetComponentInChildren<GarageCar>();
+			if (car)
+				parts.Add(string.Format(Invariant, "car {0}: body {1}, texture {2}, glove {3}, skid {4}, hidden light {5}, tcore {6}",
+					car.name, car.Body.Type, car.Body.Texture, car.Glove.Type, car.Skid.Type, car.HiddenLight.Type, car.TCore.Type));
+			return string.Join(", ", parts);
+		}
+
+		static string Pref(string key)
+		{
+			if (!PlayerPrefs.HasKey(key))
+				return key + ": (none)";
+			string s = PlayerPrefs.GetString(key, "\0");
+			if (s != "\0")
+				return key + " = " + s;
+			int i = PlayerPrefs.GetInt(key, int.MinValue);
+			if (i != int.MinValue)
+				return key + " = " + i;
+			return key + " = " + PlayerPrefs.GetFloat(key).ToString(Invariant);
+		}
+
+		static void SetPref(string key, string value)
+		{
+			int i;
+			float f;
+			if (int.TryParse(value, NumberStyles.Integer, Invariant, out i))
+				PlayerPrefs.SetInt(key, i);
+			else if (float.TryParse(value, NumberStyles.Float, Invariant, out f))
+				PlayerPrefs.SetFloat(key, f);
+			else
+				PlayerPrefs.SetString(key, value);
+		}
+
+		// Plays a script, one command a line (see README.md), printing what it asks for.
+		public static void Run(TextReader script, TextWriter output)
+		{
+			string line;
+			while ((line = script.ReadLine()) != null)
+			{
+				string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0 || words[0].StartsWith("#"))
+					continue;
+				string rest = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+				switch (words[0])
+				{
+					case "frames": EngineHost.Frames(int.Parse(words[1], Invariant)); break;
+					case "wait": EngineHost.Wait(float.Parse(words[1], Invariant)); break;
+					case "tap":
+						if (!Tap(rest))
+							output.WriteLine("tap " + rest + ": nothing to tap");
+						break;
+					case "drag":
+						if (!Drag(words[1], float.Parse(words[2], Invariant), float.Parse(words[3], Invariant)))
+							output.WriteLine("drag " + words[1] + ": nothing to touch");
+						break;
+					case "key":
+						EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+						EngineHost.Frames(2);
+						break;
+					case "contact":
+						EngineHost.Contact(Find(words[1]), Find(words[2]));
+						EngineHost.Frame();
+						break;
+					case "pause": EngineHost.Pause(true); break;
+					case "resume": EngineHost.Pause(false); EngineHost.Frame(); break;
+					case "pref": SetPref(words[1], string.Join(" ", words.Skip(2))); break;
+					case "show": output.WriteLine(Show(rest)); break;
+					case "print": output.WriteLine(Pref(rest)); break;
+					case "quit": EngineHost.Quit(); return;
+					default: output.WriteLine("unknown command: " + line); break;
+				}
+			}
+		}
+	}
+}

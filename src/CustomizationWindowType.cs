@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of a customization window (CarCustomization.WindowType); nothing reads it yet.
+/// </summary>
+public enum CustomizationWindowType
+{
+}

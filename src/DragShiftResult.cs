@@ -1,0 +1,7 @@
+/// <summary>
+/// How well a gear shift in the drag race was timed (SceneManager.OnDragCarShift).
+/// </summary>
+public enum DragShiftResult
+{
+    Perfect
+}

@@ -1,0 +1,35 @@
+// Stand-in for ArabicSupport.ArabicFixer: orders text for right-to-left display by reversing the characters
+// of each line (line order kept); letter joining is not rebuilt.
+using System.Text;
+
+namespace ArabicSupport
+{
+	public static class ArabicFixer
+	{
+		public static string Fix(string str) => Fix(str, false, false);
+
+		// Without showTashkeel the vowel marks (U+064B..U+0652) are dropped; useHinduNumbers writes digits
+		// as Arabic-Indic digits.
+		public static string Fix(string str, bool showTashkeel, bool useHinduNumbers)
+		{
+			if (str == null)
+				return null;
+			string[] lines = str.Split('\n');
+			for (int l = 0; l < lines.Length; l++)
+			{
+				StringBuilder sb = new StringBuilder(lines[l].Length);
+				for (int i = lines[l].Length - 1; i >= 0; i--)
+				{
+					char c = lines[l][i];
+					if (!showTashkeel && c >= '\u064B' && c <= '\u0652')
+						continue;
+					if (useHinduNumbers && c >= '0' && c <= '9')
+						c = (char)('\u0660' + (c - '0'));
+					sb.Append(c);
+				}
+				lines[l] = sb.ToString();
+			}
+			return string.Join("\n", lines);
+		}
+	}
+}
