@@ -20,9 +20,10 @@ namespace Example
 		// start over, and the saved preferences are read from prefsFile (null: the default file).
 		public static void NewRun(string prefsFile)
 		{
+			ResetStatics(typeof(EngineHost).Assembly);
 			EngineHost.Reset(prefsFile);
-			foreach (Assembly assembly in new[] { typeof(MetaGame).Assembly, typeof(tk2dUIItem).Assembly })
-				ResetStatics(assembly);
+			ResetStatics(typeof(MetaGame).Assembly);
+			ResetStatics(typeof(tk2dUIItem).Assembly);
 			Scenes.Register();
 		}
 

@@ -18,6 +18,7 @@ namespace UnityEngine
 		static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
 		static readonly List<(string name, Object asset)> assets = new List<(string, Object)>();
 		static double fixedAccum;
+		internal static bool building;
 
 		public static void Reset(string prefsFile = null)
 		{
@@ -196,7 +197,17 @@ namespace UnityEngine
 			if (scene.build == null)
 				Log("No scene registered with index " + index);
 			else
-				scene.build();
+			{
+				// Unity reads the whole scene before any Awake: the builder's components wake after it.
+				building = true;
+				try { scene.build(); }
+				finally { building = false; }
+				foreach (var g in SceneObjects)
+					if (g.activeInHierarchy && !g.destroyed)
+						foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
+							if (!mb.destroyed)
+								mb.Activate();
+			}
 			Broadcast("OnLevelWasLoaded", index, true, false);
 		}
 

@@ -54,6 +54,8 @@ namespace UnityEngine
 		/// The object became active in the hierarchy (or the component was added to an active object).
 		internal void Activate()
 		{
+			if (EngineHost.building)
+				return;
 			if (!awoken)
 			{
 				awoken = true;

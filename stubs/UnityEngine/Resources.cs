@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources: Load reads Resources/<path>.json beside the running assembly into a
-// ScriptableObject, filling its serialized fields by reflection (see CONTRACT "Resources.Load json format").
+// ScriptableObject, filling its serialized fields by reflection: nested classes, arrays and lists, enums by
+// name, Color/Vector objects, and asset references by name through the prefab table (a blank placeholder else).
 using System;
 using System.Collections;
 using System.Collections.Generic;
