@@ -11,6 +11,7 @@ namespace Example
 		// garage car under the car holder, and the prefab table that the garage's data assets name.
 		static void BuildGarage()
 		{
+			AddSoundObjects(SoundData.Catagory_Music.CatagoryEnum.MainMenuMusic);
 			GaragePrefabs();
 
 			// The hub first: the other objects' Awake/OnEnable read GarageManager.instance.

@@ -1,4 +1,4 @@
-// Stand-ins for Unity's inspector and component attributes; they only mark code, nothing reads them at run time.
+// Stand-ins for Unity's inspector and component attributes; they only mark code (GameObject.AddComponent reads RequireComponent).
 using System;
 
 namespace UnityEngine

@@ -41,6 +41,10 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			// [RequireComponent]: the required components are added first, as Unity does.
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);

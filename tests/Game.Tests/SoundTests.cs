@@ -1,0 +1,244 @@
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SoundTests
+	{
+		// A new run with a scene's sound objects (SoundManager, CommonUISoundEffects) and no scene.
+		static void SoundRun(GameRun run)
+		{
+			Player.NewRun(run.PrefsFile);
+			Scenes.AddSoundObjects();
+			EngineHost.Frame();
+		}
+
+		static SoundPlayer Effect(string name, SoundData.Catagory_Sound.CatagoryEnum category)
+		{
+			SoundPlayer player = Scenes.Add<SoundPlayer>(name);
+			player.Channel = SoundChannel.Sound;
+			player.RootCatagory = SoundData.CatagoryEnum.Sound;
+			player.SoundCatagory = category;
+			return player;
+		}
+
+		// Runs frames until the playing track's clip has run out, and a little more; the track
+		// plays on until just before its end.
+		static void WaitForTrackEnd(MusicPlayer music)
+		{
+			AudioClip track = music.audio.clip;
+			EngineHost.Wait(track.length - 0.5f);
+			Assert.Same(track, music.audio.clip);
+			Assert.True(music.IsPlaying);
+			EngineHost.Wait(0.6f);
+		}
+
+		[Fact]
+		public void SoundPlayerIsSilentWithSoundOffAndPlaysWithItOn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				SoundPlayer go = Effect("DragGo", SoundData.Catagory_Sound.CatagoryEnum.Drag);
+				go.DragCatagory = SoundData.Catagory_Drag.CatagoryEnum.DragGo;
+				EngineHost.Frame();
+
+				MetaGame.instance.SoundOutput = false;
+				go.Play(true);
+				Assert.False(go.IsPlaying);
+
+				MetaGame.instance.SoundOutput = true;
+				go.Play(true);
+				Assert.True(go.IsPlaying);
+				Assert.Equal("Drag_Go", go.audio.clip.name);
+				EngineHost.Wait(go.audio.clip.length + 0.1f);
+				Assert.False(go.IsPlaying);
+
+				go.Play(true);
+				MetaGame.instance.SoundOutput = false;
+				Assert.False(go.IsPlaying);
+			}
+		}
+
+		[Fact]
+		public void MusicPlaysMutedWhileMusicIsOff()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				MetaGame.instance.MusicOutput = false;
+				MusicPlayer music = Scenes.AddMusic("Music", SoundData.Catagory_Music.CatagoryEnum.MainMenuMusic, MusicPlayer.LoopType.LastTrack, true);
+				EngineHost.Frame();
+				Assert.True(music.IsPlaying);
+				Assert.Equal("Music_MainMenu", music.audio.clip.name);
+				Assert.True(music.audio.mute);
+
+				MetaGame.instance.MusicOutput = true;
+				Assert.False(music.audio.mute);
+			}
+		}
+
+		[Fact]
+		public void AllTracksPlaysTheListInOrderAndStartsAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				MusicPlayer music = Scenes.AddMusic("Music", SoundData.Catagory_Music.CatagoryEnum.DragraceTheme, MusicPlayer.LoopType.AllTracks, false);
+				EngineHost.Frame();
+				music.Play(false);
+
+				List<string> heard = new List<string> { music.audio.clip.name };
+				for (int i = 0; i < 3; i++)
+				{
+					WaitForTrackEnd(music);
+					heard.Add(music.audio.clip.name);
+					Assert.True(music.IsPlaying);
+				}
+				Assert.Equal(new[] { "Music_Dragrace1", "Music_Dragrace2", "Music_Dragrace3", "Music_Dragrace1" }, heard);
+			}
+		}
+
+		[Fact]
+		public void LastTrackRepeatsTheLastTrack()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				MusicPlayer music = Scenes.AddMusic("Music", SoundData.Catagory_Music.CatagoryEnum.BattleArenaTheme, MusicPlayer.LoopType.LastTrack, false);
+				EngineHost.Frame();
+				music.Play(false);
+
+				WaitForTrackEnd(music);
+				Assert.Equal("Music_BattleArena2", music.audio.clip.name);
+				WaitForTrackEnd(music);
+				Assert.Equal("Music_BattleArena2", music.audio.clip.name);
+				Assert.True(music.IsPlaying);
+			}
+		}
+
+		[Fact]
+		public void OneShotMusicStopsAfterTheLastTrack()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				MusicPlayer music = Scenes.AddMusic("Music", SoundData.Catagory_Music.CatagoryEnum.DragraceTheme, MusicPlayer.LoopType.AllTracks, false);
+				EngineHost.Frame();
+				music.Play(true);
+				Assert.Equal(MusicPlayer.LoopType.None, music.LoopingType);
+
+				for (int i = 0; i < 3; i++)
+					WaitForTrackEnd(music);
+				Assert.Equal("Music_Dragrace3", music.audio.clip.name);
+				Assert.False(music.IsPlaying);
+				EngineHost.Wait(1);
+				Assert.False(music.IsPlaying);
+			}
+		}
+
+		[Fact]
+		public void RandomPicksStayWithinTheCategory()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				SoundPlayer explosion = Effect("Explosion", SoundData.Catagory_Sound.CatagoryEnum.Derby);
+				explosion.DerbyCatagory = SoundData.Catagory_Derby.CatagoryEnum.Explosion;
+				SoundPlayer punch = Effect("PunchImpact", SoundData.Catagory_Sound.CatagoryEnum.Derby);
+				punch.DerbyCatagory = SoundData.Catagory_Derby.CatagoryEnum.PunchImpact;
+				EngineHost.Frame();
+
+				HashSet<AudioClip> explosions = new HashSet<AudioClip>(), punches = new HashSet<AudioClip>();
+				for (int i = 0; i < 30; i++)
+				{
+					explosion.Play(true);
+					explosions.Add(explosion.audio.clip);
+					punch.Play(true);
+					punches.Add(punch.audio.clip);
+				}
+				Assert.Subset(new HashSet<AudioClip>(SoundData.instance.Sound.Derby.Explosion), explosions);
+				Assert.Subset(new HashSet<AudioClip>(SoundData.instance.Sound.Derby.PunchImpact), punches);
+				Assert.True(explosions.Count > 1);
+				Assert.True(punches.Count > 1);
+			}
+		}
+
+		[Fact]
+		public void RevDataFollowsTheCarCategory()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				SoundPlayer engine = Effect("Body", SoundData.Catagory_Sound.CatagoryEnum.Cars);
+				engine.CarsCatagory = SoundData.Catagory_Cars.CatagoryEnum.BeastIdle;
+				SoundData.Catagory_Cars.RevSoundData rev = SoundData.instance.GetRevData(engine);
+				Assert.Same(SoundData.instance.Sound.Cars.BeastRev, rev);
+				Assert.True(rev.MinSpeedPitch < rev.MaxSpeedPitch);
+				Assert.Equal(1f, SoundData.instance.Sound.Cars.RevvingCurve.Evaluate(1));
+
+				engine.Play(false);
+				Assert.Same(rev.Clip, engine.audio.clip);
+				Assert.True(engine.audio.loop);
+			}
+		}
+
+		[Fact]
+		public void TemporaryPlayerPlaysAndRemovesItself()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SoundRun(run);
+				SoundPlayer sting = SoundPlayer.CreateSoundPlayerAtLocation(new Vector3(1, 2, 3), 3.0f);
+				sting.Channel = SoundChannel.SFX;
+				sting.RootCatagory = SoundData.CatagoryEnum.Sound;
+				sting.SoundCatagory = SoundData.Catagory_Sound.CatagoryEnum.Drag;
+				sting.DragCatagory = SoundData.Catagory_Drag.CatagoryEnum.RaceFirstPlace;
+				sting.Play(true);
+				Assert.True(sting.IsPlaying);
+				Assert.Equal("Drag_RaceFirstPlace", sting.audio.clip.name);
+
+				EngineHost.Wait(3.1f);
+				Assert.True(sting == null);
+			}
+		}
+
+		[Fact]
+		public void CommonUISoundsPlayTheirClipsInTheGarage()
+		{
+			using (GameRun run = new GameRun())
+			{
+				List<string> log = new List<string>();
+				Player.NewRun(run.PrefsFile);
+				EngineHost.Log = log.Add;
+				Player.Start();
+				EngineHost.Wait(1);
+				Player.Tap("EnglishBTN");
+				EngineHost.Frames(3);
+				Assert.Equal(2, Application.loadedLevel);
+				Assert.True(Player.Find("Music").GetComponent<MusicPlayer>().IsPlaying);
+
+				SoundPlayer player = CommonUISoundEffects.instance.GetComponent<SoundPlayer>();
+				var sounds = new Dictionary<CommonUISoundEffects.UISounds, string>
+				{
+					{ CommonUISoundEffects.UISounds.Tap, "Essential_SingleTap" },
+					{ CommonUISoundEffects.UISounds.Error, "Essential_GenericNotification" },
+					{ CommonUISoundEffects.UISounds.InstallNewComponent, "Garage_InstallingNewPart" },
+					{ CommonUISoundEffects.UISounds.SelectComponent, "Garage_SelectingCarComponent" },
+				};
+				foreach (var sound in sounds)
+				{
+					CommonUISoundEffects.instance.PlaySound(sound.Key);
+					Assert.True(player.IsPlaying);
+					Assert.Equal(sound.Value, player.audio.clip.name);
+					Assert.False(player.audio.loop);
+					EngineHost.Frame();
+				}
+				Assert.Empty(log.Where(line => line.Contains("Exception:")));
+			}
+		}
+	}
+}
