@@ -103,6 +103,30 @@ namespace Example
 			return true;
 		}
 
+		// A touch held down on the collider of the object named NAME (a paddle) for that much game
+		// time, then lifted.
+		public static bool Hold(string name, float seconds)
+		{
+			GameObject target = Find(name);
+			Collider collider = target ? target.GetComponent<Collider>() : null;
+			Camera camera = collider ? TouchCamera(collider) : null;
+			if (!camera)
+				return false;
+			Vector3 point = camera.WorldToScreenPoint(collider.bounds.center);
+			Vector2 position = new Vector2(point.x, point.y);
+			EngineHost.SetTouches(NewTouch(TouchPhase.Began, position, Vector2.zero));
+			EngineHost.Frame();
+			for (float end = Time.time + seconds; Time.time < end; )
+			{
+				EngineHost.SetTouches(NewTouch(TouchPhase.Stationary, position, Vector2.zero));
+				EngineHost.Frame();
+			}
+			EngineHost.SetTouches(NewTouch(TouchPhase.Ended, position, Vector2.zero));
+			EngineHost.Frame();
+			EngineHost.Frame();
+			return true;
+		}
+
 		// The raycasting camera of a TouchManager that sees the collider first along its ray.
 		static Camera TouchCamera(Collider collider)
 		{
@@ -146,6 +170,11 @@ namespace Example
 			if (car)
 				parts.Add(string.Format(Invariant, "car {0}: body {1}, texture {2}, glove {3}, skid {4}, hidden light {5}, tcore {6}",
 					car.name, car.Body.Type, car.Body.Texture, car.Glove.Type, car.Skid.Type, car.HiddenLight.Type, car.TCore.Type));
+			// A race car: its health, speed and place on the road.
+			CarInfo info = o.GetComponent<CarInfo>();
+			if (info)
+				parts.Add(string.Format(Invariant, "health {0:0.##}, speed {1:0.#}, at x {2:0.#} z {3:0.#}",
+					info.Health, o.GetComponent<CarController>().CurrentSpeed, o.transform.position.x, o.transform.position.z));
 			return string.Join(", ", parts);
 		}
 
@@ -195,6 +224,10 @@ namespace Example
 					case "drag":
 						if (!Drag(words[1], float.Parse(words[2], Invariant), float.Parse(words[3], Invariant)))
 							output.WriteLine("drag " + words[1] + ": nothing to touch");
+						break;
+					case "hold":
+						if (!Hold(words[1], float.Parse(words[2], Invariant)))
+							output.WriteLine("hold " + words[1] + ": nothing to touch");
 						break;
 					case "key":
 						EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));

@@ -27,8 +27,9 @@ namespace Example
 		static void BuildRace()
 		{
 			RacePrefabs();
+			AddSoundObjects();
 
-			// The hub first, so it wakes first: everything else reads SceneManager.instance.
+			// The hub next, so it wakes early: everything else reads SceneManager.instance.
 			SceneManager scene = Add<SceneManager>("SceneManager");
 			scene.CarComponentsData = CarComponentsAsset.Instance;
 			scene.AIProfilesData = Resources.Load<AIProfilesData>("CustomAssets/AIProfilesData");
@@ -37,10 +38,8 @@ namespace Example
 			scene.MetaCollectablesData = Resources.Load<MetaScriptableObject>("CustomAssets/MetaCollectablesData");
 			scene.languageData = Resources.Load<LanguageData>("CustomAssets/LanguageData");
 
-			Add<SoundManager>("SoundManager");
-			scene.BackgroundMusicPlayer = Add<MusicPlayer>("BackgroundMusic");
-			scene.BackgroundMusicPlayer.Channel = SoundChannel.Music;
-			scene.BackgroundMusicPlayer.RootCatagory = SoundData.CatagoryEnum.Music;
+			// SceneManager starts the drag theme, and the battle theme at the arena.
+			scene.BackgroundMusicPlayer = AddMusic("BackgroundMusic", SoundData.Catagory_Music.CatagoryEnum.DragraceTheme, MusicPlayer.LoopType.AllTracks, false);
 			Add<LevelSettings>("LevelSettings");
 			Obj("Indicators").tag = "IndicatorGroup";
 
@@ -138,8 +137,7 @@ namespace Example
 
 			scene.DragLightSign = HudItem<DragRaceCountDown>("DragLightSign", ui, 0, 3);
 			scene.DragLightSign.gameObject.AddComponent<tk2dSpriteAnimator>();
-			SoundPlayer tick = scene.DragLightSign.gameObject.AddComponent<SoundPlayer>();
-			tick.SoundCatagory = SoundData.Catagory_Sound.CatagoryEnum.Drag;
+			Sound(scene.DragLightSign.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Drag);
 			scene.Rank = HudItem<tk2dSprite>("Rank", ui, -4, 3);
 			scene.HealthUI = Serialized(HudItem<Health>("HealthBar", ui, -2, 3));
 			scene.HealthUI.sprite = scene.HealthUI.gameObject.AddComponent<tk2dSprite>();

@@ -13,6 +13,7 @@ namespace Example
 			EngineHost.RegisterScene(0, "Boot", BuildBoot);
 			EngineHost.RegisterScene(1, "Loading", BuildLoading);
 			EngineHost.RegisterScene(2, "Garage", BuildGarage);
+			RegisterRaces();
 		}
 
 		public static GameObject Obj(string name, GameObject parent = null, bool active = true)

@@ -1,0 +1,159 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RaceTests
+	{
+		// A race on map 1 (scene 3) with the player's saved parts, past its first three races (no
+		// tutorial pauses it); the cars are spawned once the first frames have run.
+		void StartRace(GameRun run, int body = 0, int glove = 0)
+		{
+			Player.NewRun(run.PrefsFile);
+			EngineHost.Log = line => log.AppendLine(line);
+			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
+			PlayerPrefs.SetInt("GCC_body", body);
+			PlayerPrefs.SetInt("GCC_texture", 1);
+			PlayerPrefs.SetInt("GCC_glove", glove);
+			PlayerPrefs.SetInt("GCC_skid", 2);
+			EngineHost.Boot(3);
+			EngineHost.Frames(2);
+		}
+
+		// What the game logged: no exception is expected.
+		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+
+		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
+
+		static CarInfo[] Cars() { return SceneManager.instance.AllCars.ToArray(); }
+
+		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
+
+		static CarInfo AIInLane(int lane)
+		{
+			float x = SceneManager.instance.DragRoad.IndexToLane(lane);
+			return Cars().Single(c => c.IsAICar && Mathf.Abs(c.transform.position.x - x) < 0.01f);
+		}
+
+		static GameObject Spawned<T>(System.Func<T, bool> which) where T : Component
+		{
+			return EngineHost.SceneObjects.Select(o => o.GetComponent<T>()).First(c => c != null && which(c)).gameObject;
+		}
+
+		static string Text(string name) { return Player.Find(name).GetComponent<tk2dTextMesh>().text; }
+
+		[Fact]
+		public void PlayerWearsSavedPartsAndAIDriveInTheOtherLanes()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run, 3, 2);
+				CarInfo player = PlayerCar();
+				Assert.Equal("Player", player.PlayerName);
+				Assert.StartsWith("Car3Paint1", player.GetComponentInChildren<C_BodyComponent>().Observed.renderer.material.name);
+				Assert.Equal(2, player.GloveCannon.GloveTier);
+				Assert.Equal("InGameGlove2", player.GloveCannon.GloveTemplate.name);
+				Assert.Equal("InGameSkid2", player.GetComponentInChildren<Wheel>().skidSmokePrefab.name);
+				DragRoad road = SceneManager.instance.DragRoad;
+				Assert.Equal(road.IndexToLane(2), player.transform.position.x, 3);
+				Assert.Equal(5, Cars().Length);
+				foreach (int lane in new[] { 0, 1, 3, 4 })
+					Assert.Equal(100, AIInLane(lane).Health);
+				Assert.Contains("health 100", Player.Show("Player"));
+
+				// GO after the countdown: the held paddle drives the player's car up the road.
+				EngineHost.Wait(5.5f);
+				Assert.True(Player.Hold("PaddleBTN", 2));
+				Assert.True(player.transform.position.z > Scenes.StartZ + 20);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void RankIsOnePlusTheAICarsAhead()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				EngineHost.Frame();
+				Assert.Equal("1Rank", Player.Find("Rank").GetComponent<tk2dSprite>().CurrentSprite.name);
+				float z = PlayerCar().transform.position.z;
+				float[] ahead = { 20, -10, 30, -20 };
+				int i = 0;
+				foreach (int lane in new[] { 0, 1, 3, 4 })
+					AIInLane(lane).transform.position += new Vector3(0, 0, ahead[i++]);
+				EngineHost.Frame();
+				Assert.Equal(3, SceneManager.instance.PlayerRank);
+				Assert.Equal("3Rank", Player.Find("Rank").GetComponent<tk2dSprite>().CurrentSprite.name);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void CoinPickupIsCountedOnce()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				GameObject coin = Spawned<PickupItem>(p => p.Type == PickupItem.ItemType.SingleCoin);
+				EngineHost.Contact(coin, SceneManager.instance.PlayerCar);
+				EngineHost.Frame();
+				EngineHost.Contact(coin, SceneManager.instance.PlayerCar);
+				EngineHost.Contact(Spawned<PickupItem>(p => p.Type == PickupItem.ItemType.SingleCoin), AIInLane(0).gameObject);
+				EngineHost.Wait(3);
+				Assert.Equal("1", Text("SilverCount"));
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void MineDamagesTheCarsByTheirDistance()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CarInfo player = PlayerCar();
+				GameObject mine = Spawned<Mine>(m => true);
+				mine.transform.position = player.transform.position + new Vector3(0, 0, 2);
+				EngineHost.Contact(mine, player.gameObject);
+				EngineHost.Wait(1.1f);
+				// 40 × (1 - (d²/5²)³): d = 2 for the player, √(3.17² + 2²) for the next lane's car.
+				Assert.Equal(60.16f, player.Health, 2);
+				Assert.Equal(67.07f, AIInLane(3).Health, 2);
+				Assert.Equal(67.07f, AIInLane(1).Health, 2);
+				Assert.Equal(100, AIInLane(0).Health);
+				Assert.False(mine);
+				EngineHost.Wait(1);
+				Assert.Equal("60", Text("RepairCount"));
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void JumpFreezesTheRankAndPaysItsReward()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				EngineHost.Wait(5.5f);
+				CarInfo player = PlayerCar();
+				foreach (CarInfo car in Cars().Where(c => c.IsAICar))
+					car.transform.position = new Vector3(car.transform.position.x, car.transform.position.y, player.transform.position.z - 30);
+				CarInfo leader = AIInLane(3);
+				leader.transform.position += new Vector3(0, 0, 50);
+				EngineHost.Frame();
+				EngineHost.Contact(Player.Find("DragJump"), player.gameObject);
+				leader.transform.position -= new Vector3(0, 0, 100);
+				EngineHost.Wait(3);
+				Assert.Equal(2, SceneManager.instance.PlayerRank);
+				Assert.Equal("30", Text("ExtraCoinsText"));
+				Assert.Equal("30", Text("SilverCount"));
+				Assert.False(Player.Find("Rank").activeSelf);
+				Assert.Equal(RacePhase.Battle, SceneManager.instance.PlayingPhase);
+				NoException();
+			}
+		}
+	}
+}
