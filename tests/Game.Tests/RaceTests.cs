@@ -62,11 +62,35 @@ namespace Game.Tests
 				foreach (int lane in new[] { 0, 1, 3, 4 })
 					Assert.Equal(100, AIInLane(lane).Health);
 				Assert.Contains("health 100", Player.Show("Player"));
+				// The in-game parts line up, tier by tier, with the garage's.
+				GarageCarComponents garage = GarageCarComponents.Instance;
+				CarComponentsAsset parts = SceneManager.instance.CarComponentsData;
+				Assert.Equal(garage.Bodies.Types.Select(b => b.Variations.Length), parts.Cars.Types.Select(b => b.Variations.Length));
+				Assert.Equal(garage.Gloves.Prefabs.Length, parts.Gloves.Prefabs.Length);
+				Assert.Equal(garage.Skids.Prefabs.Length, parts.Skids.Prefabs.Length);
+				Assert.Equal(garage.HiddenLights.Prefabs.Length, parts.HiddenLights.Prefabs.Length);
 
 				// GO after the countdown: the held paddle drives the player's car up the road.
 				EngineHost.Wait(5.5f);
 				Assert.True(Player.Hold("PaddleBTN", 2));
 				Assert.True(player.transform.position.z > Scenes.StartZ + 20);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void SpeedPadRaisesTheSpeedCapForItsDuration()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				EngineHost.Wait(5.5f);
+				CarController car = SceneManager.instance.PlayerCar.GetComponent<CarController>();
+				Assert.Equal(100, car.MaxSpeed);
+				EngineHost.Contact(Player.Find("SpeedPad"), car.gameObject);
+				Assert.Equal(120, car.MaxSpeed);
+				EngineHost.Wait(1.1f);
+				Assert.Equal(100, car.MaxSpeed);
 				NoException();
 			}
 		}
