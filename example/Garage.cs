@@ -64,6 +64,13 @@ namespace Example
 			colliders.CreditMenuCollider = Add<BoxCollider>("CreditsHotspot", garage.TouchCollidersGroup);
 
 			GarageUI(garage, ui, holder, colliders);
+			GarageEconomy(garage, ui);
+			GarageTutorial(garage);
+			GarageStations(garage);
+			GarageCarStation(garage);
+			GarageOptions(garage);
+			GarageStore(garage);
+			GarageServices(garage);
 		}
 
 		// The 2D menus, bars and windows under the UI camera.

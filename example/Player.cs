@@ -60,6 +60,19 @@ namespace Example
 		// The object a command names: an active one first, else any with that name.
 		public static GameObject Find(string name)
 		{
+			// "Parent/Child": the child of that name (or path) under the object named Parent.
+			int slash = name.IndexOf('/');
+			if (slash > 0)
+			{
+				GameObject parent = Find(name.Substring(0, slash));
+				Transform child = parent ? parent.transform.Find(name.Substring(slash + 1)) : null;
+				return child ? child.gameObject : null;
+			}
+			// "Name#N": the N-th (from 0) scene object of that name, for cells cloned from one prefab.
+			int hash = name.LastIndexOf('#');
+			int index;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.Integer, Invariant, out index))
+				return EngineHost.SceneObjects.Where(o => o && o.name == name.Substring(0, hash)).ElementAtOrDefault(index);
 			GameObject active = EngineHost.SceneObjects.FirstOrDefault(o => o && o.name == name && o.activeInHierarchy);
 			return active ? active : EngineHost.Find(name);
 		}
@@ -81,6 +94,19 @@ namespace Example
 				bool tapped = item.SimulateTap();
 				EngineHost.Frame();
 				return tapped;
+			}
+			if (item)
+			{
+				// A drag on a UI item (a scroll area): tk2d's down, the touch moving over four
+				// frames, and the release.
+				Vector3 at = (tk2dCamera.Instance ? tk2dCamera.Instance.camera : Camera.main).WorldToScreenPoint(target.transform.position);
+				for (int i = 0; i <= 5; i++)
+				{
+					float part = Math.Min(i, 4) / 4f;
+					item.SimulateTouch(i == 0 ? TouchPhase.Began : i == 5 ? TouchPhase.Ended : TouchPhase.Moved, new Vector2(at.x + dx * part, at.y + dy * part));
+					EngineHost.Frame();
+				}
+				return true;
 			}
 			Collider collider = target.GetComponent<Collider>();
 			Camera camera = collider ? TouchCamera(collider) : null;
@@ -203,15 +229,23 @@ namespace Example
 				PlayerPrefs.SetString(key, value);
 		}
 
-		// Plays a script, one command a line (see README.md), printing what it asks for.
+		// Plays a script, one command a line (see README.md), printing what it asks for. The game
+		// boots at the first command that is not `pref`, so saved preferences set first are read at
+		// launch as on a phone.
 		public static void Run(TextReader script, TextWriter output)
 		{
 			string line;
+			bool booted = false;
 			while ((line = script.ReadLine()) != null)
 			{
 				string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0 || words[0].StartsWith("#"))
 					continue;
+				if (!booted && words[0] != "pref")
+				{
+					Start();
+					booted = true;
+				}
 				string rest = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
 				switch (words[0])
 				{

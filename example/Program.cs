@@ -10,7 +10,6 @@ namespace Example
 		public static int Main(string[] args)
 		{
 			Player.NewRun(null);
-			Player.Start();
 			if (args.Length == 0)
 			{
 				Player.Run(new StringReader("wait 3\n"), Console.Out);

@@ -66,6 +66,7 @@ namespace Example
 			spawner.ShouldSpawnAI = true;
 			spawner.AICount = 4;
 			spawner.PlayerRespawnRegion.Center = new Vector3(0, 1, RoadLength + 60);
+			RaceBattle(scene);
 
 			RaceHud(scene, spawner);
 		}
@@ -122,6 +123,7 @@ namespace Example
 			GameObject ui = Obj("UI");
 			ui.transform.position = new Vector3(1000, 1000, 0);
 			Camera uiCamera = Add<Camera>("UICamera", ui);
+			uiCamera.transform.localPosition = Vector3.zero;
 			tk2dCamera hudCamera = uiCamera.gameObject.AddComponent<tk2dCamera>();
 			TouchManager touchHud = Add<TouchManager>("TouchManagerHud");
 			touchHud.Name = "Hud";
@@ -169,11 +171,7 @@ namespace Example
 
 			spawner.Fade.Sprite = HudItem<tk2dSprite>("Fade", ui, 0, 0);
 
-			scene.Tutorial = HudItem<Tutorial>("Tutorial", ui, 0, 0);
-			Blank(scene.Tutorial);
-			scene.Tutorial.BackGround.SetActive(false);
-			scene.Tutorial.DragRacePages = new[] { Obj("DragRacePage", scene.Tutorial.gameObject, false) };
-			scene.Tutorial.BattleArenaPages = new[] { Obj("BattleArenaPage", scene.Tutorial.gameObject, false) };
+			RaceTutorial(scene, ui);
 			scene.PauseMenu = HudItem<PauseMenu>("PauseMenu", ui, 0, 0);
 			Blank(scene.PauseMenu);
 			scene.Scoreboard = HudItem<EndGameWindow>("Scoreboard", ui, 0, 0);

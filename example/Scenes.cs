@@ -44,11 +44,11 @@ namespace Example
 		static void BuildBoot()
 		{
 			Add<GoToLoadingScene>("GoToLoadingScene");
+			Services();
 		}
 
 		static void BuildLoading()
 		{
-			Add<PlatformInitializer>("PlatformInitializer");
 			LoadingMenuManager menu = Add<LoadingMenuManager>("LoadingMenu");
 			menu.LanguageAsset = Resources.Load<LanguageData>("CustomAssets/LanguageData");
 			menu.Logo = Add<tk2dSprite>("Logo", menu.gameObject);

@@ -149,7 +149,7 @@ public class BaseStoreItem : MonoBehaviour
     
     private void OnPurchaseComplete (SmartIAPReceipt receipt)
     {
-        if (receipt.sku == Sku) {
+        if (receipt.sku == Sku.ToLower ()) {
             OnPurchaseItemComplete ();
         }
     }

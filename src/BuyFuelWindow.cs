@@ -297,6 +297,7 @@ public class BuyFuelWindow : MonoBehaviour {
 		{
 			GarageManager.instance.ShowMessegeWindow(false);
 			FuelCurrencyWindow.SetActive(false);
+			CurrenyWindowOpened = false;
 			GarageManager.instance.ShowBuyFuelWindow(false);
 			return;
 		}

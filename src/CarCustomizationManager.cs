@@ -33,6 +33,7 @@ public class CarCustomizationManager : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		soundPlayer = GetComponent<SoundPlayer>();
 
 		// The closed and open positions share y and z; only x moves, to LocalOpenX.
 		InitialLocation = transform.localPosition;

@@ -83,6 +83,7 @@ public class CarCustomization_BuyConfirmation : CarCustomization
         {
             // texture variarion, wheel set and body type are re-create when instantiate car model,
             // so no need to set them, only need to go to main window
+            GarageManager.instance.CarCustomizationManager.tryToBuyCar = false;
 			GarageManager.instance.CarCustomizationManager.ShowCustomizationWindow();
 			// Returning skips both GoBack calls, because ShowCustomizationWindow already swaps the
 			// whole window set.

@@ -175,12 +175,12 @@ public class CarSelector : MonoBehaviour {
 
         // Setup new CurrentCar in GarageCar
         GarageManager.instance.SetNewCar(newCar.GetComponent<GarageCar>(), false);
+        GC_Component.ShouldShowMenu = false;
         OnSelectCar(index);
 
         // Selection is locked for 0.5 s, the same as the tween time, so swaps cannot overlap.
         Invoke("EnableSelection", 0.5f);
         canSelect = false;
-        GC_Component.ShouldShowMenu = false;
     }
 
 	/// <summary>

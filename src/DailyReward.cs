@@ -207,6 +207,7 @@ public class DailyReward : MonoBehaviour
         SilverAmount = 0;
              
         Window.SetActive(false);
+        IsMenuOpened = false;
         RewardParticals.SetActive(false);
 
         CoinSprite.transform.localPosition = Vector3.zero;

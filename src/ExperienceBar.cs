@@ -154,13 +154,6 @@ public class ExperienceBar : MonoBehaviour {
         else
         {
             pauseTimer -= Time.deltaTime;
-
-            if (pauseTimer <= 0)
-            {
-                // Once the pause ends, one full bar is removed, which carries the overflow into
-                // the new level.
-                Progress -= 1;
-            }
         }
 
         if (GameInfo.GetKey(KeyCode.UpArrow))

@@ -315,9 +315,8 @@ public static class GameTools
     public static string FormatSecondsToMinutes(float seconds)
     {
         // 125 seconds gives "02 : 05". Minutes do not wrap at 60.
-        float min = seconds / 60f;
-        int minInt = (int)min;
-        int sec = (int)GameTools.MapValueToRange(min - (int)min, 0, 1, 0, 60);
+        int minInt = (int)seconds / 60;
+        int sec = (int)seconds % 60;
 
         string minPrefix = minInt >= 10 ? string.Empty : "0";
         string secPrefix = sec >= 10 ? string.Empty : "0";

@@ -108,9 +108,13 @@ public class GarageCar : MonoBehaviour
 
         currentBody.AddTierAttachment(Body.Texture);
 
-        // Renderer.materials returns a copy, so assigning an element does not reach the renderer.
-        if (currentBodyRenderer.materials.Length > 1)
-            currentBodyRenderer.materials[1] = textureMaterial;
+        // Renderer.materials returns a copy, so the changed array is assigned back.
+        Material[] materials = currentBodyRenderer.materials;
+        if (materials.Length > 1)
+        {
+            materials[1] = textureMaterial;
+            currentBodyRenderer.materials = materials;
+        }
         else
             currentBodyRenderer.material = textureMaterial;
 

@@ -177,6 +177,7 @@ public class GarageManager : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
         }
+        NPCMessege();
     }
 
     void Start()
@@ -453,6 +454,7 @@ public class GarageManager : MonoBehaviour
         newCar.Glove.Type = CarHolderManager.front_gloveIndex;
         newCar.Skid.Type = CarHolderManager.skidIndex;
         newCar.HiddenLight.Type = CarHolderManager.hiddenLightIndex;
+        newCar.TCore.Type = CarHolderManager.tCoreIndex;
 
         newCar.UpdateCarComponents();
     }

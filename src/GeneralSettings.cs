@@ -113,7 +113,7 @@ public class GeneralSettings : ScriptableObject
                 // instead of deciding again.
                 if (!EncryptedPlayerPrefs.HasKey("mapunlocked" + i.ToString()))
                 {
-                    if (MapList.Length < i && MetaGame.instance.Level >= MapList[i].OldLevelRequirement)
+                    if (i < MapList.Length && MetaGame.instance.Level >= MapList[i].OldLevelRequirement)
                         unlocks[i] = true;
                     else
                         unlocks[i] = false;

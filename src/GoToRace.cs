@@ -28,13 +28,14 @@ public class GoToRace : TouchHandler {
 		GarageManager.instance.RaceConfirmationWindow.OkButton.OnClick -= OnRaceConfirmation;
 	}
 	/// <summary>
-	/// Returns false with no fuel. Each call that succeeds adds another OK handler, so two calls
-	/// before a confirm run OnRaceConfirmation twice.
+	/// Returns false with no fuel. The OK handler is removed before it is added, so however often
+	/// the door is visited a confirm runs OnRaceConfirmation once.
 	/// </summary>
 	public bool GoToDoor()
 	{
 		if (MetaGame.instance.Fuel > 0)
 		{
+			GarageManager.instance.RaceConfirmationWindow.OkButton.OnClick -= OnRaceConfirmation;
 			GarageManager.instance.RaceConfirmationWindow.OkButton.OnClick += OnRaceConfirmation;
             PlaySound();
 			return true;

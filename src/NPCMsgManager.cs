@@ -22,7 +22,7 @@ public class NPCMsgManager : MonoBehaviour {
         IsWindowOpened = false;
     }
 
-    void Disable()
+    void OnDisable()
     {
         IsWindowOpened = false;
         mask.OnClick -= CloseWindow;

@@ -154,7 +154,7 @@ public class SceneManager : MonoBehaviour
 		CurrentXP = MetaGame.instance.XP;
 		
 		// The stored int is converted to a bool, so any nonzero value turns power glove mode on.
-		PowerGloveMode = System.Convert.ToBoolean( EncryptedPlayerPrefs.GetInt( "Store_NitroPowerPunch" ) );
+		PowerGloveMode = System.Convert.ToBoolean( EncryptedPlayerPrefs.GetInt( "Store_NitroPowerGlove" ) );
 	}
 	
 	float dragraceTimeElapsed;
@@ -570,21 +570,22 @@ public class SceneManager : MonoBehaviour
 	{
 		AllCars.Remove( whichCar );
 	
+		// The last damage source must not be null. Kill XP and the kill stat go to the player
+		// whenever the player dealt the last hit to another car, before a last-car game over saves
+		// them.
+		if ( ! lastDamageSource.IsAICar && lastDamageSource != whichCar )
+		{
+			ExperienceGained += MetaCollectablesData.Experience.CarsLastHitXP;
+	
+			statsData.Kills ++;
+		}
+	
 		// When one car remains, it is made invulnerable and declared the winner, which can end the
 		// game for the player.
 		if ( AllCars.Count == 1 )
 		{
 			AllCars[ 0 ].SetCarInvulnerable( true );
 			OnLastCarStanding( AllCars[ 0 ] );
-		}
-	
-		// The last damage source must not be null. Kill XP and the kill stat go to the player
-		// whenever the player dealt the last hit.
-		if ( ! lastDamageSource.IsAICar )
-		{
-			ExperienceGained += MetaCollectablesData.Experience.CarsLastHitXP;
-	
-			statsData.Kills ++;
 		}
 	
 		// The player is eliminated, so the game ends as a loss.
@@ -603,7 +604,7 @@ public class SceneManager : MonoBehaviour
 	
 	public void OnCarReceiveCarDamage( CarInfo whichCar, CarInfo damageSource, float damage )
 	{
-		if(damage >= 1)
+		if(damage >= 1 && damageSource != whichCar)
 		{
 			// Hits below 1 are not added to the MVP totals, but they still earn XP and count
 			// toward the damage stats below.
@@ -753,12 +754,12 @@ public class SceneManager : MonoBehaviour
 	
 	public void OnCarCollectHealth( CarInfo whichCar, int amount ,Vector3 FromLocation)
 	{
-		// The heal goes to any car. The player's health UI and popup are updated separately below.
+		// The heal goes to any car, and ApplyHeal sets the player's health UI. The player's popup
+		// and decal follow below.
 		whichCar.ApplyHeal( whichCar.gameObject, amount );
 		
 		if ( ! whichCar.IsAICar )
 		{
-			HealthUI.HealthAmount += amount;
 			if(BonusUIDisplayer)
 			{
 				BonusUIDisplayer.AddRepair(amount, FromLocation);

@@ -1,5 +1,6 @@
 // Stand-in for ArabicSupport.ArabicFixer: orders text for right-to-left display by reversing the characters
-// of each line (line order kept); letter joining is not rebuilt.
+// of each line (line order kept), with brackets mirrored and runs of Latin letters and digits kept left to
+// right; letter joining is not rebuilt.
 using System.Text;
 
 namespace ArabicSupport
@@ -25,11 +26,25 @@ namespace ArabicSupport
 						continue;
 					if (useHinduNumbers && c >= '0' && c <= '9')
 						c = (char)('\u0660' + (c - '0'));
-					sb.Append(c);
+					sb.Append(Mirror(c));
+				}
+				for (int i = 0, run; i < sb.Length; i = run + 1)
+				{
+					for (run = i; run < sb.Length && IsLeftToRight(sb[run]); run++) { }
+					for (int a = i, b = run - 1; a < b; a++, b--)
+						(sb[a], sb[b]) = (sb[b], sb[a]);
 				}
 				lines[l] = sb.ToString();
 			}
 			return string.Join("\n", lines);
+		}
+
+		static bool IsLeftToRight(char c) => (c < 128 && char.IsLetterOrDigit(c)) || (c >= '\u0660' && c <= '\u0669');
+
+		static char Mirror(char c)
+		{
+			int i = "(){}[]<>".IndexOf(c);
+			return i < 0 ? c : ")(}{][><"[i];
 		}
 	}
 }

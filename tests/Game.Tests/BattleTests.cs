@@ -1,0 +1,195 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BattleTests
+	{
+		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+
+		// A race on map 1 past the first three races (no tutorial), with the player's glove tier
+		// and, when bought, the store's power glove; it runs to GO.
+		void StartRace(GameRun run, int glove = 0, bool powerGlove = false)
+		{
+			Player.NewRun(run.PrefsFile);
+			EngineHost.Log = line => log.AppendLine(line);
+			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
+			PlayerPrefs.SetInt("GCC_glove", glove);
+			if (powerGlove)
+				EncryptedPlayerPrefs.SetInt("Store_NitroPowerGlove", 1);
+			EngineHost.Boot(3);
+			EngineHost.Wait(5.5f);
+		}
+
+		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
+
+		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
+
+		static CarInfo[] AICars() { return SceneManager.instance.AllCars.Where(c => c.IsAICar).ToArray(); }
+
+		// A car jumps at the road's end and, once the battle phase is on (1 s later), lands in the
+		// arena: it is put where its flight ends, and its contact with the arena region reported.
+		static void JumpAndLand(CarInfo car)
+		{
+			EngineHost.Contact(Player.Find("DragJump"), car.gameObject);
+			EngineHost.Wait(1.1f);
+			car.transform.position = new Vector3(car.transform.position.x, 0.5f, Scenes.ArenaZ - 40);
+			EngineHost.Contact(Player.Find("ArenaRegion"), car.gameObject);
+			EngineHost.Frame();
+		}
+
+		// Keeps the target 4 units before the shooter until the shooter's cannon has locked it and
+		// armed a glove.
+		static void LockOn(CarInfo shooter, CarInfo target)
+		{
+			Cannon cannon = shooter.GloveCannon;
+			for (int i = 0; i < 600 && (cannon.Target != target || !cannon.ArmedGlove); i++)
+			{
+				target.transform.position = shooter.transform.position + shooter.transform.forward * 4;
+				EngineHost.Frame();
+			}
+		}
+
+		// Keeps a car that far before (or behind) the player for 0.3 s, longer than the radar's
+		// check interval.
+		static void Keep(CarInfo car, float ahead)
+		{
+			for (float end = Time.time + 0.3f; Time.time < end; EngineHost.Frame())
+				car.transform.position = PlayerCar().transform.position + PlayerCar().transform.forward * ahead;
+		}
+
+		// The angle between a car's heading and the way to a point, in degrees.
+		static float Heading(CarInfo car, Transform point)
+		{
+			Vector3 way = point.position - car.transform.position;
+			return Vector3.Angle(car.transform.forward, new Vector3(way.x, 0, way.z));
+		}
+
+		static NitroGlove LaunchedGlove()
+		{
+			return EngineHost.SceneObjects.Select(o => o.GetComponent<NitroGlove>()).FirstOrDefault(g => g && g.IsLaunched);
+		}
+
+		// The player's punch: a tap on the punch button launches the armed glove at the locked
+		// target, and the glove's contact with it is reported.
+		static void Punch(CarInfo target)
+		{
+			LockOn(PlayerCar(), target);
+			Assert.True(Player.Tap("PunchBTN"));
+			EngineHost.Contact(LaunchedGlove().gameObject, target.gameObject);
+			EngineHost.Frame();
+		}
+
+		[Fact]
+		public void LandingCountsTheCarsInAndStartsTheBattle()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CarInfo player = PlayerCar();
+				CarInfo ai = AICars()[0];
+				JumpAndLand(player);
+				Assert.Equal(1, SceneManager.instance.CarsReachedArena);
+				Assert.StartsWith("Music_BattleArena", SceneManager.instance.BackgroundMusicPlayer.audio.clip.name);
+				Assert.False(Player.Find("RoadMesh").renderer.enabled);
+				Assert.True(Player.Find("PunchBTN").activeSelf);
+
+				JumpAndLand(ai);
+				Assert.Equal(2, SceneManager.instance.CarsReachedArena);
+				Assert.Equal(AIControl.AIRaceState.Battle, ai.GetComponent<AIControl>().RaceState);
+				Assert.NotNull(ai.GetComponent<CarAIControl>());
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void PunchDamagesByTheGloveTierAndDoublesWithThePowerGlove()
+		{
+			// Tier 2 hits for 20; tier 1 (15) with the power glove for 30.
+			foreach ((int tier, bool power, float damage) in new[] { (2, false, 20f), (1, true, 30f) })
+				using (GameRun run = new GameRun())
+				{
+					StartRace(run, tier, power);
+					CarInfo ai = AICars()[0];
+					JumpAndLand(PlayerCar());
+					Punch(ai);
+					Assert.Equal(100 - damage, ai.Health);
+					Assert.Equal(damage, AchievementManager.Instance.GetAchievementProgress(AchievementId.Punisher));
+					NoException();
+				}
+		}
+
+		[Fact]
+		public void CannonLocksACarInFrontInRangeAndRearmsAfterItsCooldown()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CarInfo player = PlayerCar();
+				JumpAndLand(player);
+				Cannon cannon = player.GloveCannon;
+				CarInfo ai = AICars()[0];
+				foreach (CarInfo other in AICars())
+					other.transform.position = new Vector3(0, 0.5f, 0);
+				Keep(ai, -4);
+				Assert.Null(cannon.Target);
+				Keep(ai, 4);
+				Assert.Same(ai, cannon.Target);
+				Assert.True(ai.TargetLock.activeSelf);
+				Keep(ai, 10);
+				Assert.Null(cannon.Target);
+				Assert.False(ai.TargetLock.activeSelf);
+
+				Assert.True(Player.Tap("PunchBTN"));
+				Assert.Null(cannon.ArmedGlove);
+				EngineHost.Wait(1.8f);
+				Assert.Null(cannon.ArmedGlove);
+				EngineHost.Wait(0.2f);
+				Assert.NotNull(cannon.ArmedGlove);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void AIRadarFollowsItsDifficultyAndInTheArenaItRoamsTheWaypointsAndPunches()
+		{
+			// Radar radius 50 at difficulty 1 up to 175 at 10: 50 + 125 (d - 1) / 9.
+			System.Collections.Generic.Dictionary<string, float> radius = new System.Collections.Generic.Dictionary<string, float>
+			{
+				{ "Rookie", 63.89f }, { "Rusty", 77.78f }, { "Blaze", 105.56f }, { "Viper", 119.44f }, { "Titan", 147.22f }, { "Ghost", 161.11f }
+			};
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				foreach (CarInfo car in AICars())
+					Assert.Equal(radius[car.PlayerName], car.GetComponent<Radar>().Radius, 2);
+
+				CarInfo ai = AICars()[0], player = PlayerCar();
+				foreach (CarInfo other in AICars().Skip(1))
+					other.transform.position = new Vector3(0, 0.5f, -1000);
+				JumpAndLand(ai);
+				// Its steering target (the spawner's child that is no car) is put on a waypoint, and
+				// the car turns toward it.
+				Transform target = Player.Find("PlayerSpawner").transform.Cast<Transform>().Single(t => !t.GetComponent<CarInfo>());
+				Assert.Contains(target.position, SceneManager.instance.WayPoints.Waypoints);
+				float before = Heading(ai, target);
+				for (int k = 0; k < 10; k++) { System.Console.WriteLine("H " + Heading(ai, target) + " pos " + ai.transform.position + " tgt " + target.position + " v " + ai.rigidbody.velocity + " max " + ai.GetComponent<CarController>().MaxSpeed); EngineHost.Wait(0.2f); }
+				Assert.True(Heading(ai, target) < before - 5);
+
+				for (int i = 0; i < 600 && !LaunchedGlove(); i++)
+				{
+					player.transform.position = ai.transform.position + ai.transform.forward * 4;
+					EngineHost.Frame();
+				}
+				EngineHost.Contact(LaunchedGlove().gameObject, player.gameObject);
+				EngineHost.Wait(1);
+				Assert.Equal(90, player.Health);
+				Assert.Equal(90, SceneManager.instance.HealthUI.HealthAmount);
+				Assert.Equal("90", Player.Find("RepairCount").GetComponent<tk2dTextMesh>().text);
+				NoException();
+			}
+		}
+	}
+}

@@ -1,0 +1,142 @@
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DoorTests
+	{
+		static string Text(string name)
+		{
+			return Player.Find(name).GetComponent<tk2dTextMesh>().text;
+		}
+
+		// From the launch: the door, the first map, OK; one fuel is spent and the loading screen
+		// hands over to the map's scene.
+		[Fact]
+		public void ConfirmSpendsOneFuelAndLoadsTheMap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Player.NewRun(run.PrefsFile);
+				PlayerPrefs.SetInt("Tutorial_HasSkipped", 1);
+				Player.Start();
+				EngineHost.Wait(1);
+				Player.Tap("EnglishBTN");
+				EngineHost.Frames(3);
+				StationsTests.TapAndWait("DoorHotspot");
+				StationsTests.TapAndWait("Map1", 0);
+				Assert.Equal(3, ScenesComunicator.DestinationSceneIndex);
+				Assert.True(GarageManager.instance.IsRaceConfirmationOpened);
+				Assert.Equal("Start the race? It uses one fuel.", Text("RaceConfirmationWindow/MessegeText"));
+				Assert.True(Player.Find("MapSelector/FuelIcon").activeSelf);
+
+				StationsTests.TapAndWait("RaceConfirmationWindow/OkButton", 0);
+				Assert.Equal(4, PlayerPrefs.GetInt("fuel"));
+				for (int frame = 0; frame < 200 && Application.loadedLevel == 2; frame++)
+					EngineHost.Frame();
+				Assert.Equal(1, Application.loadedLevel);
+				EngineHost.Wait(2);
+				Assert.Equal(3, Application.loadedLevel);
+			}
+		}
+
+		// Each visit to the door subscribes the OK handler once only (GoToRace.GoToDoor).
+		[Fact]
+		public void DoorBackDoorConfirmSpendsOneFuel()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StationsTests.OpenGarage(run);
+				StationsTests.TapAndWait("DoorHotspot");
+				StationsTests.TapAndWait("BackButton");
+				StationsTests.TapAndWait("DoorHotspot");
+				StationsTests.TapAndWait("Map1", 0);
+				StationsTests.TapAndWait("RaceConfirmationWindow/OkButton", 0.5f);
+				Assert.Equal(4, MetaGame.instance.Fuel);
+			}
+		}
+
+		[Fact]
+		public void InfiniteFuelIsNotSpent()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("Store_NitroInfiniteFuel", 1));
+				StationsTests.TapAndWait("DoorHotspot");
+				StationsTests.TapAndWait("Map1", 0);
+				Assert.Equal("Start the race? Your fuel is unlimited.", Text("RaceConfirmationWindow/MessegeText"));
+				Assert.False(Player.Find("MapSelector/FuelIcon").activeSelf);
+				StationsTests.TapAndWait("RaceConfirmationWindow/OkButton", 0);
+				Assert.Equal(5, MetaGame.instance.Fuel);
+			}
+		}
+
+		[Fact]
+		public void NoFuelOpensTheBuyFuelWindowInsteadOfTheDoor()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("fuel", 0));
+				StationsTests.TapAndWait("DoorHotspot");
+				Assert.True(GarageManager.instance.IsBuyFuelWindowOpened);
+				Assert.Equal(CameraLocations.Default, GarageManager.instance.CurrentLocation);
+				Assert.False(Player.Find("Map1").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void LockedMapIsBoughtWithGold()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("diamonds", 5));
+				StationsTests.TapAndWait("DoorHotspot");
+				Assert.True(Player.Find("Map2/Sprite/GoldIcon").activeSelf);
+				StationsTests.TapAndWait("Map2", 0);
+				Assert.Equal("Unlock this map with gold?", Text("MessegeWindow/MessegeText"));
+				Assert.Equal("- 1", Text("MessegeWindow/GoldAmount"));
+
+				StationsTests.TapAndWait("MessegeWindow/YesButton", 0);
+				Assert.Equal(4, MetaGame.instance.Golds);
+				Assert.Equal(1, PlayerPrefs.GetInt("mapunlocked1"));
+				Assert.False(Player.Find("Map2/Sprite/GoldIcon").activeSelf);
+				StationsTests.TapAndWait("Map2", 0);
+				Assert.Equal(4, ScenesComunicator.DestinationSceneIndex);
+				Assert.True(GarageManager.instance.IsRaceConfirmationOpened);
+			}
+		}
+
+		[Fact]
+		public void LockedMapWithoutEnoughGoldIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("diamonds", 2));
+				StationsTests.TapAndWait("DoorHotspot");
+				StationsTests.TapAndWait("Map3", 0);
+				Assert.Equal("Not enough gold to unlock this map.", Text("MessegeWindow/MessegeText"));
+				Assert.False(Player.Find("MessegeWindow/YesButton").activeSelf);
+				StationsTests.TapAndWait("MessegeWindow/OkButton", 0);
+				Assert.Equal(2, MetaGame.instance.Golds);
+				Assert.Equal(0, PlayerPrefs.GetInt("mapunlocked2"));
+				Assert.False(GarageManager.instance.IsRaceConfirmationOpened);
+			}
+		}
+
+		// A map without a saved flag is unlocked by the player's level (GeneralSettings), and the
+		// flag is then saved.
+		[Fact]
+		public void MapsUnlockByLevelWhenNoFlagIsSaved()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("level", 3));
+				Assert.Equal(1, PlayerPrefs.GetInt("mapunlocked1"));
+				Assert.Equal(0, PlayerPrefs.GetInt("mapunlocked2"));
+				Assert.False(Player.Find("Map2/Sprite/GoldIcon").activeSelf);
+				Assert.True(Player.Find("Map3/Sprite/GoldIcon").activeSelf);
+			}
+		}
+	}
+}

@@ -1,0 +1,124 @@
+using ArabicSupport;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OptionsTests
+	{
+		// The garage at the options table.
+		static void OpenOptions(GameRun run)
+		{
+			StationsTests.OpenGarage(run);
+			StationsTests.TapAndWait("OptionsHotspot");
+			Assert.Equal(CameraLocations.Options, GarageManager.instance.CurrentLocation);
+		}
+
+		static string FlagLabel(string flag)
+		{
+			return Player.Find(flag).GetComponent<OptionItemTouchHandler>().OptionLabel.text;
+		}
+
+		static tk2dTextMesh Text(string name)
+		{
+			return Player.Find(name).GetComponent<tk2dTextMesh>();
+		}
+
+		[Fact]
+		public void SoundAndMusicFlagsTurnTheirChannelOffAndOn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenOptions(run);
+				Assert.Equal("Sound : On", FlagLabel("SoundFlag"));
+				AudioSource music = Player.Find("Music").GetComponent<AudioSource>();
+				Assert.False(music.mute);
+
+				// The flag's tap sound starts, then turning the effects off stops it.
+				StationsTests.TapAndWait("SoundFlag", 0);
+				Assert.False(MetaGame.instance.SoundOutput);
+				Assert.Equal(0, PlayerPrefs.GetInt("Sound_soundoutput"));
+				Assert.Contains("Player:Option:SFX:0", GA.LoggedEvents);
+				Assert.Equal("Sound : Off", FlagLabel("SoundFlag"));
+				Assert.False(Player.Find("CommonUISoundEffects").GetComponent<SoundPlayer>().IsPlaying);
+
+				StationsTests.TapAndWait("MusicFlag", 0);
+				Assert.True(music.mute);
+				Assert.True(music.isPlaying);
+				Assert.Equal(0, PlayerPrefs.GetInt("Sound_musicoutput"));
+				Assert.Equal("Music : Off", FlagLabel("MusicFlag"));
+
+				StationsTests.TapAndWait("SoundFlag", 0);
+				StationsTests.TapAndWait("MusicFlag", 0);
+				Assert.True(MetaGame.instance.SoundOutput);
+				Assert.False(music.mute);
+				Assert.Equal(1, PlayerPrefs.GetInt("Sound_soundoutput"));
+				Assert.Equal(1, PlayerPrefs.GetInt("Sound_musicoutput"));
+				Assert.Contains("Player:Option:Music:1", GA.LoggedEvents);
+				Assert.Equal("Sound : On", FlagLabel("SoundFlag"));
+			}
+		}
+
+		// Every LanguageChanged listener follows: the flags, the sign's labels (LabelLanguageSwitcher)
+		// and their sides (ArabicFlip), the fonts, the achievements poster's rows; the next launch
+		// starts in Arabic.
+		[Fact]
+		public void LanguageFlagSwitchesEveryLabelToArabicAndBack()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenOptions(run);
+				tk2dTextMesh title = Text("OptionsTitle"), hint = Text("OptionsHint");
+				Vector3 titleAt = title.transform.position, hintAt = hint.transform.position;
+				Assert.Equal("Options", title.text);
+
+				StationsTests.TapAndWait("LanguageFlag", 0);
+				Assert.Equal(1, MetaGame.instance.LanguageSelected);
+				Assert.Equal(1, PlayerPrefs.GetInt("Language_"));
+				Assert.Contains("Player:Option:Language:1", GA.LoggedEvents);
+				Assert.Equal(ArabicFixer.Fix("الخيارات"), title.text);
+				Assert.Equal(ArabicFixer.Fix("العربية") + " : " + ArabicFixer.Fix("اللغة"), FlagLabel("LanguageFlag"));
+				Assert.Equal(ArabicFixer.Fix("تشغيل") + " : " + ArabicFixer.Fix("الصوت"), FlagLabel("SoundFlag"));
+				Assert.Equal(GameInfo.Instance.ArabicFont, title.font);
+				Assert.Equal(hintAt, title.transform.position);
+				Assert.Equal(titleAt, hint.transform.position);
+				Assert.Equal(TextAnchor.MiddleLeft, title.anchor);
+				Assert.Equal(TextAnchor.MiddleRight, hint.anchor);
+				AchievementItem row = Player.Find("AchievementsPoster").GetComponent<AchievementsMenuLayout>().Content.transform.GetChild(0).GetComponent<AchievementItem>();
+				Assert.Equal(string.Format(ArabicFixer.Fix("استخدم التعزيز {0} مرات"), 10), row.Description.text);
+
+				Player.NewRun(run.PrefsFile);
+				EngineHost.Boot(2);
+				EngineHost.Frames(3);
+				Assert.Equal(ArabicFixer.Fix("الخيارات"), Text("OptionsTitle").text);
+				StationsTests.TapAndWait("OptionsHotspot");
+				StationsTests.TapAndWait("LanguageFlag", 0);
+				Assert.Equal(0, PlayerPrefs.GetInt("Language_"));
+				Assert.Equal("Options", Text("OptionsTitle").text);
+				Assert.Equal("Language : English", FlagLabel("LanguageFlag"));
+				Assert.Equal(GameInfo.Instance.EnglishFont, Text("OptionsTitle").font);
+			}
+		}
+
+		[Fact]
+		public void SocialFlagLogsInToFacebookAndOut()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenOptions(run);
+				Assert.Equal("Log in with Facebook", FlagLabel("SocialFlag"));
+
+				StationsTests.TapAndWait("SocialFlag", 0);
+				Assert.True(FB.IsLoggedIn);
+				Assert.Equal(1, PlayerPrefs.GetInt("Options_FacebookLoggedIn"));
+				Assert.Equal("Log out of Facebook", FlagLabel("SocialFlag"));
+
+				StationsTests.TapAndWait("SocialFlag", 0);
+				Assert.False(FB.IsLoggedIn);
+				Assert.Equal(0, PlayerPrefs.GetInt("Options_FacebookLoggedIn"));
+				Assert.Equal("Log in with Facebook", FlagLabel("SocialFlag"));
+			}
+		}
+	}
+}
