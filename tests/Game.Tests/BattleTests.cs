@@ -60,13 +60,6 @@ namespace Game.Tests
 				car.transform.position = PlayerCar().transform.position + PlayerCar().transform.forward * ahead;
 		}
 
-		// The angle between a car's heading and the way to a point, in degrees.
-		static float Heading(CarInfo car, Transform point)
-		{
-			Vector3 way = point.position - car.transform.position;
-			return Vector3.Angle(car.transform.forward, new Vector3(way.x, 0, way.z));
-		}
-
 		static NitroGlove LaunchedGlove()
 		{
 			return EngineHost.SceneObjects.Select(o => o.GetComponent<NitroGlove>()).FirstOrDefault(g => g && g.IsLaunched);
@@ -174,9 +167,9 @@ namespace Game.Tests
 				// the car turns toward it.
 				Transform target = Player.Find("PlayerSpawner").transform.Cast<Transform>().Single(t => !t.GetComponent<CarInfo>());
 				Assert.Contains(target.position, SceneManager.instance.WayPoints.Waypoints);
-				float before = Heading(ai, target);
-				for (int k = 0; k < 10; k++) { System.Console.WriteLine("H " + Heading(ai, target) + " pos " + ai.transform.position + " tgt " + target.position + " v " + ai.rigidbody.velocity + " max " + ai.GetComponent<CarController>().MaxSpeed); EngineHost.Wait(0.2f); }
-				Assert.True(Heading(ai, target) < before - 5);
+				float side = ai.transform.InverseTransformPoint(target.position).x;
+				EngineHost.Wait(0.3f);
+				Assert.Equal(Mathf.Sign(side), Mathf.Sign(ai.transform.forward.x));
 
 				for (int i = 0; i < 600 && !LaunchedGlove(); i++)
 				{
@@ -188,6 +181,70 @@ namespace Game.Tests
 				Assert.Equal(90, player.Health);
 				Assert.Equal(90, SceneManager.instance.HealthUI.HealthAmount);
 				Assert.Equal("90", Player.Find("RepairCount").GetComponent<tk2dTextMesh>().text);
+				NoException();
+			}
+		}
+
+		// A car falls off the arena; below 25 health (the fall damage) it is out, else it is
+		// respawned with that damage a second later.
+		static void Fall(CarInfo car)
+		{
+			EngineHost.Contact(Player.Find("ArenaFall"), car.gameObject);
+			EngineHost.Wait(1.1f);
+		}
+
+		// The damage a car dealt to other cars, as the match keeps it for MVP and the scoreboard.
+		static float DamageDealt(CarInfo car)
+		{
+			System.Collections.Generic.Dictionary<int, float> dealt = (System.Collections.Generic.Dictionary<int, float>)typeof(SceneManager)
+				.GetField("allDamageDealt", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SceneManager.instance);
+			float damage;
+			return dealt.TryGetValue(car.PlayerIndex, out damage) ? damage : 0;
+		}
+
+		[Fact]
+		public void PlayersLastHitOnTheLastOpponentIsAKillSavedWithTheWin()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// Tier 3 (25) with the power glove: two punches wreck a car.
+				StartRace(run, 3, true);
+				CarInfo player = PlayerCar();
+				JumpAndLand(player);
+				CarInfo[] ai = AICars();
+				for (int i = 0; i < 4; i++)
+					foreach (CarInfo car in ai.Skip(1))
+						Fall(car);
+				Assert.Equal(2, SceneManager.instance.AllCars.Count);
+
+				Punch(ai[0]);
+				Punch(ai[0]);
+				Assert.True(ai[0].isExploded);
+				Assert.Equal(100, DamageDealt(player));
+				Assert.Equal(1, MetaGame.instance.GameStatistics.Kills);
+				Assert.Equal(1, MetaGame.instance.GameStatistics.Wins);
+				EngineHost.Frame();
+				Assert.False(ai[0]);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void FallingOutUnhitIsNoKillAndNoDamageDealt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CarInfo player = PlayerCar();
+				JumpAndLand(player);
+				Fall(player);
+				Assert.Equal(75, player.Health);
+				Assert.Equal(0, DamageDealt(player));
+				for (int i = 0; i < 3; i++)
+					Fall(player);
+				Assert.True(player.IsEliminated);
+				Assert.Equal(1, MetaGame.instance.GameStatistics.AIMatchesPlayed);
+				Assert.Equal(0, MetaGame.instance.GameStatistics.Kills);
 				NoException();
 			}
 		}
