@@ -248,5 +248,22 @@ namespace Game.Tests
 				NoException();
 			}
 		}
+
+		[Fact]
+		public void RepairShowsTheHealedHealthOnTheHealthBar()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CarInfo player = PlayerCar();
+				JumpAndLand(player);
+				Fall(player);
+				GameObject repair = (GameObject)Object.Instantiate(EngineHost.FindAsset("BonusHealth", typeof(GameObject)));
+				EngineHost.Contact(repair, player.gameObject);
+				Assert.True(player.Health > 75);
+				Assert.Equal(player.Health, SceneManager.instance.HealthUI.HealthAmount);
+				NoException();
+			}
+		}
 	}
 }
