@@ -16,6 +16,7 @@ public class CarController : MonoBehaviour
 	[SerializeField] float maxSpeedSteerAngle = 10;
 	[SerializeField] float fullLockSteerAngle = 35;
 	[SerializeField] float acceleration = 15;      // speed units per second
+	[SerializeField] float wheelBase = 2.5f;
 	[SerializeField] AdvancedSettingsClass advancedSettings = new AdvancedSettingsClass();
 	float speed;
 
@@ -49,7 +50,8 @@ public class CarController : MonoBehaviour
 		speed = Math.Abs(target - v) <= step ? target : v + Math.Sign(target - v) * step;
 		float fraction = maxSpeed > 0 ? Math.Min(1f, Math.Abs(speed) / maxSpeed) : 0f;
 		float angle = fullLockSteerAngle + (maxSpeedSteerAngle - fullLockSteerAngle) * fraction;
-		transform.Rotate(0, steer * angle * 2 * Math.Min(1f, Math.Abs(speed) / 5f) * Math.Sign(speed) * dt, 0);
+		// A bicycle model: the yaw rate is speed * tan(wheel angle) / wheelbase.
+		transform.Rotate(0, speed * MathF.Tan(steer * angle * Mathf.Deg2Rad) / wheelBase * Mathf.Rad2Deg * dt, 0);
 		if (body != null)
 		{
 			Vector3 velocity = transform.forward * speed;
