@@ -69,6 +69,7 @@ namespace Example
 			RaceBattle(scene);
 
 			RaceHud(scene, spawner);
+			RaceHazards(scene);
 		}
 
 		// The drag road (its mesh gives the lanes; DragRoad scatters its spawns between 30 % and
@@ -176,6 +177,7 @@ namespace Example
 			Blank(scene.PauseMenu);
 			scene.Scoreboard = HudItem<EndGameWindow>("Scoreboard", ui, 0, 0);
 			Blank(scene.Scoreboard);
+			RaceMatchEnd(scene);
 		}
 
 		// A HUD object at (x, y) before the UI camera, with the box collider touches hit.

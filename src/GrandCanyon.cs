@@ -47,7 +47,7 @@ public class GrandCanyon : MonoBehaviour
 		// 60 gives 60 and ticks at 59, 58 and so on.
 		countDownMinusSecond = Mathf.Ceil(timer);
         AIWayPoints[] wayPoints = GetComponentsInChildren<AIWayPoints>();
-        AIWaypoints = new List<Vector3>();
+        AIWaypoints = SceneManager.instance.WayPoints.Waypoints;
         for (int i = 0; i < wayPoints.Length; ++i)
         {
             AIWaypoints.AddRange(wayPoints[i].Waypoints.ToArray());

@@ -139,7 +139,16 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused, true, false); }
+		// The app leaves the foreground (or comes back): on a device it loses focus, then pauses;
+		// it resumes, then regains focus.
+		public static void Pause(bool paused)
+		{
+			if (paused)
+				Broadcast("OnApplicationFocus", false, true, false);
+			Broadcast("OnApplicationPause", paused, true, false);
+			if (!paused)
+				Broadcast("OnApplicationFocus", true, true, false);
+		}
 
 		public static void Quit() { Broadcast("OnApplicationQuit", null, false, false); }
 

@@ -98,8 +98,10 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		// Unity's built-in layers; any other name gets the next free user layer (8..31) the first time it is asked for.
-		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
+		// Unity's built-in layers and the layers the game's project names (its tag manager: cars on
+		// Player 10, the ground on 12, where explosions look for it); any other name gets the next
+		// free user layer the first time it is asked for.
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "Player", 10 }, { "Ground", 12 } };
 
 		public int value { get; set; }
 
@@ -112,7 +114,7 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(n)) return -1;
 			if (!layers.TryGetValue(n, out l))
 			{
-				l = 8 + layers.Count - 5;
+				for (l = 8; layers.ContainsValue(l); l++) ;
 				if (l > 31) return -1;
 				layers[n] = l;
 			}

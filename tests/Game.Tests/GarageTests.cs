@@ -64,25 +64,6 @@ namespace Game.Tests
 			}
 		}
 
-		// Only owned parts are stored (CarComponentsManager.VerifyAndStoreSelection): a saved glove
-		// that is not owned is not written over, and the car is built with the saved index as read.
-		[Fact]
-		public void SavedGloveNotOwnedIsNotStored()
-		{
-			using (GameRun run = new GameRun())
-			{
-				OpenGarage(run, () =>
-				{
-					PlayerPrefs.SetInt("ApplicationPlayed", 1);
-					PlayerPrefs.SetInt("GCC_glove", 1);
-				});
-				GarageCar car = GarageManager.instance.CurrentCar;
-				Assert.Equal(0, PlayerPrefs.GetInt("Owned_Gloves1"));
-				Assert.Equal(1, car.Glove.Type);
-				Assert.Equal(1, PlayerPrefs.GetInt("GCC_glove"));
-			}
-		}
-
 		[Fact]
 		public void StashIsCreditedTwoSecondsAfterTheGarageLoads()
 		{

@@ -1,0 +1,257 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MatchEndTests
+	{
+		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+
+		// A race on map 1 past the first three races (no tutorial), launched before (the loading
+		// screen waits for a touch), with the player's body and glove tiers, the store's power
+		// glove and saved XP; it runs to GO.
+		void StartRace(GameRun run, int body = 0, int glove = 0, bool powerGlove = false, int xp = 0)
+		{
+			Player.NewRun(run.PrefsFile);
+			EngineHost.Log = line => log.AppendLine(line);
+			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
+			PlayerPrefs.SetInt("xp", xp);
+			PlayerPrefs.SetInt("First_Run", 0);
+			PlayerPrefs.SetInt("GCC_body", body);
+			PlayerPrefs.SetInt("GCC_glove", glove);
+			if (powerGlove)
+				EncryptedPlayerPrefs.SetInt("Store_NitroPowerGlove", 1);
+			EngineHost.Boot(3);
+			EngineHost.Wait(5.5f);
+		}
+
+		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
+
+		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
+
+		static CarInfo[] AICars() { return SceneManager.instance.AllCars.Where(c => c.IsAICar).ToArray(); }
+
+		// The player picks up a road coin, jumps ahead of every AI car and lands in the arena.
+		static void CoinJumpFirstAndLand()
+		{
+			CarInfo player = PlayerCar();
+			GameObject coin = EngineHost.SceneObjects.First(o => o.GetComponent<PickupItem>() && o.GetComponent<PickupItem>().Type == PickupItem.ItemType.SingleCoin);
+			EngineHost.Contact(coin, player.gameObject);
+			foreach (CarInfo car in AICars())
+				car.transform.position = new Vector3(car.transform.position.x, car.transform.position.y, player.transform.position.z - 30);
+			EngineHost.Frame();
+			EngineHost.Contact(Player.Find("DragJump"), player.gameObject);
+			EngineHost.Wait(1.1f);
+			player.transform.position = new Vector3(0, 0.5f, Scenes.ArenaZ - 40);
+			EngineHost.Contact(Player.Find("ArenaRegion"), player.gameObject);
+			EngineHost.Frame();
+		}
+
+		// A car falls off the arena (25 damage; out after its fourth fall).
+		static void Fall(CarInfo car)
+		{
+			EngineHost.Contact(Player.Find("ArenaFall"), car.gameObject);
+			EngineHost.Wait(1.1f);
+		}
+
+		// The player's punch: the target is kept before the cannon until it locks it with a glove
+		// armed, the punch button is tapped and the glove's contact with the target reported.
+		static void Punch(CarInfo target)
+		{
+			Cannon cannon = PlayerCar().GloveCannon;
+			for (int i = 0; i < 600 && (cannon.Target != target || !cannon.ArmedGlove); i++)
+			{
+				target.transform.position = PlayerCar().transform.position + PlayerCar().transform.forward * 4;
+				EngineHost.Frame();
+			}
+			Assert.True(Player.Tap("PunchBTN"));
+			NitroGlove glove = EngineHost.SceneObjects.Select(o => o.GetComponent<NitroGlove>()).First(g => g && g.IsLaunched);
+			EngineHost.Contact(glove.gameObject, target.gameObject);
+			EngineHost.Frame();
+		}
+
+		// The scoreboard's stat lines, in the order they were shown (the clones stay, faded out).
+		static string[] StatLines()
+		{
+			return EngineHost.SceneObjects.Where(o => o.name == "StatsTemplate(Clone)").Select(o => o.GetComponent<tk2dTextMesh>().text).ToArray();
+		}
+
+		static float Stash(string key) { return EncryptedPlayerPrefs.GetFloat("stash_collectable_" + key); }
+
+		static int Stat(string key) { return EncryptedPlayerPrefs.GetInt("statistics_" + key); }
+
+		// From 900 XP, body tier 3 and a tier-3 power glove (50 a punch): a road coin, first at the
+		// jump (+50 silvers), one AI falls out, the player wrecks the other three (300 damage, 3
+		// kills) unhit. MVP (300 ≥ 250) adds 1 silver and, on body tier 3, MakeItTurbo (100
+		// silvers); untouchable 5 golds. XP 51 (coins) + 50 (first in the arena) + 150 (damage)
+		// + 300 (kills) + 200 (last car standing): 1651, level 2.
+		[Fact]
+		public void WonMatchStashesItsRewardsShowsTheScoreboardAndTheGarageCreditsThem()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run, 3, 3, true, 900);
+				CoinJumpFirstAndLand();
+				CarInfo[] ai = AICars();
+				for (int i = 0; i < 4; i++)
+					Fall(ai[3]);
+				foreach (CarInfo car in ai.Take(3))
+				{
+					Punch(car);
+					Punch(car);
+				}
+				Assert.Equal(new[] { 152f, 5f }, new[] { Stash("coins"), Stash("diamonds") });
+				Assert.Equal(1, EncryptedPlayerPrefs.GetInt("stash_achievement_count"));
+				Assert.Equal(AchievementId.MakeItTurbo, EncryptedPlayerPrefs.GetInt("stash_achievements_index0"));
+				Assert.Equal(1651, EncryptedPlayerPrefs.GetInt("xp"));
+				Assert.Equal(2, EncryptedPlayerPrefs.GetInt("level"));
+				Assert.Equal(new[] { 1, 3, 1, 1, 1, 51 }, new[] { "AIMatches", "Kills", "Wins", "MVP", "Untouchable", "CoinsCollected" }.Select(Stat));
+				Assert.Equal(4, PlayerPrefs.GetInt("Garage_CompletedRace"));
+
+				// 2 s later the scoreboard; the XP bar adds 150 + 300 + 200 + 50 from 900/1000 and
+				// rolls over to level 2 at 600/1000.
+				EngineHost.Wait(1.9f);
+				Assert.False(Player.Find("Scoreboard/Background").activeSelf);
+				EngineHost.Wait(0.2f);
+				Assert.Equal("You won!", Player.Find("Scoreboard/ResultText").GetComponent<tk2dTextMesh>().text);
+				Assert.True(Player.Find("Scoreboard/Background").activeSelf);
+				ScoreboardXPBar bar = SceneManager.instance.Scoreboard.XP_Bar;
+				Assert.Equal("1", bar.LevelText.text);
+				Assert.Equal(0.9f, bar.Filling.ClipRect.width, 2);
+				EngineHost.Wait(25);
+				Assert.Equal(new[] { "Damage dealt  300", "Cars destroyed  3", "Last car standing", "Drag race won", "Silver  +51" }, StatLines());
+				Assert.True(Player.Find("Scoreboard/MVP_Tag").activeSelf);
+				Assert.True(Player.Find("Scoreboard/Untouchable_Tag").activeSelf);
+				Assert.Equal("2", bar.LevelText.text);
+				Assert.Equal(0.6f, bar.Filling.ClipRect.width, 2);
+
+				// The garage button: achievements saved, the loading screen (the app's first, so it
+				// waits for a touch), then the garage credits the stash 2 s in, with the banner.
+				Assert.True(Player.Tap("GarageButton"));
+				Assert.Equal(1f, EncryptedPlayerPrefs.GetFloat("achievement_P_" + AchievementId.MakeItTurbo));
+				EngineHost.Frame();
+				Assert.Equal(1, Application.loadedLevel);
+				EngineHost.Wait(0.5f);
+				Assert.True(Player.Tap("BackGround"));
+				EngineHost.Wait(0.5f);
+				Assert.Equal(2, Application.loadedLevel);
+				Assert.Equal(1000, MetaGame.instance.Silvers);
+				EngineHost.Wait(2);
+				Assert.Equal(1152, MetaGame.instance.Silvers);
+				Assert.Equal(5, MetaGame.instance.Golds);
+				Assert.Equal(0f, Stash("coins"));
+				EngineHost.Wait(1);
+				Assert.Equal("Make it Turbo", EngineHost.SceneObjects.Select(o => o.GetComponent<GarageAchievementItem>()).Single(b => b).Title.text);
+				NoException();
+			}
+		}
+
+		// The player falls out (4 falls of 25) after a road coin and first place at the jump: a loss
+		// stashes the 51 collected silvers only (damaged, so no untouchable) and saves a played
+		// match; the scoreboard says so. Pausing is refused once the scoreboard plays.
+		[Fact]
+		public void LostMatchStashesTheCollectedCoinsAndPauseIsRefusedOnTheScoreboard()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CoinJumpFirstAndLand();
+				for (int i = 0; i < 4; i++)
+					Fall(PlayerCar());
+				Assert.Equal(new[] { 51f, 0f }, new[] { Stash("coins"), Stash("diamonds") });
+				Assert.Equal(101, EncryptedPlayerPrefs.GetInt("xp"));
+				Assert.Equal(new[] { 1, 0, 0, 0, 0, 51 }, new[] { "AIMatches", "Kills", "Wins", "MVP", "Untouchable", "CoinsCollected" }.Select(Stat));
+				EngineHost.Wait(1);
+				Assert.Equal("You lost", Player.Find("Scoreboard/ResultText").GetComponent<tk2dTextMesh>().text);
+
+				Assert.True(Player.Tap("pauseButton"));
+				EngineHost.PressKey(KeyCode.Escape);
+				EngineHost.Frame();
+				Assert.Equal(1, Time.timeScale);
+				Assert.False(SceneManager.instance.PauseMenu.isDisplayed);
+				EngineHost.Wait(10);
+				Assert.Equal(new[] { "Drag race won", "Silver  +51" }, StatLines());
+				Assert.False(Player.Find("Scoreboard/MVP_Tag").activeSelf);
+				Assert.False(Player.Find("Scoreboard/Untouchable_Tag").activeSelf);
+				Assert.True(Player.Find("GarageButton").activeSelf);
+				NoException();
+			}
+		}
+
+		// Mid-drag: the pause button, Escape and leaving the app each pause (time frozen, overlay
+		// shown) and resume brings the race back; the tutorial button shows the four pages, one at
+		// a time, and closing it returns to the pause menu; exit leaves for the garage, saving one
+		// played match and nothing else.
+		[Fact]
+		public void PauseMenuPausesShowsTheTutorialAndExitsToTheGarage()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				PauseMenu menu = SceneManager.instance.PauseMenu;
+				GameObject overlay = Player.Find("PauseMenu/backgroundContainer");
+				Assert.False(overlay.activeSelf);
+				Assert.True(Player.Tap("pauseButton"));
+				Assert.Equal(0, Time.timeScale);
+				Assert.True(overlay.activeSelf);
+				float z = PlayerCar().transform.position.z;
+				EngineHost.Frames(10);
+				Assert.Equal(z, PlayerCar().transform.position.z);
+				Assert.True(Player.Tap("resumeButton"));
+				Assert.Equal(1, Time.timeScale);
+				Assert.False(overlay.activeSelf);
+
+				EngineHost.PressKey(KeyCode.Escape);
+				EngineHost.Frame();
+				Assert.True(menu.isDisplayed);
+				EngineHost.PressKey(KeyCode.Escape);
+				EngineHost.Frame();
+				Assert.False(menu.isDisplayed);
+				EngineHost.Pause(true);
+				Assert.Equal(0, Time.timeScale);
+				EngineHost.Pause(false);
+				Assert.True(menu.isDisplayed);
+
+				Tutorial tutorial = SceneManager.instance.Tutorial;
+				Assert.True(Player.Tap("tutorialButton"));
+				Assert.False(menu.isDisplayed);
+				EngineHost.Wait(0.2f);
+				Assert.Equal(0, Time.timeScale);
+				foreach (GameObject page in tutorial.DragRacePages.Concat(tutorial.BattleArenaPages))
+				{
+					Assert.True(page.activeSelf);
+					Player.Tap(page == tutorial.BattleArenaPages[1] ? "Tutorial/DoneButton" : "Tutorial/NextButton");
+				}
+				Assert.True(menu.isDisplayed);
+				Assert.Equal(0, Time.timeScale);
+
+				Assert.True(Player.Tap("exitButton"));
+				Assert.Equal(1, Time.timeScale);
+				EngineHost.Frame();
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.Equal(2, ScenesComunicator.DestinationSceneIndex);
+				Assert.Equal(new[] { 1, 0, 0 }, new[] { "AIMatches", "Wins", "CoinsCollected" }.Select(Stat));
+				NoException();
+			}
+		}
+
+		// Quitting mid-drag after a road coin: one played match saved; the coin is lost.
+		[Fact]
+		public void QuitMidDragSavesOnePlayedMatchOnly()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				GameObject coin = EngineHost.SceneObjects.First(o => o.GetComponent<PickupItem>() && o.GetComponent<PickupItem>().Type == PickupItem.ItemType.SingleCoin);
+				EngineHost.Contact(coin, PlayerCar().gameObject);
+				EngineHost.Quit();
+				Assert.Equal(new[] { 1, 0 }, new[] { "AIMatches", "CoinsCollected" }.Select(Stat));
+				Assert.Equal(0f, Stash("coins"));
+				Assert.Contains("GA event: Quit:DragRace:Map1", log.ToString());
+				NoException();
+			}
+		}
+	}
+}
