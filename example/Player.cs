@@ -60,6 +60,10 @@ namespace Example
 		// The object a command names: an active one first, else any with that name.
 		public static GameObject Find(string name)
 		{
+			// "/Name": the latest object of that name to come to the scene's top (a glove in flight,
+			// while the armed ones sit in their cannons).
+			if (name.StartsWith("/"))
+				return EngineHost.SceneObjects.LastOrDefault(o => o && o.activeInHierarchy && !o.transform.parent && o.name == name.Substring(1));
 			// "Parent/Child": the child of that name (or path) under the object named Parent.
 			int slash = name.IndexOf('/');
 			if (slash > 0)
@@ -268,7 +272,10 @@ namespace Example
 						EngineHost.Frames(2);
 						break;
 					case "contact":
-						EngineHost.Contact(Find(words[1]), Find(words[2]));
+						if (!Find(words[1]) || !Find(words[2]))
+							output.WriteLine("contact " + rest + ": not found");
+						else
+							EngineHost.Contact(Find(words[1]), Find(words[2]));
 						EngineHost.Frame();
 						break;
 					case "pause": EngineHost.Pause(true); break;

@@ -80,7 +80,9 @@ namespace Example
 			scene.DragRoad = Add<DragRoad>("DragRoad");
 			GameObject mesh = Obj("RoadMesh", scene.DragRoad.gameObject);
 			mesh.AddComponent<Renderer>();
-			mesh.AddComponent<BoxCollider>();
+			// Its ground is as wide as the void under it: a car straying off the lanes stays on, as
+			// barriers would keep it.
+			mesh.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
 			mesh.layer = GroundLayer;
 			mesh.transform.localScale = new Vector3(RoadWidth, 1, RoadLength);
 			mesh.transform.position = new Vector3(0, -0.5f, RoadLength / 2);

@@ -8,10 +8,10 @@ namespace Example
 		// region and the minimap already put it.
 		public const float ArenaZ = RoadLength + 60, ArenaHalfSize = 50;
 
-		// The battle arena: its floor, the region whose contact lands a car (cars have no gravity
-		// here: a car flies on from the jump on the road's plane, and the player reports the contact
-		// where it lands), the entrance wall, the AI's waypoints, the supplies spawner that the
-		// first landing starts, and the fall trigger under the floor.
+		// The battle arena: its floor, level with the road and 10 past its end (a car that jumps
+		// fast enough flies over the gap), the region whose contact (reported by the player) lands
+		// a car, the entrance wall, the AI's waypoints, the supplies spawner that the first landing
+		// starts, and the fall trigger under the floor.
 		static void RaceBattle(SceneManager scene)
 		{
 			BattlePrefabs();

@@ -102,7 +102,7 @@ namespace Example
 			GameObject barrel = EngineHost.CreatePrefab("Barrel");
 			barrel.layer = PickupLayer;
 			Rigidbody body = barrel.AddComponent<Rigidbody>();
-			body.useGravity = false;
+			barrel.AddComponent<Landing>();
 			body.mass = 20;
 			body.drag = 2;
 			barrel.AddComponent<BoxCollider>();
@@ -118,30 +118,38 @@ namespace Example
 
 			GameObject crate = (GameObject)EngineHost.FindAsset("Crate", typeof(GameObject));
 			Set(crate.GetComponent<PickupItem>(), "useCollisionEvent", true);
-			crate.AddComponent<Landing>();
+			crate.AddComponent<Landing>().Settles = true;
 			AoEIndicator marker = ((GameObject)EngineHost.FindAsset("CrateMarker", typeof(GameObject))).GetComponent<AoEIndicator>();
 			Set(marker, "activateAutomatically", true);
 			Set(marker, "lifeTime", 4.2f);
 		}
 	}
 
-	// The physics engine's part for a falling body (the stand-in moves bodies but stops none):
-	// once it reaches the ground, it rests on it and its contact with the ground is reported.
+	// The physics engine's part for a body with gravity (the stand-in moves bodies but stops none):
+	// coming down to the ground, it rests on it. A car or barrel keeps its gravity, so it falls
+	// again where the ground gives way (the player reports a car's fall); a crate (Settles) stays
+	// where it landed, and its contact with the ground is reported.
 	public class Landing : MonoBehaviour
 	{
+		public bool Settles;
 		Vector3 last;
 
 		void Start() { last = transform.position; }
 
+		// Runs before the step moves the body: from where it was, down to where the step takes it.
 		void FixedUpdate()
 		{
 			RaycastHit hit;
-			Vector3 from = last + Vector3.up;
+			Vector3 from = last + Vector3.up, velocity = rigidbody.velocity;
+			float fall = (velocity.y + Physics.gravity.y * Time.deltaTime) * Time.deltaTime;
 			last = transform.position;
-			if (rigidbody.useGravity && Physics.Raycast(from, -Vector3.up, out hit, from.y - last.y + 0.5f, 1 << Scenes.GroundLayer))
+			if (!rigidbody.useGravity || !Physics.Raycast(from, -Vector3.up, out hit, from.y - last.y - fall + 0.5f, 1 << Scenes.GroundLayer))
+				return;
+			last = transform.position = new Vector3(last.x, hit.point.y + 0.5f, last.z);
+			// At rest, the step's gravity is cancelled.
+			rigidbody.velocity = Settles ? Vector3.zero : new Vector3(velocity.x, -Physics.gravity.y * Time.deltaTime, velocity.z);
+			if (Settles)
 			{
-				transform.position = hit.point + Vector3.up * 0.5f;
-				rigidbody.velocity = Vector3.zero;
 				rigidbody.useGravity = false;
 				EngineHost.Contact(gameObject, hit.collider.gameObject);
 			}

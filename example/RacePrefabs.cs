@@ -52,29 +52,30 @@ namespace Example
 			Add<tk2dTextMesh>("Amount", icon);
 		}
 
-		// A car: the root carries the rigidbody and the drive, drag, punch and AI scripts; the
-		// body (its model has the renderer and the solid collider), hidden light, four wheels and
-		// the glove cannon are parts under it. A plain kinematic car: no gravity, as the car
-		// stand-in drives on the road's plane.
+		// A car: the root carries the rigidbody (with gravity; it rests on the ground, see
+		// Landing) and the drive, drag, punch and AI scripts; the body (its model has the renderer
+		// and the solid collider), hidden light, four wheels and the glove cannon are parts under
+		// it. The AI's scripts come before the drive (CustomMobileController), so the drive moves
+		// the car by the throttle the AI has just set, before the drag's next decay.
 		static void RaceCar(string name, int body, bool ai)
 		{
 			GameObject car = EngineHost.CreatePrefab(name);
-			Rigidbody rigidbody = car.AddComponent<Rigidbody>();
-			rigidbody.useGravity = false;
+			car.AddComponent<Rigidbody>();
+			car.AddComponent<Landing>();
 			car.AddComponent<CarController>();
 			car.AddComponent<CarSelfRighting>();
 			car.AddComponent<CarComponentsConstructor>();
 			car.AddComponent<DragControl>();
-			car.AddComponent<PunchControl>();
-			car.AddComponent<CustomMobileController>();
-			CarInfo info = car.AddComponent<CarInfo>();
-			info.IsAICar = ai;
-			Set(info, "_customPoint", new Vector3(0, 1, 0));
 			if (ai)
 			{
 				car.AddComponent<Radar>().detectableLayers = 1 << CarLayer | 1 << PickupLayer;
 				car.AddComponent<AIControl>();
 			}
+			car.AddComponent<PunchControl>();
+			car.AddComponent<CustomMobileController>();
+			CarInfo info = car.AddComponent<CarInfo>();
+			info.IsAICar = ai;
+			Set(info, "_customPoint", new Vector3(0, 1, 0));
 
 			C_BodyComponent bodyPart = Add<C_BodyComponent>("Body", car);
 			bodyPart.Observed = Obj("BodyModel", bodyPart.gameObject);

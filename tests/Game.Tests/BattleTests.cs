@@ -2,54 +2,16 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Race;
 
 namespace Game.Tests
 {
 	public class BattleTests
 	{
-		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
-
-		// A race on map 1 past the first three races (no tutorial), with the player's glove tier
-		// and, when bought, the store's power glove; it runs to GO.
-		void StartRace(GameRun run, int glove = 0, bool powerGlove = false)
+		// A race on map 1 with the player's glove tier and, when bought, the store's power glove.
+		static void StartRace(GameRun run, int glove = 0, bool powerGlove = false)
 		{
-			Player.NewRun(run.PrefsFile);
-			EngineHost.Log = line => log.AppendLine(line);
-			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
-			PlayerPrefs.SetInt("GCC_glove", glove);
-			if (powerGlove)
-				EncryptedPlayerPrefs.SetInt("Store_NitroPowerGlove", 1);
-			EngineHost.Boot(3);
-			EngineHost.Wait(5.5f);
-		}
-
-		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
-
-		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
-
-		static CarInfo[] AICars() { return SceneManager.instance.AllCars.Where(c => c.IsAICar).ToArray(); }
-
-		// A car jumps at the road's end and, once the battle phase is on (1 s later), lands in the
-		// arena: it is put where its flight ends, and its contact with the arena region reported.
-		static void JumpAndLand(CarInfo car)
-		{
-			EngineHost.Contact(Player.Find("DragJump"), car.gameObject);
-			EngineHost.Wait(1.1f);
-			car.transform.position = new Vector3(car.transform.position.x, 0.5f, Scenes.ArenaZ - 40);
-			EngineHost.Contact(Player.Find("ArenaRegion"), car.gameObject);
-			EngineHost.Frame();
-		}
-
-		// Keeps the target 4 units before the shooter until the shooter's cannon has locked it and
-		// armed a glove.
-		static void LockOn(CarInfo shooter, CarInfo target)
-		{
-			Cannon cannon = shooter.GloveCannon;
-			for (int i = 0; i < 600 && (cannon.Target != target || !cannon.ArmedGlove); i++)
-			{
-				target.transform.position = shooter.transform.position + shooter.transform.forward * 4;
-				EngineHost.Frame();
-			}
+			Start(run, 3, 5.5f, ("GCC_glove", glove), ("Store_NitroPowerGlove", powerGlove ? 1 : 0));
 		}
 
 		// Keeps a car that far before (or behind) the player for 0.3 s, longer than the radar's
@@ -58,21 +20,6 @@ namespace Game.Tests
 		{
 			for (float end = Time.time + 0.3f; Time.time < end; EngineHost.Frame())
 				car.transform.position = PlayerCar().transform.position + PlayerCar().transform.forward * ahead;
-		}
-
-		static NitroGlove LaunchedGlove()
-		{
-			return EngineHost.SceneObjects.Select(o => o.GetComponent<NitroGlove>()).FirstOrDefault(g => g && g.IsLaunched);
-		}
-
-		// The player's punch: a tap on the punch button launches the armed glove at the locked
-		// target, and the glove's contact with it is reported.
-		static void Punch(CarInfo target)
-		{
-			LockOn(PlayerCar(), target);
-			Assert.True(Player.Tap("PunchBTN"));
-			EngineHost.Contact(LaunchedGlove().gameObject, target.gameObject);
-			EngineHost.Frame();
 		}
 
 		[Fact]
@@ -163,13 +110,21 @@ namespace Game.Tests
 				foreach (CarInfo other in AICars().Skip(1))
 					other.transform.position = new Vector3(0, 0.5f, -1000);
 				JumpAndLand(ai);
-				// Its steering target (the spawner's child that is no car) is put on a waypoint, and
-				// the car turns toward it.
+				// Its steering target (the spawner's child that is no car) moves from waypoint to
+				// waypoint, and the car drives to them, staying in the arena.
 				Transform target = Player.Find("PlayerSpawner").transform.Cast<Transform>().Single(t => !t.GetComponent<CarInfo>());
-				Assert.Contains(target.position, SceneManager.instance.WayPoints.Waypoints);
-				float side = ai.transform.InverseTransformPoint(target.position).x;
-				EngineHost.Wait(0.3f);
-				Assert.Equal(Mathf.Sign(side), Mathf.Sign(ai.transform.forward.x));
+				System.Collections.Generic.HashSet<Vector3> targets = new System.Collections.Generic.HashSet<Vector3>();
+				float nearest = float.MaxValue;
+				for (float end = Time.time + 15; Time.time < end; EngineHost.Frame())
+				{
+					Assert.Contains(target.position, SceneManager.instance.WayPoints.Waypoints);
+					targets.Add(target.position);
+					nearest = Mathf.Min(nearest, (target.position - ai.transform.position).magnitude);
+					Vector3 at = ai.transform.position - new Vector3(0, 0.5f, Scenes.ArenaZ);
+					Assert.True(Mathf.Max(Mathf.Abs(at.x), Mathf.Abs(at.z)) < Scenes.ArenaHalfSize && Mathf.Abs(at.y) < 1, "in the arena");
+				}
+				Assert.True(targets.Count >= 3);
+				Assert.True(nearest < 6);
 
 				for (int i = 0; i < 600 && !LaunchedGlove(); i++)
 				{
@@ -185,19 +140,10 @@ namespace Game.Tests
 			}
 		}
 
-		// A car falls off the arena; below 25 health (the fall damage) it is out, else it is
-		// respawned with that damage a second later.
-		static void Fall(CarInfo car)
-		{
-			EngineHost.Contact(Player.Find("ArenaFall"), car.gameObject);
-			EngineHost.Wait(1.1f);
-		}
-
 		// The damage a car dealt to other cars, as the match keeps it for MVP and the scoreboard.
 		static float DamageDealt(CarInfo car)
 		{
-			System.Collections.Generic.Dictionary<int, float> dealt = (System.Collections.Generic.Dictionary<int, float>)typeof(SceneManager)
-				.GetField("allDamageDealt", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SceneManager.instance);
+			System.Collections.Generic.Dictionary<int, float> dealt = Match<System.Collections.Generic.Dictionary<int, float>>("allDamageDealt");
 			float damage;
 			return dealt.TryGetValue(car.PlayerIndex, out damage) ? damage : 0;
 		}

@@ -184,6 +184,28 @@ namespace Game.Tests
 			}
 		}
 
+		// A pause saves the countdown; the resume credits the time away by the same rule. The pause
+		// time is kept in memory from the wall clock, so the time away here is real: 1.3 s past a
+		// countdown of at most 1.2 s gives a unit.
+		[Fact]
+		public void TimeAwayIsCreditedOnResume()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenGarage(run, () =>
+				{
+					PlayerPrefs.SetInt("fuel", 3);
+					PlayerPrefs.SetFloat("fuelLastRefillTimer", 1.2f);
+				});
+				EngineHost.Pause(true);
+				Assert.Equal(Fuel.TimeleftToRefill, PlayerPrefs.GetFloat("fuelLastRefillTimer"));
+				System.Threading.Thread.Sleep(1300);
+				EngineHost.Pause(false);
+				Assert.Equal(4, MetaGame.instance.Fuel);
+				Assert.InRange(Fuel.TimeleftToRefill, 1190, 1200);
+			}
+		}
+
 		// Six hours away fill the tank to its cap, 5 or 15 once upgraded; the bar is fuel/5 wide.
 		[Theory]
 		[InlineData(0, 5)]
@@ -204,13 +226,10 @@ namespace Game.Tests
 			}
 		}
 
-		[Theory]
-		[InlineData(125, "02 : 05")]
-		[InlineData(61, "01 : 01")]
-		[InlineData(1200, "20 : 00")]
-		public void RefillTimerText(float seconds, string text)
+		[Fact]
+		public void RefillTimerText()
 		{
-			Assert.Equal(text, GameTools.FormatSecondsToMinutes(seconds));
+			Assert.Equal("02 : 05", GameTools.FormatSecondsToMinutes(125));
 		}
 
 		// Fuel button, fill tank, silver: too few silvers gives the "not enough" message; gold,

@@ -1,4 +1,3 @@
-using System;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -7,16 +6,6 @@ namespace Game.Tests
 {
 	public class GarageTests
 	{
-		// A new launch that goes straight to the garage (scene 2) on the given saved preferences.
-		static void OpenGarage(GameRun run, Action savedPrefs = null)
-		{
-			Player.NewRun(run.PrefsFile);
-			if (savedPrefs != null)
-				savedPrefs();
-			EngineHost.Boot(2);
-			EngineHost.Frames(3);
-		}
-
 		static string GloveModel(GarageCar car)
 		{
 			return car.GetComponentInChildren<GC_GloveComponent>().ObservedObject.name;
@@ -27,7 +16,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				StationsTests.OpenGarage(run);
 				GarageCar car = GarageManager.instance.CurrentCar;
 				Assert.Equal(1, PlayerPrefs.GetInt("ApplicationPlayed"));
 				foreach (string part in new[] { "CarBody", "CarTexture", "Wheel", "Gloves", "Skids", "HiddenLights", "TCores" })
@@ -46,7 +35,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				StationsTests.OpenGarage(run, () =>
 				{
 					PlayerPrefs.SetInt("ApplicationPlayed", 1);
 					PlayerPrefs.SetInt("Owned_CarBody1", 1);
@@ -69,7 +58,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				StationsTests.OpenGarage(run, () =>
 				{
 					PlayerPrefs.SetFloat("stash_collectable_coins", 100);
 					PlayerPrefs.SetFloat("stash_collectable_diamonds", 7);
@@ -89,17 +78,16 @@ namespace Game.Tests
 			}
 		}
 
-		// MetaGame.ApplyStash: no factor credits face value; MVP and untouchable add up; untouchable
-		// alone starts from 0, not 1.
+		// MetaGame.ApplyStash (no factor, face value, is the test above): MVP and untouchable add up;
+		// untouchable alone starts from 0, not 1.
 		[Theory]
-		[InlineData(0f, 0f, 100)]
 		[InlineData(1.5f, 0.5f, 200)]
 		[InlineData(0f, 0.5f, 50)]
 		public void StashMultiplier(float mvp, float untouchable, int credited)
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				StationsTests.OpenGarage(run, () =>
 				{
 					PlayerPrefs.SetFloat("stash_collectable_coins", 100);
 					PlayerPrefs.SetFloat("stash_collectable_mvp", mvp);

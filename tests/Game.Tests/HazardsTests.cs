@@ -2,73 +2,24 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Race;
 
 namespace Game.Tests
 {
 	public class HazardsTests
 	{
-		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
-
-		// A race on a map (scene 3 to 6) past the first three races (no tutorial), run to GO.
-		void StartRace(GameRun run, int map)
-		{
-			Player.NewRun(run.PrefsFile);
-			EngineHost.Log = line => log.AppendLine(line);
-			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
-			EngineHost.Boot(map);
-			EngineHost.Wait(5.5f);
-		}
-
-		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
-
-		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
-
-		// A car jumps at the road's end and lands in the arena (see BattleTests).
-		static void JumpAndLand(CarInfo car)
-		{
-			EngineHost.Contact(Player.Find("DragJump"), car.gameObject);
-			EngineHost.Wait(1.1f);
-			car.transform.position = new Vector3(car.transform.position.x, 0.5f, Scenes.ArenaZ - 40);
-			EngineHost.Contact(Player.Find("ArenaRegion"), car.gameObject);
-			EngineHost.Frame();
-		}
-
-		static void LandAll()
-		{
-			foreach (CarInfo car in SceneManager.instance.AllCars.ToArray())
-				JumpAndLand(car);
-		}
-
-		static T Match<T>(string field)
-		{
-			return (T)typeof(SceneManager).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SceneManager.instance);
-		}
-
-		static T[] All<T>() where T : Component
-		{
-			return EngineHost.SceneObjects.Select(o => o.GetComponent<T>()).Where(c => c).ToArray();
-		}
-
-		// Runs frames until the condition holds (at most that much game time).
-		static void Until(System.Func<bool> done, float seconds)
-		{
-			for (float end = Time.time + seconds; !done() && Time.time < end; )
-				EngineHost.Frame();
-			Assert.True(done());
-		}
-
 		[Fact]
 		public void PunchedBarrelExplodesThreeSecondsLaterDamagingByDistance()
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 3);
+				Start(run);
 				CarInfo player = PlayerCar();
 				JumpAndLand(player);
 				GameObject barrel = Player.Find("Barrel");
 				EngineHost.Frame();
 				Assert.True(Player.Tap("PunchBTN"));
-				NitroGlove glove = All<NitroGlove>().First(g => g.IsLaunched);
+				NitroGlove glove = LaunchedGlove();
 				EngineHost.Contact(glove.gameObject, barrel);
 				EngineHost.Wait(2.8f);
 				Assert.True(barrel);
@@ -87,7 +38,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 3);
+				Start(run);
 				CarInfo player = PlayerCar();
 				JumpAndLand(player);
 				Assert.True(Player.Hold("PaddleBTN", 1));
@@ -108,13 +59,13 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 4);
+				Start(run, 4);
 				TempleGuardian guardian = Player.Find("TempleGuardian").GetComponent<TempleGuardian>();
 				CarInfo player = PlayerCar();
 				JumpAndLand(player);
 				EngineHost.Wait(3);
 				Assert.Equal(TempleGuardian.EGuardianState.Asleep, guardian.GuardianState);
-				foreach (CarInfo ai in SceneManager.instance.AllCars.Where(c => c.IsAICar).ToArray())
+				foreach (CarInfo ai in AICars())
 					JumpAndLand(ai);
 				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Jumping, 5);
 				// It lands 2 units from the player and 8 from a barrel.
@@ -136,7 +87,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 5);
+				Start(run, 5);
 				CarInfo player = PlayerCar();
 				JumpAndLand(player);
 				Until(() => All<CupcakeMissile>().Length > 0, 10);
@@ -155,8 +106,9 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 6);
-				LandAll();
+				Start(run, 6);
+				foreach (CarInfo car in SceneManager.instance.AllCars.ToArray())
+					JumpAndLand(car);
 				// The AI drives to the ledges' waypoints too, until they fall.
 				System.Collections.Generic.List<Vector3> waypoints = SceneManager.instance.WayPoints.Waypoints;
 				Assert.All(All<AIWayPoints>().SelectMany(p => p.Waypoints), p => Assert.Contains(p, waypoints));
@@ -180,16 +132,19 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 3);
+				Start(run);
 				CarInfo player = PlayerCar();
 				JumpAndLand(player);
 				player.transform.position = new Vector3(0, -30, Scenes.ArenaZ + 200);
 				EngineHost.Contact(Player.Find("ArenaFall"), player.gameObject);
 				EngineHost.Wait(1.1f);
 				Assert.Equal(75, player.Health);
-				Vector3 center = new Vector3(0, 1, Scenes.ArenaZ);
-				Assert.Equal(center.y, player.transform.position.y);
-				Assert.True((player.transform.position - center).magnitude <= 20);
+				// Put within 20 of the region's centre, 1 high, it comes down on the floor.
+				Assert.True(player.transform.position.y > 0.5f);
+				EngineHost.Wait(0.4f);
+				Vector3 at = player.transform.position;
+				Assert.Equal(0.5f, at.y);
+				Assert.True(new Vector2(at.x, at.z - Scenes.ArenaZ).magnitude <= 20);
 				NoException();
 			}
 		}
@@ -199,7 +154,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 3);
+				Start(run);
 				CarInfo player = PlayerCar();
 				JumpAndLand(player);
 				// An air drop within 45 s of the first landing: its marker shows where it lands.

@@ -2,43 +2,26 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Race;
 
 namespace Game.Tests
 {
 	public class MatchEndTests
 	{
-		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
-
-		// A race on map 1 past the first three races (no tutorial), launched before (the loading
-		// screen waits for a touch), with the player's body and glove tiers, the store's power
-		// glove and saved XP; it runs to GO.
-		void StartRace(GameRun run, int body = 0, int glove = 0, bool powerGlove = false, int xp = 0)
+		// A race on map 1, the app launched before (the loading screen then waits for a touch),
+		// with saved XP, the player's body and glove tiers, the tier of the other parts (paint,
+		// skid, hidden light) and the store's power glove.
+		static void StartRace(GameRun run, int body = 0, int glove = 0, bool powerGlove = false, int xp = 0, int parts = 0)
 		{
-			Player.NewRun(run.PrefsFile);
-			EngineHost.Log = line => log.AppendLine(line);
-			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
-			PlayerPrefs.SetInt("xp", xp);
-			PlayerPrefs.SetInt("First_Run", 0);
-			PlayerPrefs.SetInt("GCC_body", body);
-			PlayerPrefs.SetInt("GCC_glove", glove);
-			if (powerGlove)
-				EncryptedPlayerPrefs.SetInt("Store_NitroPowerGlove", 1);
-			EngineHost.Boot(3);
-			EngineHost.Wait(5.5f);
+			Start(run, 3, 5.5f, ("First_Run", 0), ("xp", xp), ("GCC_body", body), ("GCC_glove", glove), ("GCC_texture", parts),
+				("GCC_skid", parts), ("GCC_hiddenlight", parts), ("Store_NitroPowerGlove", powerGlove ? 1 : 0));
 		}
-
-		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
-
-		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
-
-		static CarInfo[] AICars() { return SceneManager.instance.AllCars.Where(c => c.IsAICar).ToArray(); }
 
 		// The player picks up a road coin, jumps ahead of every AI car and lands in the arena.
 		static void CoinJumpFirstAndLand()
 		{
 			CarInfo player = PlayerCar();
-			GameObject coin = EngineHost.SceneObjects.First(o => o.GetComponent<PickupItem>() && o.GetComponent<PickupItem>().Type == PickupItem.ItemType.SingleCoin);
-			EngineHost.Contact(coin, player.gameObject);
+			EngineHost.Contact(All<PickupItem>().First(p => p.Type == PickupItem.ItemType.SingleCoin).gameObject, player.gameObject);
 			foreach (CarInfo car in AICars())
 				car.transform.position = new Vector3(car.transform.position.x, car.transform.position.y, player.transform.position.z - 30);
 			EngineHost.Frame();
@@ -46,29 +29,6 @@ namespace Game.Tests
 			EngineHost.Wait(1.1f);
 			player.transform.position = new Vector3(0, 0.5f, Scenes.ArenaZ - 40);
 			EngineHost.Contact(Player.Find("ArenaRegion"), player.gameObject);
-			EngineHost.Frame();
-		}
-
-		// A car falls off the arena (25 damage; out after its fourth fall).
-		static void Fall(CarInfo car)
-		{
-			EngineHost.Contact(Player.Find("ArenaFall"), car.gameObject);
-			EngineHost.Wait(1.1f);
-		}
-
-		// The player's punch: the target is kept before the cannon until it locks it with a glove
-		// armed, the punch button is tapped and the glove's contact with the target reported.
-		static void Punch(CarInfo target)
-		{
-			Cannon cannon = PlayerCar().GloveCannon;
-			for (int i = 0; i < 600 && (cannon.Target != target || !cannon.ArmedGlove); i++)
-			{
-				target.transform.position = PlayerCar().transform.position + PlayerCar().transform.forward * 4;
-				EngineHost.Frame();
-			}
-			Assert.True(Player.Tap("PunchBTN"));
-			NitroGlove glove = EngineHost.SceneObjects.Select(o => o.GetComponent<NitroGlove>()).First(g => g && g.IsLaunched);
-			EngineHost.Contact(glove.gameObject, target.gameObject);
 			EngineHost.Frame();
 		}
 
@@ -82,17 +42,18 @@ namespace Game.Tests
 
 		static int Stat(string key) { return EncryptedPlayerPrefs.GetInt("statistics_" + key); }
 
-		// From 900 XP, body tier 3 and a tier-3 power glove (50 a punch): a road coin, first at the
-		// jump (+50 silvers), one AI falls out, the player wrecks the other three (300 damage, 3
-		// kills) unhit. MVP (300 ≥ 250) adds 1 silver and, on body tier 3, MakeItTurbo (100
-		// silvers); untouchable 5 golds. XP 51 (coins) + 50 (first in the arena) + 150 (damage)
+		// From 900 XP, body tier 3, the other parts at tier 3 and a tier-3 power glove (50 a
+		// punch): a road coin, first at the jump (+50 silvers), one AI falls out, the player wrecks
+		// the other three (300 damage, 3 kills) unhit. MVP (300 ≥ 250) adds 1 silver and, on body
+		// tier 3, MakeItTurbo (100 silvers); the win from first place with every part at tier 3,
+		// Deadeye (100 silvers); untouchable 5 golds. XP 51 (coins) + 50 (first in the arena) + 150 (damage)
 		// + 300 (kills) + 200 (last car standing): 1651, level 2.
 		[Fact]
 		public void WonMatchStashesItsRewardsShowsTheScoreboardAndTheGarageCreditsThem()
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run, 3, 3, true, 900);
+				StartRace(run, 3, 3, true, 900, 3);
 				CoinJumpFirstAndLand();
 				CarInfo[] ai = AICars();
 				for (int i = 0; i < 4; i++)
@@ -102,9 +63,10 @@ namespace Game.Tests
 					Punch(car);
 					Punch(car);
 				}
-				Assert.Equal(new[] { 152f, 5f }, new[] { Stash("coins"), Stash("diamonds") });
-				Assert.Equal(1, EncryptedPlayerPrefs.GetInt("stash_achievement_count"));
+				Assert.Equal(new[] { 252f, 5f }, new[] { Stash("coins"), Stash("diamonds") });
+				Assert.Equal(2, EncryptedPlayerPrefs.GetInt("stash_achievement_count"));
 				Assert.Equal(AchievementId.MakeItTurbo, EncryptedPlayerPrefs.GetInt("stash_achievements_index0"));
+				Assert.Equal(AchievementId.Deadeye, EncryptedPlayerPrefs.GetInt("stash_achievements_index1"));
 				Assert.Equal(1651, EncryptedPlayerPrefs.GetInt("xp"));
 				Assert.Equal(2, EncryptedPlayerPrefs.GetInt("level"));
 				Assert.Equal(new[] { 1, 3, 1, 1, 1, 51 }, new[] { "AIMatches", "Kills", "Wins", "MVP", "Untouchable", "CoinsCollected" }.Select(Stat));
@@ -139,7 +101,7 @@ namespace Game.Tests
 				Assert.Equal(2, Application.loadedLevel);
 				Assert.Equal(1000, MetaGame.instance.Silvers);
 				EngineHost.Wait(2);
-				Assert.Equal(1152, MetaGame.instance.Silvers);
+				Assert.Equal(1252, MetaGame.instance.Silvers);
 				Assert.Equal(5, MetaGame.instance.Golds);
 				Assert.Equal(0f, Stash("coins"));
 				EngineHost.Wait(1);
@@ -244,12 +206,11 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				StartRace(run);
-				GameObject coin = EngineHost.SceneObjects.First(o => o.GetComponent<PickupItem>() && o.GetComponent<PickupItem>().Type == PickupItem.ItemType.SingleCoin);
-				EngineHost.Contact(coin, PlayerCar().gameObject);
+				EngineHost.Contact(All<PickupItem>().First(p => p.Type == PickupItem.ItemType.SingleCoin).gameObject, PlayerCar().gameObject);
 				EngineHost.Quit();
 				Assert.Equal(new[] { 1, 0 }, new[] { "AIMatches", "CoinsCollected" }.Select(Stat));
 				Assert.Equal(0f, Stash("coins"));
-				Assert.Contains("GA event: Quit:DragRace:Map1", log.ToString());
+				Assert.Contains("GA event: Quit:DragRace:Map1", Log);
 				NoException();
 			}
 		}

@@ -2,34 +2,112 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Race;
 
 namespace Game.Tests
 {
-	public class RaceTests
+	// A race as the race, battle, hazards and match-end tests drive it, and what they read of it.
+	internal static class Race
 	{
-		// A race on map 1 (scene 3) with the player's saved parts, past its first three races (no
-		// tutorial pauses it); the cars are spawned once the first frames have run.
-		void StartRace(GameRun run, int body = 0, int glove = 0)
+		// What the game logged: no exception is expected.
+		static readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+
+		// A race on a map (scene 3 to 6) past the first three races (no tutorial pauses it), on
+		// the given saved preferences (e.g. the parts "GCC_glove"); it runs that much game time
+		// (to GO by default).
+		public static void Start(GameRun run, int map = 3, float seconds = 5.5f, params (string Key, int Value)[] prefs)
 		{
 			Player.NewRun(run.PrefsFile);
+			log.Clear();
 			EngineHost.Log = line => log.AppendLine(line);
 			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
-			PlayerPrefs.SetInt("GCC_body", body);
-			PlayerPrefs.SetInt("GCC_texture", 1);
-			PlayerPrefs.SetInt("GCC_glove", glove);
-			PlayerPrefs.SetInt("GCC_skid", 2);
-			EngineHost.Boot(3);
-			EngineHost.Frames(2);
+			foreach ((string key, int value) in prefs)
+				PlayerPrefs.SetInt(key, value);
+			EngineHost.Boot(map);
+			EngineHost.Wait(seconds);
 		}
 
-		// What the game logged: no exception is expected.
-		readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+		public static void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
 
-		void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
+		public static string Log { get { return log.ToString(); } }
+
+		public static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
+
+		public static CarInfo[] AICars() { return SceneManager.instance.AllCars.Where(c => c.IsAICar).ToArray(); }
+
+		public static T[] All<T>() where T : Component
+		{
+			return EngineHost.SceneObjects.Select(o => o.GetComponent<T>()).Where(c => c).ToArray();
+		}
+
+		// A match counter SceneManager keeps private (e.g. "statsData", "coinsCollected").
+		public static T Match<T>(string field)
+		{
+			return (T)typeof(SceneManager).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SceneManager.instance);
+		}
+
+		// A car jumps at the road's end and, once the battle phase is on (1 s later), lands in the
+		// arena: it is put where its flight ends, and its contact with the arena region reported.
+		public static void JumpAndLand(CarInfo car)
+		{
+			EngineHost.Contact(Player.Find("DragJump"), car.gameObject);
+			EngineHost.Wait(1.1f);
+			car.transform.position = new Vector3(car.transform.position.x, 0.5f, Scenes.ArenaZ - 40);
+			EngineHost.Contact(Player.Find("ArenaRegion"), car.gameObject);
+			EngineHost.Frame();
+		}
+
+		// A car falls off the arena: below 25 health (the fall damage) it is out, else it is
+		// respawned with that damage a second later.
+		public static void Fall(CarInfo car)
+		{
+			EngineHost.Contact(Player.Find("ArenaFall"), car.gameObject);
+			EngineHost.Wait(1.1f);
+		}
+
+		// Keeps the target 4 units before the shooter until the shooter's cannon has locked it and
+		// armed a glove.
+		public static void LockOn(CarInfo shooter, CarInfo target)
+		{
+			Cannon cannon = shooter.GloveCannon;
+			for (int i = 0; i < 600 && (cannon.Target != target || !cannon.ArmedGlove); i++)
+			{
+				target.transform.position = shooter.transform.position + shooter.transform.forward * 4;
+				EngineHost.Frame();
+			}
+		}
+
+		public static NitroGlove LaunchedGlove() { return All<NitroGlove>().FirstOrDefault(g => g.IsLaunched); }
+
+		// The player's punch: a tap on the punch button launches the armed glove at the locked
+		// target, and the glove's contact with it is reported.
+		public static void Punch(CarInfo target)
+		{
+			LockOn(PlayerCar(), target);
+			Assert.True(Player.Tap("PunchBTN"));
+			EngineHost.Contact(LaunchedGlove().gameObject, target.gameObject);
+			EngineHost.Frame();
+		}
+
+		// Runs frames until the condition holds (at most that much game time).
+		public static void Until(System.Func<bool> done, float seconds)
+		{
+			for (float end = Time.time + seconds; !done() && Time.time < end; )
+				EngineHost.Frame();
+			Assert.True(done());
+		}
+	}
+
+	public class RaceTests
+	{
+		// A race on map 1 with the player's saved parts; the cars are spawned once the first frames
+		// have run.
+		static void StartRace(GameRun run, int body = 0, int glove = 0)
+		{
+			Start(run, 3, 0.03f, ("GCC_body", body), ("GCC_texture", 1), ("GCC_glove", glove), ("GCC_skid", 2), ("GCC_hiddenlight", 3));
+		}
 
 		static CarInfo[] Cars() { return SceneManager.instance.AllCars.ToArray(); }
-
-		static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
 
 		static CarInfo AIInLane(int lane)
 		{
@@ -39,7 +117,7 @@ namespace Game.Tests
 
 		static GameObject Spawned<T>(System.Func<T, bool> which) where T : Component
 		{
-			return EngineHost.SceneObjects.Select(o => o.GetComponent<T>()).First(c => c != null && which(c)).gameObject;
+			return All<T>().First(which).gameObject;
 		}
 
 		static string Text(string name) { return Player.Find(name).GetComponent<tk2dTextMesh>().text; }
@@ -56,6 +134,7 @@ namespace Game.Tests
 				Assert.Equal(2, player.GloveCannon.GloveTier);
 				Assert.Equal("InGameGlove2", player.GloveCannon.GloveTemplate.name);
 				Assert.Equal("InGameSkid2", player.GetComponentInChildren<Wheel>().skidSmokePrefab.name);
+				Assert.Equal("InGameHiddenLight3(Clone)", player.GetComponentInChildren<C_HiddenLightComponent>().Observed.name);
 				DragRoad road = SceneManager.instance.DragRoad;
 				Assert.Equal(road.IndexToLane(2), player.transform.position.x, 3);
 				Assert.Equal(5, Cars().Length);
@@ -70,10 +149,12 @@ namespace Game.Tests
 				Assert.Equal(garage.Skids.Prefabs.Length, parts.Skids.Prefabs.Length);
 				Assert.Equal(garage.HiddenLights.Prefabs.Length, parts.HiddenLights.Prefabs.Length);
 
-				// GO after the countdown: the held paddle drives the player's car up the road.
+				// GO after the countdown: the held paddle drives the player's car up the road, and
+				// the AI cars speed up at full throttle too (15 a second).
 				EngineHost.Wait(5.5f);
 				Assert.True(Player.Hold("PaddleBTN", 2));
 				Assert.True(player.transform.position.z > Scenes.StartZ + 20);
+				Assert.All(AICars(), c => Assert.True(c.GetComponent<CarController>().CurrentSpeed > 30));
 				NoException();
 			}
 		}

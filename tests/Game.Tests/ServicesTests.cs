@@ -115,7 +115,7 @@ namespace Game.Tests
 		}
 
 		// Signed in at boot, Play Games gets the XP again on entering the garage; the poster's
-		// button opens its leaderboard.
+		// button opens its leaderboard. The garage's analytics events are logged with their values.
 		[Fact]
 		public void PlayGamesGetsTheXpOnEnteringTheGarage()
 		{
@@ -128,6 +128,7 @@ namespace Game.Tests
 				TapAndWait("LeaderboardHotspot", 1);
 				TapAndWait("GPGS_Leaderboard", 0.1f);
 				Assert.Contains("Social: leaderboard UI", log.ToString());
+				Assert.Contains("GA event: Player:Info:SilverCoins 1000", log.ToString());
 			}
 		}
 	}

@@ -167,22 +167,27 @@ namespace Game.Tests
 			}
 		}
 
+		// In a race the player's engine (body 1, the Beast) loops the Beast's rev clip at its lowest
+		// pitch, and the pitch climbs as the paddle speeds the car up.
 		[Fact]
-		public void RevDataFollowsTheCarCategory()
+		public void EnginePitchFollowsTheCarsRevData()
 		{
 			using (GameRun run = new GameRun())
 			{
-				SoundRun(run);
-				SoundPlayer engine = Effect("Body", SoundData.Catagory_Sound.CatagoryEnum.Cars);
-				engine.CarsCatagory = SoundData.Catagory_Cars.CatagoryEnum.BeastIdle;
-				SoundData.Catagory_Cars.RevSoundData rev = SoundData.instance.GetRevData(engine);
-				Assert.Same(SoundData.instance.Sound.Cars.BeastRev, rev);
-				Assert.True(rev.MinSpeedPitch < rev.MaxSpeedPitch);
-				Assert.Equal(1f, SoundData.instance.Sound.Cars.RevvingCurve.Evaluate(1));
+				Player.NewRun(run.PrefsFile);
+				PlayerPrefs.SetInt("Garage_CompletedRace", 3);
+				PlayerPrefs.SetInt("GCC_body", 1);
+				EngineHost.Boot(3);
+				EngineHost.Frames(2);
+				SoundData.Catagory_Cars.RevSoundData beast = SoundData.instance.Sound.Cars.BeastRev;
+				AudioSource engine = SceneManager.instance.PlayerCar.GetComponentInChildren<C_BodyComponent>().audio;
+				Assert.Same(beast.Clip, engine.clip);
+				Assert.True(engine.loop);
+				Assert.Equal(beast.MinSpeedPitch, engine.pitch, 3);
 
-				engine.Play(false);
-				Assert.Same(rev.Clip, engine.audio.clip);
-				Assert.True(engine.audio.loop);
+				EngineHost.Wait(5.5f);
+				Assert.True(Player.Hold("PaddleBTN", 2));
+				Assert.InRange(engine.pitch, beast.MinSpeedPitch + 0.2f, beast.MaxSpeedPitch);
 			}
 		}
 
