@@ -41,12 +41,7 @@ namespace Example
 			CarCustomization_TiersWindow tiers = (CarCustomization_TiersWindow)customization.CustomizationWindows[1];
 			tiers.ItemPerfab = (GameObject)EngineHost.FindAsset("TierItem", typeof(GameObject));
 			tiers.CellOffset = 0.5f;
-			SoundPlayer sound = customization.gameObject.AddComponent<SoundPlayer>();
-			sound.Channel = SoundChannel.Sound;
-			sound.RootCatagory = SoundData.CatagoryEnum.Sound;
-			sound.SoundCatagory = SoundData.Catagory_Sound.CatagoryEnum.Garage;
-			sound.GarageCatagory = SoundData.Catagory_Garage.CatagoryEnum.InstallingNewPart;
-			sound.audio.playOnAwake = false;
+			Sound(customization.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Garage).GarageCatagory = SoundData.Catagory_Garage.CatagoryEnum.InstallingNewPart;
 		}
 
 		static void StagePath(string name, params Vector3[] nodes)

@@ -15,12 +15,7 @@ namespace Example
 			door.CameraRelocator = relocator;
 			door.RightGarageDoor = Add<Animation>("RightDoor", door.gameObject);
 			door.LeftGarageDoor = Add<Animation>("LeftDoor", door.gameObject);
-			SoundPlayer sound = door.gameObject.AddComponent<SoundPlayer>();
-			sound.Channel = SoundChannel.Sound;
-			sound.RootCatagory = SoundData.CatagoryEnum.Sound;
-			sound.SoundCatagory = SoundData.Catagory_Sound.CatagoryEnum.Garage;
-			sound.GarageCatagory = SoundData.Catagory_Garage.CatagoryEnum.GarageDoorOpen;
-			sound.audio.playOnAwake = false;
+			Sound(door.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Garage).GarageCatagory = SoundData.Catagory_Garage.CatagoryEnum.GarageDoorOpen;
 			iTweenPath path = door.gameObject.AddComponent<iTweenPath>();
 			path.pathName = "GoToRacePath";
 			path.localNodes.AddRange(new[] { new Vector3(0, 0.2f, 5), new Vector3(0, -0.5f, 0), new Vector3(0, -0.5f, -6) });

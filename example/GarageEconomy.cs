@@ -42,7 +42,7 @@ namespace Example
 		{
 			T counter = Add<T>(name, Obj(name + "Icon", ui));
 			Add<tk2dTextMesh>("Count", counter.gameObject);
-			Sound(counter.gameObject, SoundData.Catagory_Sound.CatagoryEnum.EssentialSFX).audio.playOnAwake = false;
+			Sound(counter.gameObject, SoundData.Catagory_Sound.CatagoryEnum.EssentialSFX);
 			return counter.transform;
 		}
 	}

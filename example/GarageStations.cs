@@ -15,10 +15,7 @@ namespace Example
 			GameObject cameraGroup = EngineHost.Find("CameraGroup");
 			cameraGroup.transform.rotation = Quaternion.Euler(-45, 0, 0);
 			Camera.main.transform.rotation = Quaternion.Euler(45, 180, 0);
-			SoundPlayer cameraSound = Camera.main.gameObject.AddComponent<SoundPlayer>();
-			cameraSound.Channel = SoundChannel.Sound;
-			cameraSound.RootCatagory = SoundData.CatagoryEnum.Sound;
-			cameraSound.audio.playOnAwake = false;
+			Camera.main.gameObject.AddComponent<SoundPlayer>().Channel = SoundChannel.Sound;
 
 			CameraRelocator relocator = Add<CameraRelocator>("CameraRelocator");
 			garage.CameraRelocator = relocator;

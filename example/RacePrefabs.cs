@@ -141,14 +141,5 @@ namespace Example
 			Obj("Flare", mine).AddComponent<LensFlare>();
 			Sound(mine, SoundData.Catagory_Sound.CatagoryEnum.Derby).DerbyCatagory = SoundData.Catagory_Derby.CatagoryEnum.MineTicking;
 		}
-
-		// A sound effect player of that category (its clip picked by the caller's sub-category).
-		static SoundPlayer Sound(GameObject owner, SoundData.Catagory_Sound.CatagoryEnum category)
-		{
-			SoundPlayer player = owner.AddComponent<SoundPlayer>();
-			player.Channel = SoundChannel.Sound;
-			player.SoundCatagory = category;
-			return player;
-		}
 	}
 }

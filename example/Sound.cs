@@ -40,12 +40,7 @@ namespace Example
 			AudioClips();
 			SoundManager manager = Add<SoundManager>("SoundManager");
 			CommonUISoundEffects ui = Add<CommonUISoundEffects>("CommonUISoundEffects");
-			SoundPlayer player = ui.gameObject.AddComponent<SoundPlayer>();
-			player.Channel = SoundChannel.Sound;
-			player.RootCatagory = SoundData.CatagoryEnum.Sound;
-			player.SoundCatagory = SoundData.Catagory_Sound.CatagoryEnum.EssentialSFX;
-			player.EssentialSFXCatagory = SoundData.Catagory_EssentialSFX.CatagoryEnum.SingleTap;
-			player.audio.playOnAwake = false;
+			Sound(ui.gameObject, SoundData.Catagory_Sound.CatagoryEnum.EssentialSFX).EssentialSFXCatagory = SoundData.Catagory_EssentialSFX.CatagoryEnum.SingleTap;
 			if (music != SoundData.Catagory_Music.CatagoryEnum.none)
 				AddMusic("Music", music, MusicPlayer.LoopType.LastTrack, true);
 			return manager;
@@ -63,8 +58,16 @@ namespace Example
 			NoSoundCatagory(music);
 			Set(music, "playAutomatically", playAutomatically);
 			Set(music, "oneShot", false);
-			music.audio.playOnAwake = false;
 			return music;
+		}
+
+		// A sound effect player of that category (its clip picked by the caller's sub-category).
+		static SoundPlayer Sound(GameObject owner, SoundData.Catagory_Sound.CatagoryEnum category)
+		{
+			SoundPlayer player = owner.AddComponent<SoundPlayer>();
+			player.Channel = SoundChannel.Sound;
+			player.SoundCatagory = category;
+			return player;
 		}
 
 		// The sub-categories SoundPlayer.OnValidate sets to none when a player has no sound category.

@@ -3,6 +3,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
@@ -39,7 +40,7 @@ namespace Game.Tests
 				achievements.Save();
 				Assert.Contains("Social: achievement gpgs_jetpack_1 progress 100", log);
 
-				StationsTests.OpenGarage(run);
+				run.OpenGarage();
 				EngineHost.Wait(2.5f);
 				Assert.Equal(1100, MetaGame.instance.Silvers);
 				Assert.Empty(Banners());
@@ -95,7 +96,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					// Entry 0 is JetPack tier 0 (the keys read 0 when missing).
 					PlayerPrefs.SetInt("stash_achievement_count", 2);
@@ -122,9 +123,9 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () => PlayerPrefs.SetFloat("achievement_P_0", 20));
-				StationsTests.TapAndWait("PerformanceHotspot");
-				StationsTests.TapAndWait("ChallengesHotspot");
+				run.OpenGarage(() => PlayerPrefs.SetFloat("achievement_P_0", 20));
+				TapAndWait("PerformanceHotspot");
+				TapAndWait("ChallengesHotspot");
 				AchievementsMenuLayout poster = Player.Find("AchievementsPoster").GetComponent<AchievementsMenuLayout>();
 				Assert.True(poster.gameObject.activeSelf);
 				Assert.Equal("Achievements", poster.PosterTitle.text);

@@ -2,6 +2,7 @@ using System;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
@@ -11,29 +12,14 @@ namespace Game.Tests
 		// tap on the car hotspot.
 		static void AtCarStation(GameRun run, Action savedPrefs = null)
 		{
-			StationsTests.OpenGarage(run, () =>
+			run.OpenGarage(() =>
 			{
 				PlayerPrefs.SetInt("ApplicationPlayed", 1);
 				if (savedPrefs != null)
 					savedPrefs();
 			});
-			StationsTests.TapAndWait("CarHotspot");
+			TapAndWait("CarHotspot");
 			Assert.Equal(CameraLocations.Car, GarageManager.instance.CurrentLocation);
-		}
-
-		static void Tap(string name)
-		{
-			Assert.True(Player.Tap(name), "tap " + name);
-		}
-
-		static bool Shown(string name)
-		{
-			return Player.Find(name).activeInHierarchy;
-		}
-
-		static tk2dTextMesh Text(string name)
-		{
-			return Player.Find(name).GetComponent<tk2dTextMesh>();
 		}
 
 		static string Glove()
@@ -65,14 +51,14 @@ namespace Game.Tests
 
 				Tap("CarCell(Clone)#3");
 				Assert.True(Shown("CarCell(Clone)#3/LevelStar"));
-				Assert.Equal("8", Text("CarCell(Clone)#3/LevelStar/LevelText").text);
+				Assert.Equal("8", Text("CarCell(Clone)#3/LevelStar/LevelText"));
 				Assert.All(GarageManager.instance.CarCustomizationManager.CustomizationWindows, w => Assert.False(w.gameObject.activeSelf));
 
 				EngineHost.Wait(0.6f);
 				Tap("CarCell(Clone)#2");
 				Assert.True(Shown("BuyCurrency"));
-				Assert.Equal("10000", Text("BuyCurrency/SilverButton/PriceText").text);
-				Assert.Equal("100", Text("BuyCurrency/GoldButton/PriceText").text);
+				Assert.Equal("10000", Text("BuyCurrency/SilverButton/PriceText"));
+				Assert.Equal("100", Text("BuyCurrency/GoldButton/PriceText"));
 				Assert.Equal(2, GarageManager.instance.CurrentCar.Body.Type);
 				Assert.Equal(1, PlayerPrefs.GetInt("GCC_body"));
 			}
@@ -86,7 +72,7 @@ namespace Game.Tests
 				AtCarStation(run);
 				Tap("CarCell(Clone)#2");
 				EngineHost.Wait(0.6f);
-				StationsTests.TapAndWait("BackButton");
+				TapAndWait("BackButton");
 				Assert.Equal(CameraLocations.Default, GarageManager.instance.CurrentLocation);
 				Assert.Equal("GarageCar0(Clone)", GarageManager.instance.CurrentCar.name);
 				Assert.Null(Player.Find("GarageCar2(Clone)"));
@@ -108,12 +94,12 @@ namespace Game.Tests
 					PlayerPrefs.SetInt("diamonds", 55);
 				});
 				Tap("CarCell(Clone)#1");
-				Assert.Equal(Color.red, Text("BuyCurrency/SilverButton/PriceText").color);
-				Assert.Equal(Color.green, Text("BuyCurrency/GoldButton/PriceText").color);
+				Assert.Equal(Color.red, TextMesh("BuyCurrency/SilverButton/PriceText").color);
+				Assert.Equal(Color.green, TextMesh("BuyCurrency/GoldButton/PriceText").color);
 				Tap("BuyCurrency/SilverButton/CurrencyIcon");
 				Assert.False(Shown("BuyConfirmation"));
 				Tap("BuyCurrency/GoldButton/CurrencyIcon");
-				Assert.Equal("50", Text("BuyConfirmation/price").text);
+				Assert.Equal("50", Text("BuyConfirmation/price"));
 				Tap("BuyConfirmation/ConfirmBuyButton");
 
 				Assert.Equal(5, PlayerPrefs.GetInt("diamonds"));
@@ -129,7 +115,7 @@ namespace Game.Tests
 
 				Tap("CustomizationItem(Clone)#1");
 				Assert.True(Shown("TiersWindow"));
-				StationsTests.TapAndWait("BackButton", 0.1f);
+				TapAndWait("BackButton", 0.1f);
 				Assert.True(Shown("MainMenu"));
 				Assert.Equal(CameraLocations.Car, GarageManager.instance.CurrentLocation);
 			}
@@ -205,14 +191,14 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				AtCarStation(run, () => PlayerPrefs.SetInt("Owned_Gloves1", 1));
-				Assert.Equal("Glove", Text("CustomizationItem(Clone)#1/Title").text);
+				Assert.Equal("Glove", Text("CustomizationItem(Clone)#1/Title"));
 				Tap("CustomizationItem(Clone)#1");
-				Assert.Equal("Glove", Text("TiersWindow/ScrollAreaTitle").text);
+				Assert.Equal("Glove", Text("TiersWindow/ScrollAreaTitle"));
 				Assert.Null(Player.Find("TierItem(Clone)#4"));
 				string[] names = { "Basic", "Advanced", "Pro", "Elite" };
 				for (int i = 0; i < 4; i++)
 				{
-					Assert.Equal(names[i], Text("TierItem(Clone)#" + i + "/title").text);
+					Assert.Equal(names[i], Text("TierItem(Clone)#" + i + "/title"));
 					Assert.Equal(i == 0, Shown("TierItem(Clone)#" + i + "/highlight"));
 					Assert.Equal(i >= 2, Shown("TierItem(Clone)#" + i + "/BuyIcon"));
 				}
@@ -236,8 +222,8 @@ namespace Game.Tests
 				Tap("CustomizationItem(Clone)#1");
 				Tap("TierItem(Clone)#1/BuyIcon");
 				Assert.Equal("Glove1(Clone)", Glove());
-				Assert.Equal("1000", Text("BuyCurrency/SilverButton/PriceText").text);
-				Assert.Equal("10", Text("BuyCurrency/GoldButton/PriceText").text);
+				Assert.Equal("1000", Text("BuyCurrency/SilverButton/PriceText"));
+				Assert.Equal("10", Text("BuyCurrency/GoldButton/PriceText"));
 				Tap("BuyCurrency/SilverButton/CurrencyIcon");
 				Tap("BuyConfirmation/ConfirmBuyButton");
 
@@ -260,9 +246,9 @@ namespace Game.Tests
 				AtCarStation(run);
 				Tap("CustomizationItem(Clone)#1");
 				Tap("TierItem(Clone)#2/title");
-				StationsTests.TapAndWait("BackButton", 0.1f);
+				TapAndWait("BackButton", 0.1f);
 				Assert.True(Shown("MainMenu"));
-				StationsTests.TapAndWait("BackButton");
+				TapAndWait("BackButton");
 				Assert.Equal(CameraLocations.Default, GarageManager.instance.CurrentLocation);
 				Assert.Equal(0, GarageManager.instance.CurrentCar.Glove.Type);
 				Assert.Equal("Glove0(Clone)", Glove());

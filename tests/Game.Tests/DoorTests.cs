@@ -1,16 +1,12 @@
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
 	public class DoorTests
 	{
-		static string Text(string name)
-		{
-			return Player.Find(name).GetComponent<tk2dTextMesh>().text;
-		}
-
 		// From the launch: the door, the first map, OK; one fuel is spent and the loading screen
 		// hands over to the map's scene.
 		[Fact]
@@ -18,20 +14,15 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				Player.NewRun(run.PrefsFile);
-				PlayerPrefs.SetInt("Tutorial_HasSkipped", 1);
-				Player.Start();
-				EngineHost.Wait(1);
-				Player.Tap("EnglishBTN");
-				EngineHost.Frames(3);
-				StationsTests.TapAndWait("DoorHotspot");
-				StationsTests.TapAndWait("Map1", 0);
+				run.LaunchToGarage();
+				TapAndWait("DoorHotspot");
+				TapAndWait("Map1", 0);
 				Assert.Equal(3, ScenesComunicator.DestinationSceneIndex);
 				Assert.True(GarageManager.instance.IsRaceConfirmationOpened);
 				Assert.Equal("Start the race? It uses one fuel.", Text("RaceConfirmationWindow/MessegeText"));
 				Assert.True(Player.Find("MapSelector/FuelIcon").activeSelf);
 
-				StationsTests.TapAndWait("RaceConfirmationWindow/OkButton", 0);
+				TapAndWait("RaceConfirmationWindow/OkButton", 0);
 				Assert.Equal(4, PlayerPrefs.GetInt("fuel"));
 				for (int frame = 0; frame < 200 && Application.loadedLevel == 2; frame++)
 					EngineHost.Frame();
@@ -47,12 +38,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run);
-				StationsTests.TapAndWait("DoorHotspot");
-				StationsTests.TapAndWait("BackButton");
-				StationsTests.TapAndWait("DoorHotspot");
-				StationsTests.TapAndWait("Map1", 0);
-				StationsTests.TapAndWait("RaceConfirmationWindow/OkButton", 0.5f);
+				run.OpenGarage();
+				TapAndWait("DoorHotspot");
+				TapAndWait("BackButton");
+				TapAndWait("DoorHotspot");
+				TapAndWait("Map1", 0);
+				TapAndWait("RaceConfirmationWindow/OkButton", 0.5f);
 				Assert.Equal(4, MetaGame.instance.Fuel);
 			}
 		}
@@ -62,12 +53,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("Store_NitroInfiniteFuel", 1));
-				StationsTests.TapAndWait("DoorHotspot");
-				StationsTests.TapAndWait("Map1", 0);
+				run.OpenGarage(() => PlayerPrefs.SetInt("Store_NitroInfiniteFuel", 1));
+				TapAndWait("DoorHotspot");
+				TapAndWait("Map1", 0);
 				Assert.Equal("Start the race? Your fuel is unlimited.", Text("RaceConfirmationWindow/MessegeText"));
 				Assert.False(Player.Find("MapSelector/FuelIcon").activeSelf);
-				StationsTests.TapAndWait("RaceConfirmationWindow/OkButton", 0);
+				TapAndWait("RaceConfirmationWindow/OkButton", 0);
 				Assert.Equal(5, MetaGame.instance.Fuel);
 			}
 		}
@@ -77,8 +68,8 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("fuel", 0));
-				StationsTests.TapAndWait("DoorHotspot");
+				run.OpenGarage(() => PlayerPrefs.SetInt("fuel", 0));
+				TapAndWait("DoorHotspot");
 				Assert.True(GarageManager.instance.IsBuyFuelWindowOpened);
 				Assert.Equal(CameraLocations.Default, GarageManager.instance.CurrentLocation);
 				Assert.False(Player.Find("Map1").activeSelf);
@@ -90,18 +81,18 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("diamonds", 5));
-				StationsTests.TapAndWait("DoorHotspot");
+				run.OpenGarage(() => PlayerPrefs.SetInt("diamonds", 5));
+				TapAndWait("DoorHotspot");
 				Assert.True(Player.Find("Map2/Sprite/GoldIcon").activeSelf);
-				StationsTests.TapAndWait("Map2", 0);
+				TapAndWait("Map2", 0);
 				Assert.Equal("Unlock this map with gold?", Text("MessegeWindow/MessegeText"));
 				Assert.Equal("- 1", Text("MessegeWindow/GoldAmount"));
 
-				StationsTests.TapAndWait("MessegeWindow/YesButton", 0);
+				TapAndWait("MessegeWindow/YesButton", 0);
 				Assert.Equal(4, MetaGame.instance.Golds);
 				Assert.Equal(1, PlayerPrefs.GetInt("mapunlocked1"));
 				Assert.False(Player.Find("Map2/Sprite/GoldIcon").activeSelf);
-				StationsTests.TapAndWait("Map2", 0);
+				TapAndWait("Map2", 0);
 				Assert.Equal(4, ScenesComunicator.DestinationSceneIndex);
 				Assert.True(GarageManager.instance.IsRaceConfirmationOpened);
 			}
@@ -112,12 +103,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("diamonds", 2));
-				StationsTests.TapAndWait("DoorHotspot");
-				StationsTests.TapAndWait("Map3", 0);
+				run.OpenGarage(() => PlayerPrefs.SetInt("diamonds", 2));
+				TapAndWait("DoorHotspot");
+				TapAndWait("Map3", 0);
 				Assert.Equal("Not enough gold to unlock this map.", Text("MessegeWindow/MessegeText"));
 				Assert.False(Player.Find("MessegeWindow/YesButton").activeSelf);
-				StationsTests.TapAndWait("MessegeWindow/OkButton", 0);
+				TapAndWait("MessegeWindow/OkButton", 0);
 				Assert.Equal(2, MetaGame.instance.Golds);
 				Assert.Equal(0, PlayerPrefs.GetInt("mapunlocked2"));
 				Assert.False(GarageManager.instance.IsRaceConfirmationOpened);
@@ -131,7 +122,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () => PlayerPrefs.SetInt("level", 3));
+				run.OpenGarage(() => PlayerPrefs.SetInt("level", 3));
 				Assert.Equal(1, PlayerPrefs.GetInt("mapunlocked1"));
 				Assert.Equal(0, PlayerPrefs.GetInt("mapunlocked2"));
 				Assert.False(Player.Find("Map2/Sprite/GoldIcon").activeSelf);

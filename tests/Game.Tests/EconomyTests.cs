@@ -2,6 +2,7 @@ using System;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
@@ -9,42 +10,9 @@ namespace Game.Tests
 	// given as saved timestamps, as the game keeps them in local time text.
 	public class EconomyTests
 	{
-		// A new launch into the garage of a player past the tutorial, on the given saved
-		// preferences; through the loading screen (whose PlatformInitializer readies the ads) or
-		// straight to scene 2.
-		static void OpenGarage(GameRun run, Action savedPrefs = null, bool throughLoading = false)
-		{
-			Player.NewRun(run.PrefsFile);
-			PlayerPrefs.SetInt("Tutorial_HasSkipped", 1);
-			if (savedPrefs != null)
-				savedPrefs();
-			EngineHost.Boot(throughLoading ? 0 : 2);
-			if (throughLoading)
-			{
-				EngineHost.Wait(1);
-				Player.Tap("EnglishBTN");
-			}
-			EngineHost.Frames(3);
-		}
-
 		static string Ago(double seconds)
 		{
 			return DateTime.Now.AddSeconds(-seconds).ToString();
-		}
-
-		static void Tap(string name)
-		{
-			Assert.True(Player.Tap(name), "tap " + name);
-		}
-
-		static string Text(string name)
-		{
-			return Player.Find(name).GetComponent<tk2dTextMesh>().text;
-		}
-
-		static bool Shown(string name)
-		{
-			return Player.Find(name).activeInHierarchy;
 		}
 
 		// Issue 14 ---------------------------------------------------------------------------
@@ -85,7 +53,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("xp", 980);
 					PlayerPrefs.SetFloat("stash_collectable_xp", 40);
@@ -104,7 +72,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("diamonds", 4);
 					PlayerPrefs.SetFloat("stash_collectable_coins", 100);
@@ -127,7 +95,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => GameInfo.Instance.ShowBuildVersion = GameInfo.Instance.ShowFPS = on);
+				run.OpenGarage(() => GameInfo.Instance.ShowBuildVersion = GameInfo.Instance.ShowFPS = on);
 				EngineHost.Wait(1);
 				Assert.Equal(on, Shown("BuildName"));
 				Assert.Equal(on, Shown("FPS"));
@@ -148,7 +116,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 3);
 					PlayerPrefs.SetFloat("fuelLastRefillTimer", 2);
@@ -173,7 +141,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 2);
 					PlayerPrefs.SetFloat("fuelLastRefillTimer", 600);
@@ -192,7 +160,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 3);
 					PlayerPrefs.SetFloat("fuelLastRefillTimer", 1.2f);
@@ -214,7 +182,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 2);
 					PlayerPrefs.SetInt("Fuel_FuelUpgraded", upgraded);
@@ -239,7 +207,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 1);
 					PlayerPrefs.SetInt("coins", 150);
@@ -266,7 +234,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => PlayerPrefs.SetInt("fuel", 1), true);
+				run.LaunchToGarage(() => PlayerPrefs.SetInt("fuel", 1));
 				Tap("FuelButton");
 				Tap("BuyFuelWindow/FreebiesButton");
 				Assert.Equal("Watch a video to fill the tank?", Text("MessegeWindow/MessegeText"));
@@ -281,7 +249,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 3);
 					PlayerPrefs.SetInt("Store_NitroInfiniteFuel", 1);
@@ -305,7 +273,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => PlayerPrefs.SetInt("fuel", 1));
+				run.OpenGarage(() => PlayerPrefs.SetInt("fuel", 1));
 				Tap("FuelButton");
 				Tap("FillTankButton");
 				EngineHost.PressKey(KeyCode.Escape);
@@ -328,7 +296,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => PlayerPrefs.SetString("DailyBonusTime", Ago(25 * 3600)));
+				run.OpenGarage(() => PlayerPrefs.SetString("DailyBonusTime", Ago(25 * 3600)));
 				DailyReward reward = GarageManager.instance.DailyReward;
 				EngineHost.Wait(0.6f);
 				Assert.True(reward.Window.activeSelf);
@@ -353,7 +321,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => PlayerPrefs.SetString("DailyBonusTime", Ago(23 * 3600)));
+				run.OpenGarage(() => PlayerPrefs.SetString("DailyBonusTime", Ago(23 * 3600)));
 				EngineHost.Wait(1);
 				Assert.False(GarageManager.instance.DailyReward.Window.activeSelf);
 			}
@@ -373,7 +341,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, null, true);
+				run.LaunchToGarage();
 				WatchVideoItem item = OpenFreebies();
 				Assert.Equal("Watch a video for 1 gold", item.TimerText.text);
 				Assert.True(item.Button.SimulateTap());
@@ -393,12 +361,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.LaunchToGarage(() =>
 				{
 					PlayerPrefs.SetInt("Store_NitroWatchVideo", 1);
 					PlayerPrefs.SetFloat("RemainingTimeToUnlockReward", 7205);
 					PlayerPrefs.SetString("lastSavedViewTimestamp", Ago(7200));
-				}, true);
+				});
 				WatchVideoItem item = OpenFreebies();
 				Assert.StartsWith("00:00:0", item.TimerText.text);
 				Assert.False(item.Button.collider.enabled);
@@ -415,7 +383,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => GameInfo.Instance.UseKeyboard = true);
+				run.OpenGarage(() => GameInfo.Instance.UseKeyboard = true);
 				EngineHost.PressKey(KeyCode.F);
 				EngineHost.Wait(1);
 				Assert.Equal(0, MetaGame.instance.Golds);

@@ -1,6 +1,7 @@
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
@@ -16,7 +17,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run);
+				run.OpenGarage();
 				GarageCar car = GarageManager.instance.CurrentCar;
 				Assert.Equal(1, PlayerPrefs.GetInt("ApplicationPlayed"));
 				foreach (string part in new[] { "CarBody", "CarTexture", "Wheel", "Gloves", "Skids", "HiddenLights", "TCores" })
@@ -35,7 +36,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("ApplicationPlayed", 1);
 					PlayerPrefs.SetInt("Owned_CarBody1", 1);
@@ -58,7 +59,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetFloat("stash_collectable_coins", 100);
 					PlayerPrefs.SetFloat("stash_collectable_diamonds", 7);
@@ -87,7 +88,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				StationsTests.OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetFloat("stash_collectable_coins", 100);
 					PlayerPrefs.SetFloat("stash_collectable_mvp", mvp);

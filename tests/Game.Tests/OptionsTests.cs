@@ -2,6 +2,7 @@ using ArabicSupport;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
@@ -10,19 +11,14 @@ namespace Game.Tests
 		// The garage at the options table.
 		static void OpenOptions(GameRun run)
 		{
-			StationsTests.OpenGarage(run);
-			StationsTests.TapAndWait("OptionsHotspot");
+			run.OpenGarage();
+			TapAndWait("OptionsHotspot");
 			Assert.Equal(CameraLocations.Options, GarageManager.instance.CurrentLocation);
 		}
 
 		static string FlagLabel(string flag)
 		{
 			return Player.Find(flag).GetComponent<OptionItemTouchHandler>().OptionLabel.text;
-		}
-
-		static tk2dTextMesh Text(string name)
-		{
-			return Player.Find(name).GetComponent<tk2dTextMesh>();
 		}
 
 		[Fact]
@@ -36,21 +32,21 @@ namespace Game.Tests
 				Assert.False(music.mute);
 
 				// The flag's tap sound starts, then turning the effects off stops it.
-				StationsTests.TapAndWait("SoundFlag", 0);
+				TapAndWait("SoundFlag", 0);
 				Assert.False(MetaGame.instance.SoundOutput);
 				Assert.Equal(0, PlayerPrefs.GetInt("Sound_soundoutput"));
 				Assert.Contains("Player:Option:SFX:0", GA.LoggedEvents);
 				Assert.Equal("Sound : Off", FlagLabel("SoundFlag"));
 				Assert.False(Player.Find("CommonUISoundEffects").GetComponent<SoundPlayer>().IsPlaying);
 
-				StationsTests.TapAndWait("MusicFlag", 0);
+				TapAndWait("MusicFlag", 0);
 				Assert.True(music.mute);
 				Assert.True(music.isPlaying);
 				Assert.Equal(0, PlayerPrefs.GetInt("Sound_musicoutput"));
 				Assert.Equal("Music : Off", FlagLabel("MusicFlag"));
 
-				StationsTests.TapAndWait("SoundFlag", 0);
-				StationsTests.TapAndWait("MusicFlag", 0);
+				TapAndWait("SoundFlag", 0);
+				TapAndWait("MusicFlag", 0);
 				Assert.True(MetaGame.instance.SoundOutput);
 				Assert.False(music.mute);
 				Assert.Equal(1, PlayerPrefs.GetInt("Sound_soundoutput"));
@@ -69,11 +65,11 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				OpenOptions(run);
-				tk2dTextMesh title = Text("OptionsTitle"), hint = Text("OptionsHint");
+				tk2dTextMesh title = TextMesh("OptionsTitle"), hint = TextMesh("OptionsHint");
 				Vector3 titleAt = title.transform.position, hintAt = hint.transform.position;
 				Assert.Equal("Options", title.text);
 
-				StationsTests.TapAndWait("LanguageFlag", 0);
+				TapAndWait("LanguageFlag", 0);
 				Assert.Equal(1, MetaGame.instance.LanguageSelected);
 				Assert.Equal(1, PlayerPrefs.GetInt("Language_"));
 				Assert.Contains("Player:Option:Language:1", GA.LoggedEvents);
@@ -88,16 +84,14 @@ namespace Game.Tests
 				AchievementItem row = Player.Find("AchievementsPoster").GetComponent<AchievementsMenuLayout>().Content.transform.GetChild(0).GetComponent<AchievementItem>();
 				Assert.Equal(string.Format(ArabicFixer.Fix("استخدم التعزيز {0} مرات"), 10), row.Description.text);
 
-				Player.NewRun(run.PrefsFile);
-				EngineHost.Boot(2);
-				EngineHost.Frames(3);
-				Assert.Equal(ArabicFixer.Fix("الخيارات"), Text("OptionsTitle").text);
-				StationsTests.TapAndWait("OptionsHotspot");
-				StationsTests.TapAndWait("LanguageFlag", 0);
+				run.OpenGarage();
+				Assert.Equal(ArabicFixer.Fix("الخيارات"), Text("OptionsTitle"));
+				TapAndWait("OptionsHotspot");
+				TapAndWait("LanguageFlag", 0);
 				Assert.Equal(0, PlayerPrefs.GetInt("Language_"));
-				Assert.Equal("Options", Text("OptionsTitle").text);
+				Assert.Equal("Options", Text("OptionsTitle"));
 				Assert.Equal("Language : English", FlagLabel("LanguageFlag"));
-				Assert.Equal(GameInfo.Instance.EnglishFont, Text("OptionsTitle").font);
+				Assert.Equal(GameInfo.Instance.EnglishFont, TextMesh("OptionsTitle").font);
 			}
 		}
 
@@ -109,12 +103,12 @@ namespace Game.Tests
 				OpenOptions(run);
 				Assert.Equal("Log in with Facebook", FlagLabel("SocialFlag"));
 
-				StationsTests.TapAndWait("SocialFlag", 0);
+				TapAndWait("SocialFlag", 0);
 				Assert.True(FB.IsLoggedIn);
 				Assert.Equal(1, PlayerPrefs.GetInt("Options_FacebookLoggedIn"));
 				Assert.Equal("Log out of Facebook", FlagLabel("SocialFlag"));
 
-				StationsTests.TapAndWait("SocialFlag", 0);
+				TapAndWait("SocialFlag", 0);
 				Assert.False(FB.IsLoggedIn);
 				Assert.Equal(0, PlayerPrefs.GetInt("Options_FacebookLoggedIn"));
 				Assert.Equal("Log in with Facebook", FlagLabel("SocialFlag"));

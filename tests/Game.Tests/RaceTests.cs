@@ -2,6 +2,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 using static Game.Tests.Race;
 
 namespace Game.Tests
@@ -9,27 +10,27 @@ namespace Game.Tests
 	// A race as the race, battle, hazards and match-end tests drive it, and what they read of it.
 	internal static class Race
 	{
-		// What the game logged: no exception is expected.
-		static readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+		// The race's run, whose log should hold no exception.
+		static GameRun current;
 
 		// A race on a map (scene 3 to 6) past the first three races (no tutorial pauses it), on
 		// the given saved preferences (e.g. the parts "GCC_glove"); it runs that much game time
 		// (to GO by default).
 		public static void Start(GameRun run, int map = 3, float seconds = 5.5f, params (string Key, int Value)[] prefs)
 		{
-			Player.NewRun(run.PrefsFile);
-			log.Clear();
-			EngineHost.Log = line => log.AppendLine(line);
-			PlayerPrefs.SetInt("Garage_CompletedRace", 3);
-			foreach ((string key, int value) in prefs)
-				PlayerPrefs.SetInt(key, value);
-			EngineHost.Boot(map);
+			current = run;
+			run.Open(map, () =>
+			{
+				PlayerPrefs.SetInt("Garage_CompletedRace", 3);
+				foreach ((string key, int value) in prefs)
+					PlayerPrefs.SetInt(key, value);
+			});
 			EngineHost.Wait(seconds);
 		}
 
-		public static void NoException() { Assert.DoesNotContain("Exception:", log.ToString()); }
+		public static void NoException() { Assert.DoesNotContain("Exception:", Log); }
 
-		public static string Log { get { return log.ToString(); } }
+		public static string Log { get { return current.Log.ToString(); } }
 
 		public static CarInfo PlayerCar() { return SceneManager.instance.PlayerCar.GetComponent<CarInfo>(); }
 
@@ -119,8 +120,6 @@ namespace Game.Tests
 		{
 			return All<T>().First(which).gameObject;
 		}
-
-		static string Text(string name) { return Player.Find(name).GetComponent<tk2dTextMesh>().text; }
 
 		[Fact]
 		public void PlayerWearsSavedPartsAndAIDriveInTheOtherLanes()

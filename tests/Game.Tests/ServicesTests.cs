@@ -1,45 +1,16 @@
 using System;
 using System.Linq;
-using System.Text;
 using ELAN;
 using Example;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
 	public class ServicesTests
 	{
-		readonly StringBuilder log = new StringBuilder();
-
-		// A new run on the given saved preferences (tutorial skipped), logging into this test's log.
-		void NewRun(GameRun run, Action savedPrefs)
-		{
-			Player.NewRun(run.PrefsFile);
-			EngineHost.Log = line => log.AppendLine(line);
-			PlayerPrefs.SetInt("Tutorial_HasSkipped", 1);
-			savedPrefs();
-		}
-
-		// From the boot scene, as the phone starts the app, to the garage (English picked).
-		void Launch(GameRun run, Action savedPrefs)
-		{
-			NewRun(run, savedPrefs);
-			Player.Start();
-			EngineHost.Wait(1);
-			log.Clear();
-			Assert.True(Player.Tap("EnglishBTN"));
-			EngineHost.Frames(3);
-			Assert.Equal(2, Application.loadedLevel);
-		}
-
-		static void TapAndWait(string name, float seconds)
-		{
-			Assert.True(Player.Tap(name), "tap " + name);
-			EngineHost.Wait(seconds);
-		}
-
 		[Theory]
 		[InlineData(2, 0, false)]
 		[InlineData(3, 0, true)]
@@ -48,15 +19,14 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewRun(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("CHARTBOOST_GarageVisits", visits);
 					PlayerPrefs.SetInt("Store_NitroRemoveAds", adsRemoved);
 				});
-				EngineHost.Boot(2);
 				EngineHost.Wait(2);
 				Assert.Equal(visits + 1, PlayerPrefs.GetInt("CHARTBOOST_GarageVisits"));
-				Assert.Equal(requested, log.ToString().Contains("SmartAd: interstitial requested"));
+				Assert.Equal(requested, run.Log.ToString().Contains("SmartAd: interstitial requested"));
 			}
 		}
 
@@ -68,7 +38,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				Launch(run, () =>
+				run.LaunchToGarage(() =>
 				{
 					PlayerPrefs.SetInt("fuel", 0);
 					PlayerPrefs.SetFloat("fuelLastRefillTimer", 900);
@@ -100,9 +70,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewRun(run, () => PlayerPrefs.SetInt("xp", 2500));
-				EngineHost.Boot(2);
-				EngineHost.Frames(3);
+				run.OpenGarage(() => PlayerPrefs.SetInt("xp", 2500));
 				Assert.True(Player.Find("FacebookMessage").activeSelf);
 				Assert.False(Player.Find("RankTitle").activeSelf);
 
@@ -121,14 +89,14 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				Launch(run, () => PlayerPrefs.SetInt("xp", 1234));
-				Assert.Contains("Social: score 1234 reported to YOUR_LEADERBOARD_ID", log.ToString());
+				run.LaunchToGarage(() => PlayerPrefs.SetInt("xp", 1234));
+				Assert.Contains("Social: score 1234 reported to YOUR_LEADERBOARD_ID", run.Log.ToString());
 
 				TapAndWait("PerformanceHotspot", 3);
 				TapAndWait("LeaderboardHotspot", 1);
 				TapAndWait("GPGS_Leaderboard", 0.1f);
-				Assert.Contains("Social: leaderboard UI", log.ToString());
-				Assert.Contains("GA event: Player:Info:SilverCoins 1000", log.ToString());
+				Assert.Contains("Social: leaderboard UI", run.Log.ToString());
+				Assert.Contains("GA event: Player:Info:SilverCoins 1000", run.Log.ToString());
 			}
 		}
 	}

@@ -3,28 +3,12 @@ using System.Collections.Generic;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
 	public class StationsTests
 	{
-		// A launch straight into the garage, its tutorial skipped, on the given saved preferences.
-		internal static void OpenGarage(GameRun run, Action savedPrefs = null)
-		{
-			Player.NewRun(run.PrefsFile);
-			PlayerPrefs.SetInt("Tutorial_HasSkipped", 1);
-			if (savedPrefs != null)
-				savedPrefs();
-			EngineHost.Boot(2);
-			EngineHost.Frames(3);
-		}
-
-		internal static void TapAndWait(string name, float seconds = 1.5f)
-		{
-			Assert.True(Player.Tap(name), "tap " + name);
-			EngineHost.Wait(seconds);
-		}
-
 		static float Light(string spot)
 		{
 			return Player.Find(spot).GetComponent<Light>().intensity;
@@ -39,7 +23,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				TapAndWait(hotspot, 3);
 				GarageManager garage = GarageManager.instance;
 				Assert.Equal(station, garage.CurrentLocation);
@@ -64,7 +48,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () =>
+				run.OpenGarage(() =>
 				{
 					PlayerPrefs.SetInt("statistics_AIMatches", 12);
 					PlayerPrefs.SetInt("statistics_Kills", 30);
@@ -99,7 +83,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				TapAndWait("PerformanceHotspot");
 				TapAndWait("CreditsHotspot");
 				Transform rows = Player.Find("CreditsPoster").GetComponent<CreditMenuLayout>().CreditContainer.transform;
@@ -116,7 +100,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				List<string> log = new List<string>();
 				EngineHost.Log = log.Add;
 				TapAndWait("OptionsHotspot");

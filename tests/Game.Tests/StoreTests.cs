@@ -1,27 +1,13 @@
 using System;
-using System.Text;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
 	public class StoreTests
 	{
-		readonly StringBuilder log = new StringBuilder();
-
-		// A launch straight into the garage (tutorial skipped) on the given saved preferences.
-		void OpenGarage(GameRun run, Action savedPrefs = null)
-		{
-			Player.NewRun(run.PrefsFile);
-			EngineHost.Log = line => log.AppendLine(line);
-			PlayerPrefs.SetInt("Tutorial_HasSkipped", 1);
-			if (savedPrefs != null)
-				savedPrefs();
-			EngineHost.Boot(2);
-			EngineHost.Frames(3);
-		}
-
 		static void Open(string icon)
 		{
 			Assert.True(Player.Tap(icon));
@@ -44,7 +30,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				GarageManager garage = GarageManager.instance;
 				Open("StoreButton");
 				Assert.True(garage.IsStoreMenuOpened);
@@ -73,7 +59,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => PlayerPrefs.SetInt("fuel", 2));
+				run.OpenGarage(() => PlayerPrefs.SetInt("fuel", 2));
 				Open("Fuel/FuelButton");
 				Open("InfiniteFuelButton");
 				Open("MessegeWindow/YesButton");
@@ -94,17 +80,17 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run, () => PlayerPrefs.SetInt("fuel", 2));
+				run.OpenGarage(() => PlayerPrefs.SetInt("fuel", 2));
 				Open("StoreButton");
 				int before = PlayerPrefs.GetInt(key);
 				Tap(((BaseStoreItem)GarageManager.instance.StorePopUp.ContentContainer.GetComponentInChildren(type)).Button);
-				Assert.Contains("purchase of " + sku + " requested", log.ToString());
+				Assert.Contains("purchase of " + sku + " requested", run.Log.ToString());
 				EngineHost.Wait(1);
 				Assert.Equal(before, PlayerPrefs.GetInt(key));
 
 				SmartIAPAgent.DeliverReceiptForTest(sku);
 				Assert.Equal(granted, PlayerPrefs.GetInt(key));
-				Assert.DoesNotContain("Exception:", log.ToString());
+				Assert.DoesNotContain("Exception:", run.Log.ToString());
 			}
 		}
 
@@ -113,12 +99,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				Open("StoreButton");
 				Tap(Item<InfinityFuelItem>().Button);
 				SmartIAPAgent.DeliverReceiptForTest("nitroinfinitefuel");
 
-				OpenGarage(run);
+				run.OpenGarage();
 				Open("StoreButton");
 				InfinityFuelItem item = Item<InfinityFuelItem>();
 				Assert.True(item.Bought);
@@ -133,10 +119,10 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				Open("StoreButton");
 				Assert.True(Player.Tap("RestoreButton"));
-				Assert.Contains("restore requested", log.ToString());
+				Assert.Contains("restore requested", run.Log.ToString());
 				Assert.False(MetaGame.instance.AdsRemoved);
 				SmartIAPAgent.DeliverReceiptForTest("nitroremoveads");
 				Assert.True(MetaGame.instance.AdsRemoved);
@@ -152,7 +138,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				string dayAgo = DateTime.Now.AddHours(-24).ToString();
-				OpenGarage(run);
+				run.OpenGarage();
 				Open("StoreButton");
 				PowerGloveItem glove = Item<PowerGloveItem>();
 				Tap(glove.Button);
@@ -183,12 +169,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				OpenGarage(run);
+				run.OpenGarage();
 				Open("FreebiesButton");
 				Tap(Item<LikeNitroPageItem>().Button);
-				Assert.Contains("OpenURL: fb://page/YOUR_FACEBOOK_PAGE_ID", log.ToString());
+				Assert.Contains("OpenURL: fb://page/YOUR_FACEBOOK_PAGE_ID", run.Log.ToString());
 				Tap(Item<RateGameItem>().Button);
-				Assert.Contains("OpenURL: market://details?id=YOUR_ANDROID_APP_ID", log.ToString());
+				Assert.Contains("OpenURL: market://details?id=YOUR_ANDROID_APP_ID", run.Log.ToString());
 			}
 		}
 
@@ -199,13 +185,12 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				Player.NewRun(run.PrefsFile);
-				EngineHost.Log = line => log.AppendLine(line);
+				run.NewRun();
 				Player.Start();
 				SmartIAPAgent agent = Player.Find("SmartIAPAgent").GetComponent<SmartIAPAgent>();
 				Assert.Equal(new[] { "nitroremoveads", "nitroinfinitefuel" }, agent.nonconsumableProductSkus);
 				EngineHost.Frames(3);
-				Assert.Contains("refresh of 2 consumable, 2 non-consumable", log.ToString());
+				Assert.Contains("refresh of 2 consumable, 2 non-consumable", run.Log.ToString());
 				Assert.Null(Player.Find("SmartIAPAgent"));
 			}
 		}

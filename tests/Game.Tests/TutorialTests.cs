@@ -3,6 +3,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.OnScreen;
 
 namespace Game.Tests
 {
@@ -13,11 +14,12 @@ namespace Game.Tests
 		// hint while it is open, was taken today.
 		static void OpenGarage(GameRun run, Action savedPrefs = null)
 		{
-			Player.NewRun(run.PrefsFile);
-			PlayerPrefs.SetString("DailyBonusTime", DateTime.Now.ToString());
-			if (savedPrefs != null)
-				savedPrefs();
-			EngineHost.Boot(2);
+			run.Open(2, () =>
+			{
+				PlayerPrefs.SetString("DailyBonusTime", DateTime.Now.ToString());
+				if (savedPrefs != null)
+					savedPrefs();
+			});
 			EngineHost.Frames(3);
 		}
 
