@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -128,14 +127,10 @@ namespace Example
 
 			garage.NPCHelperMsg = Add<NPCMsgManager>("NPCHelperMsg", ui, false);
 			Blank(garage.NPCHelperMsg);
-			garage.NPCHelperMsg.NPCHelperMsgAsset = ScriptableObject.CreateInstance<NPCHelperMessages>();
-			garage.NPCHelperMsg.NPCHelperMsgAsset.HelperMessages = new HelperMessages[0];
-			garage.NPCHelperMsg.NPCHelperMsgAsset.RandomMessages = new int[0];
 
 			garage.TutorialManager = Add<GarageTutorialManager>("TutorialManager", ui);
 			Blank(garage.TutorialManager);
 			garage.TutorialManager.GarageColliders = colliders;
-			garage.TutorialManager.AllPointers = new List<GameObject>();
 
 			GarageAchievementsFeedbackManager feedback = Add<GarageAchievementsFeedbackManager>("AchievementsFeedback", ui);
 			feedback.OpenLocation = Obj("OpenLocation", feedback.gameObject).transform;
@@ -243,11 +238,7 @@ namespace Example
 		{
 			GameObject root = EngineHost.CreatePrefab("GarageCar" + body);
 			GarageCar car = root.AddComponent<GarageCar>();
-			car.Body = new GC_Body { Type = body };
-			car.Glove = new GC_Glove();
-			car.TCore = new GC_TCore();
-			car.Skid = new GC_Skid();
-			car.HiddenLight = new GC_HiddenLight();
+			car.Body.Type = body;
 			CarPart<GC_BodyComponent>(root, "Body", 1).ObservedObject.AddComponent<Renderer>();
 			CarPart<GC_GloveComponent>(root, "Glove", 2);
 			GC_SkidComponent skid = CarPart<GC_SkidComponent>(root, "Skid", 3);

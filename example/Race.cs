@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Example
@@ -47,7 +44,7 @@ namespace Example
 			GameObject pivot = Obj("CamPivot", scene.PlayerCam.gameObject);
 			Camera main = Add<Camera>("Main Camera", pivot);
 			main.gameObject.tag = "MainCamera";
-			PlayerCameraBehavior cam = Serialized(main.gameObject.AddComponent<PlayerCameraBehavior>());
+			PlayerCameraBehavior cam = main.gameObject.AddComponent<PlayerCameraBehavior>();
 			cam.DragCameraSettings.originalLocalPosition = new Vector3(0, 3, -8);
 			cam.BattleCameraSettings.originalLocalPosition = new Vector3(0, 6, -10);
 			cam.BattleCameraSettings.originalLocalRotation = new Vector3(20, 0, 0);
@@ -60,7 +57,7 @@ namespace Example
 
 			RaceRoad(scene);
 
-			PlayerSpawner spawner = Serialized(Add<PlayerSpawner>("PlayerSpawner"));
+			PlayerSpawner spawner = Add<PlayerSpawner>("PlayerSpawner");
 			spawner.transform.position = new Vector3(0, 0.5f, StartZ);
 			spawner.SpawnLaneIndex = 2;
 			spawner.ShouldSpawnAI = true;
@@ -143,14 +140,14 @@ namespace Example
 			scene.DragLightSign.gameObject.AddComponent<tk2dSpriteAnimator>();
 			Sound(scene.DragLightSign.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Drag);
 			scene.Rank = HudItem<tk2dSprite>("Rank", ui, -4, 3);
-			scene.HealthUI = Serialized(HudItem<Health>("HealthBar", ui, -2, 3));
+			scene.HealthUI = HudItem<Health>("HealthBar", ui, -2, 3);
 			scene.HealthUI.sprite = scene.HealthUI.gameObject.AddComponent<tk2dSprite>();
 			Set(scene.HealthUI, "maskTransform", Obj("HealthMask", scene.HealthUI.gameObject).transform);
 			Set(scene.HealthUI, "YPositionAtFullHealth", 1f);
 			scene.HealthDecal = HudItem<Decal>("HealthDecal", ui, 0, 0);
 			scene.HealthDecal.gameObject.AddComponent<tk2dSprite>();
 
-			CollectablesUIManager bonus = Serialized(HudItem<CollectablesUIManager>("BonusDisplayer", ui, 0, 0));
+			CollectablesUIManager bonus = HudItem<CollectablesUIManager>("BonusDisplayer", ui, 0, 0);
 			scene.BonusUIDisplayer = bonus;
 			Counter(bonus.Repair, "Repair", ui, 2);
 			Counter(bonus.Silver, "Silver", ui, 3);
@@ -208,26 +205,6 @@ namespace Example
 		static Rewords Reward(int coins, string sprite)
 		{
 			return new Rewords { Coins = coins, RankSpriteName = sprite };
-		}
-
-		// What Unity's serializer gives a component of a scene or prefab: its serialized fields of
-		// [Serializable] classes, arrays and lists are never null (nested ones filled too).
-		static T Serialized<T>(T target)
-		{
-			for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsInitOnly || field.GetValue(target) != null)
-						continue;
-					Type t = field.FieldType;
-					if (t.IsArray)
-						field.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
-					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-						field.SetValue(target, Activator.CreateInstance(t));
-					else if (t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly == typeof(SceneManager).Assembly)
-						field.SetValue(target, Serialized(Activator.CreateInstance(t, true)));
-				}
-			return target;
 		}
 	}
 }

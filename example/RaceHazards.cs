@@ -62,7 +62,7 @@ namespace Example
 		{
 			GameObject pivot = Obj("CupcakePivot");
 			pivot.transform.position = new Vector3(0, 0, ArenaZ);
-			CupcakeMonster monster = Serialized(Add<CupcakeMonster>("CupcakeMonster", pivot));
+			CupcakeMonster monster = Add<CupcakeMonster>("CupcakeMonster", pivot);
 			monster.transform.localPosition = new Vector3(0, 10, ArenaHalfSize + 5);
 			monster.MissileTemplate = (GameObject)EngineHost.FindAsset("CupcakeMissile", typeof(GameObject));
 			Sound(monster.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Derby);

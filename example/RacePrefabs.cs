@@ -94,7 +94,7 @@ namespace Example
 				part.gameObject.AddComponent<Wheel>().skidSmokePrefab = skidSmoke;
 			}
 
-			Cannon cannon = Serialized(Add<Cannon>("Cannon", car));
+			Cannon cannon = Add<Cannon>("Cannon", car);
 			cannon.transform.localPosition = new Vector3(0, 1, 0);
 			GameObject handle = Obj("Base", cannon.gameObject);
 			Set(cannon, "cannonHandle", handle);

@@ -46,6 +46,8 @@ namespace UnityEngine
 				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
 					AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour)
+				Object.FillSerialized(c, Object.Fields(type));
 			c.go = this;
 			components.Add(c);
 			if (c is MonoBehaviour mb && !IsAsset && activeInHierarchy)

@@ -165,6 +165,29 @@ namespace UnityEngine
 					yield return f;
 		}
 
+		/// Unity's serializer leaves no serialized array, list or [Serializable] class of the game's
+		/// null on a new behaviour: its null ones get an empty array or list or a new instance.
+		internal static object FillSerialized(object target, IEnumerable<FieldInfo> fields, int depth = 0)
+		{
+			foreach (var f in fields)
+			{
+				var t = f.FieldType;
+				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || depth > 8 || f.GetValue(target) != null)
+					continue;
+				if (t.IsArray)
+					f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+					f.SetValue(target, Activator.CreateInstance(t));
+				else if (t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly)
+				{
+					var value = Activator.CreateInstance(t, true);
+					FillSerialized(value, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), depth + 1);
+					f.SetValue(target, value);
+				}
+			}
+			return target;
+		}
+
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null || depth > 8)
