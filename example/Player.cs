@@ -112,12 +112,9 @@ namespace Example
 				}
 				return true;
 			}
-			Collider collider = target.GetComponent<Collider>();
-			Camera camera = collider ? TouchCamera(collider) : null;
-			if (!camera)
+			Vector2 position;
+			if (!TouchPoint(target, out position))
 				return false;
-			Vector3 start = camera.WorldToScreenPoint(collider.bounds.center);
-			Vector2 position = new Vector2(start.x, start.y);
 			Vector2 step = new Vector2(dx / 4f, dy / 4f);
 			EngineHost.SetTouches(NewTouch(TouchPhase.Began, position, Vector2.zero));
 			EngineHost.Frame();
@@ -127,9 +124,7 @@ namespace Example
 				EngineHost.SetTouches(NewTouch(TouchPhase.Moved, position, step));
 				EngineHost.Frame();
 			}
-			EngineHost.SetTouches(NewTouch(TouchPhase.Ended, position, Vector2.zero));
-			EngineHost.Frame();
-			EngineHost.Frame();
+			Lift(position);
 			return true;
 		}
 
@@ -137,13 +132,9 @@ namespace Example
 		// time, then lifted.
 		public static bool Hold(string name, float seconds)
 		{
-			GameObject target = Find(name);
-			Collider collider = target ? target.GetComponent<Collider>() : null;
-			Camera camera = collider ? TouchCamera(collider) : null;
-			if (!camera)
+			Vector2 position;
+			if (!TouchPoint(Find(name), out position))
 				return false;
-			Vector3 point = camera.WorldToScreenPoint(collider.bounds.center);
-			Vector2 position = new Vector2(point.x, point.y);
 			EngineHost.SetTouches(NewTouch(TouchPhase.Began, position, Vector2.zero));
 			EngineHost.Frame();
 			for (float end = Time.time + seconds; Time.time < end; )
@@ -151,10 +142,27 @@ namespace Example
 				EngineHost.SetTouches(NewTouch(TouchPhase.Stationary, position, Vector2.zero));
 				EngineHost.Frame();
 			}
+			Lift(position);
+			return true;
+		}
+
+		// The touch's screen point on the object's collider, as the raycasting camera of the
+		// TouchManager that sees it first would take it; false when no TouchManager sees it.
+		static bool TouchPoint(GameObject target, out Vector2 position)
+		{
+			Collider collider = target ? target.GetComponent<Collider>() : null;
+			Camera camera = collider ? TouchCamera(collider) : null;
+			Vector3 point = camera ? camera.WorldToScreenPoint(collider.bounds.center) : Vector3.zero;
+			position = new Vector2(point.x, point.y);
+			return camera;
+		}
+
+		// The finger lifts; a frame later the TouchManager drops the ended touch.
+		static void Lift(Vector2 position)
+		{
 			EngineHost.SetTouches(NewTouch(TouchPhase.Ended, position, Vector2.zero));
 			EngineHost.Frame();
 			EngineHost.Frame();
-			return true;
 		}
 
 		// The raycasting camera of a TouchManager that sees the collider first along its ray.
