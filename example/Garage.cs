@@ -82,6 +82,9 @@ namespace Example
 
 			Fuel fuel = Add<Fuel>("Fuel", ui);
 			Blank(fuel);
+			FuelUpgradeTracker tracker = fuel.gameObject.AddComponent<FuelUpgradeTracker>();
+			tracker.FuelPieces = fuel.transform.Find("fillingBar").gameObject;
+			tracker.InfiniteFuel = Obj("InfiniteFuel", fuel.gameObject, false);
 			colliders.FuelMenuCollider = fuel.GetComponentInChildren<BoxCollider>();
 			garage.Fuel = fuel;
 			garage.ExperienceBar = Add<ExperienceBar>("ExperienceBar", ui);
@@ -117,6 +120,7 @@ namespace Example
 			Blank(garage.DailyReward);
 			garage.DailyReward.RewardBox.gameObject.AddComponent<Animation>();
 			garage.DailyReward.RewardParticals.AddComponent<ParticleSystem>();
+			garage.DailyReward.BoxCollider.transform.parent = garage.DailyReward.Window.transform;
 
 			garage.MapSelector = Add<MapSelector>("MapSelector", ui);
 			Blank(garage.MapSelector);

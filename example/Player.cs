@@ -247,7 +247,7 @@ namespace Example
 		public static void Run(TextReader script, TextWriter output)
 		{
 			string line;
-			bool booted = false;
+			bool booted = false, paused = false;
 			while ((line = script.ReadLine()) != null)
 			{
 				string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -286,8 +286,18 @@ namespace Example
 							EngineHost.Contact(Find(words[1]), Find(words[2]));
 						EngineHost.Frame();
 						break;
-					case "pause": EngineHost.Pause(true); break;
-					case "resume": EngineHost.Pause(false); EngineHost.Frame(); break;
+					case "pause": EngineHost.Pause(true); paused = true; break;
+					case "resume":
+						// A phone sends a resume only after a pause.
+						if (!paused)
+						{
+							output.WriteLine("resume: not paused");
+							break;
+						}
+						EngineHost.Pause(false);
+						EngineHost.Frame();
+						paused = false;
+						break;
 					case "pref": SetPref(words[1], string.Join(" ", words.Skip(2))); break;
 					case "show": output.WriteLine(Show(rest)); break;
 					case "print": output.WriteLine(Pref(rest)); break;

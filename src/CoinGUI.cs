@@ -41,7 +41,7 @@ public class CoinGUI : MonoBehaviour
 	private bool isCounting;
 	private bool isAnimatedUp;
     // Use this for initialization
-    void Start()
+    void Awake()
     {
 		textMesh = (tk2dTextMesh)base.GetComponentInChildren(typeof(tk2dTextMesh));
         CoinButton = GetComponent<tk2dUIItem>();

@@ -38,7 +38,7 @@ public class DiamondGUI : MonoBehaviour {
     private bool isCounting = false;
     private bool isAnimatedUp = false;
 
-    private void Start()
+    private void Awake()
     {
         textMesh = GetComponentInChildren<tk2dTextMesh>();
         currentValue = MetaGame.instance.Golds;

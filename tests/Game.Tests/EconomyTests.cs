@@ -243,7 +243,8 @@ namespace Game.Tests
 			}
 		}
 
-		// With infinite fuel the fuel button opens nothing and a confirmed race spends nothing.
+		// With infinite fuel the gauge shows its sign for the bar, the fuel button opens nothing
+		// and a confirmed race spends nothing.
 		[Fact]
 		public void InfiniteFuelIsNeverSpent()
 		{
@@ -254,6 +255,8 @@ namespace Game.Tests
 					PlayerPrefs.SetInt("fuel", 3);
 					PlayerPrefs.SetInt("Store_NitroInfiniteFuel", 1);
 				});
+				Assert.True(Shown("Fuel/InfiniteFuel"));
+				Assert.False(Shown("Fuel/fillingBar"));
 				Tap("FuelButton");
 				Assert.False(GarageManager.instance.IsBuyFuelWindowOpened);
 				Tap("DoorHotspot");
@@ -313,6 +316,7 @@ namespace Game.Tests
 				int credited = silver != "" ? PlayerPrefs.GetInt("coins") - 1000 : PlayerPrefs.GetInt("diamonds");
 				Assert.Equal(silver + gold, credited.ToString());
 				Assert.InRange(credited, silver != "" ? 10 : 1, silver != "" ? 99 : 9);
+				Assert.False(Player.Tap("BoxCollider"));
 			}
 		}
 
@@ -324,6 +328,7 @@ namespace Game.Tests
 				run.OpenGarage(() => PlayerPrefs.SetString("DailyBonusTime", Ago(23 * 3600)));
 				EngineHost.Wait(1);
 				Assert.False(GarageManager.instance.DailyReward.Window.activeSelf);
+				Assert.False(Player.Tap("BoxCollider"));
 			}
 		}
 

@@ -102,7 +102,11 @@ namespace Game.Tests
 				run.OpenGarage();
 				Open("StoreButton");
 				Tap(Item<InfinityFuelItem>().Button);
+				Assert.True(Shown("Fuel/fillingBar"));
+				Assert.False(Shown("Fuel/InfiniteFuel"));
 				SmartIAPAgent.DeliverReceiptForTest("nitroinfinitefuel");
+				Assert.True(Shown("Fuel/InfiniteFuel"));
+				Assert.False(Shown("Fuel/fillingBar"));
 
 				run.OpenGarage();
 				Open("StoreButton");

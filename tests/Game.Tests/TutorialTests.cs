@@ -78,6 +78,23 @@ namespace Game.Tests
 			}
 		}
 
+		// A tutorial resumed after a restart shows its next step and pays it at the tutorial's
+		// Start, which may come before the gold counter's own Start; Back goes on from there.
+		[Fact]
+		public void ResumedTutorialPaysItsStepAndGoesOn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenGarage(run, () => PlayerPrefs.SetInt("Tutorial_CurrentTutorialIndex", 1));
+				Assert.Equal(2, Step());
+				Assert.Equal(5, PlayerPrefs.GetInt("diamonds"));
+				EngineHost.Wait(4);
+				Assert.Equal("5", Text("Golds/Count"));
+				Assert.True(Player.Tap("BackButton"));
+				Assert.Equal(3, Step());
+			}
+		}
+
 		[Fact]
 		public void SkipEndsTheTutorialForGood()
 		{
