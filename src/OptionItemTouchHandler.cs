@@ -271,6 +271,9 @@ public class OptionItemTouchHandler : TouchHandler
             if (tmpInt != CurrentIndex)
             {
                 UpdateSettingsLabel(OptionValues[CurrentIndex]);
+                // The first login earns the one-time Facebook coin.
+                if (CurrentIndex == 1 && !MetaGame.instance.FacebookReward)
+                    GarageManager.instance.FacebookReward.ShowFacebookReward();
             }
         }
     }

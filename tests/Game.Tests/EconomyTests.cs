@@ -382,18 +382,23 @@ namespace Game.Tests
 			}
 		}
 
-		// The F key (with the keyboard on): one gold after the coin's flight.
+		// The first Facebook login at the options table: one gold after the coin's flight, and the
+		// reward is saved as given; logging out and in again pays nothing.
 		[Fact]
-		public void FacebookCoinAddsOneGold()
+		public void FirstFacebookLoginAddsOneGold()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.OpenGarage(() => GameInfo.Instance.UseKeyboard = true);
-				EngineHost.PressKey(KeyCode.F);
-				EngineHost.Wait(1);
+				run.OpenGarage();
+				TapAndWait("OptionsHotspot");
+				TapAndWait("SocialFlag", 1);
 				Assert.Equal(0, MetaGame.instance.Golds);
 				Assert.Equal(1, PlayerPrefs.GetInt("Garage_FacebookReward"));
-				EngineHost.Wait(2);
+				EngineHost.Wait(1.5f);
+				Assert.Equal(1, PlayerPrefs.GetInt("diamonds"));
+				TapAndWait("SocialFlag", 0);
+				TapAndWait("SocialFlag", 3);
+				Assert.True(FB.IsLoggedIn);
 				Assert.Equal(1, PlayerPrefs.GetInt("diamonds"));
 			}
 		}
