@@ -1,11 +1,8 @@
 /// <summary>
-/// The garage lights, by their index in GarageManager.SetLightIntensity: car, table, wall and door.
-/// spost is the wall light over the stats poster.
+/// The garage lights, by their index in GarageManager.SetLightIntensity: spost is the wall light
+/// over the stats poster.
 /// </summary>
 public enum eLights
 {
-    car,
-    table,
-    spost,
-    door
+    spost = 2
 }

@@ -1,12 +1,10 @@
 // Stand-in for UnityEngine.Application (an Android player: level loading by index, async loading that holds
-// at 0.9 until activation is allowed, OpenURL/Quit only log) with AsyncOperation, SystemLanguage, RuntimePlatform.
+// at 0.9 until activation is allowed, OpenURL/Quit only log) with AsyncOperation and SystemLanguage.
 using System.IO;
 
 namespace UnityEngine
 {
 	public enum SystemLanguage { Arabic, English }
-
-	public enum RuntimePlatform { Android }
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -23,7 +21,6 @@ namespace UnityEngine
 
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string persistentDataPath { get { return Path.Combine(Path.GetTempPath(), "UnityPersistentData"); } }

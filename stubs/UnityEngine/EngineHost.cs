@@ -156,12 +156,6 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) { Input.queuedKeys.Add(key); }
 
-		public static void SetScreen(int width, int height)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
-
 		public static void Fill(object target, string json) { Resources.Fill(target, json); }
 
 		// ---- internals ----

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (components, activation with OnEnable/OnDisable down the hierarchy,
-// Find by name or tag, SendMessage/BroadcastMessage by reflection) and SendMessageOptions.
+// Find by name or tag, SendMessage by reflection) and SendMessageOptions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -135,12 +135,6 @@ namespace UnityEngine
 				found |= !mb.destroyed && EngineHost.Send(mb, methodName, value, value != null);
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var g in Below(false).ToList())
-				g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string methodName;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, endOfFrame;
 		internal int minFrame;
@@ -93,7 +91,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine); }
 
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
@@ -101,14 +99,14 @@ namespace UnityEngine
 			if (m == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return Begin(null, methodName);
+				return Begin(null);
 			}
-			return Begin(EngineHost.Call(this, m, value) as IEnumerator, methodName);
+			return Begin(EngineHost.Call(this, m, value) as IEnumerator);
 		}
 
-		Coroutine Begin(IEnumerator routine, string methodName)
+		Coroutine Begin(IEnumerator routine)
 		{
-			var co = new Coroutine { owner = this, methodName = methodName, routine = routine };
+			var co = new Coroutine { owner = this };
 			if (routine == null || !gameObject.activeInHierarchy)
 			{
 				if (routine != null)
@@ -122,9 +120,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(string methodName) { Stop(c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Stop(c => c == routine); }
 		public void StopAllCoroutines() { Stop(c => true); }
 
 		void Stop(Func<Coroutine, bool> which)
@@ -228,7 +223,6 @@ namespace UnityEngine
 
 		public void CancelInvoke() { invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.owner == this && i.method == methodName); }
 
 		internal static void RunInvokes()
 		{

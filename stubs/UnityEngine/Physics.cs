@@ -175,10 +175,9 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		internal Collision(Collider other, Vector3 relativeVelocity) { collider = other; this.relativeVelocity = relativeVelocity; }
+		internal Collision(Collider other) { collider = other; }
 
 		public Collider collider { get; private set; }
-		public Vector3 relativeVelocity { get; private set; }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }
@@ -202,21 +201,14 @@ namespace UnityEngine
 			else
 			{
 				string msg = exit ? "OnCollisionExit" : "OnCollisionEnter";
-				Vector3 va = Velocity(ca), vb = Velocity(cb);
-				Send(a, ca, msg, new Collision(cb, vb - va));
-				Send(b, cb, msg, new Collision(ca, va - vb));
+				Send(a, ca, msg, new Collision(cb));
+				Send(b, cb, msg, new Collision(ca));
 			}
 		}
 
 		static Collider ColliderOf(GameObject g) { return g.GetComponent<Collider>() ?? g.GetComponentInChildren<Collider>(); }
 
 		static bool Live(GameObject g, Collider c) { return g != null && g.activeInHierarchy && (c == null || (c.enabled && c.gameObject.activeInHierarchy)); }
-
-		static Vector3 Velocity(Collider c)
-		{
-			Rigidbody b = c != null ? c.attachedRigidbody : null;
-			return b != null ? b.velocity : Vector3.zero;
-		}
 
 		static void Send(GameObject g, Collider c, string msg, object arg)
 		{

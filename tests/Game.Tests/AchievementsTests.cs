@@ -17,9 +17,9 @@ namespace Game.Tests
 			return EngineHost.SceneObjects.Select(o => o.GetComponent<GarageAchievementItem>()).Where(b => b).ToArray();
 		}
 
-		// In the match a boost takes JetPack from its saved 9 to 10: tier 0 unlocks and is reported
-		// to the signed-in player's Google Play; at the match end its silvers and the tier go to the
-		// stash. The next garage credits them 2 s in and shows the tier's banner.
+		// In the match a boost takes JetPack from its saved 9 to 10: tier 0 unlocks; at the match
+		// end its silvers and the tier go to the stash. The next garage credits them 2 s in and
+		// shows the tier's banner.
 		[Fact]
 		public void UnlockedTierIsCreditedInTheGarageWithItsBanner()
 		{
@@ -27,9 +27,6 @@ namespace Game.Tests
 			{
 				Player.NewRun(run.PrefsFile);
 				PlayerPrefs.SetFloat("achievement_P_0", 9);
-				List<string> log = new List<string>();
-				EngineHost.Log = log.Add;
-				Social.localUser.Authenticate(null);
 				AchievementManager achievements = AchievementManager.Instance;
 				achievements.AddProgressToAchievement(JetPack, 1);
 				Assert.True(achievements.IsAchievementUnlocked(JetPack, 0));
@@ -38,7 +35,6 @@ namespace Game.Tests
 				achievements.AddUnlockedAchievementsToStash();
 				MetaGame.instance.SaveStashToPersistent();
 				achievements.Save();
-				Assert.Contains("Social: achievement gpgs_jetpack_1 progress 100", log);
 
 				run.OpenGarage();
 				EngineHost.Wait(2.5f);

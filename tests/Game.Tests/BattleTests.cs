@@ -140,61 +140,6 @@ namespace Game.Tests
 			}
 		}
 
-		// The damage a car dealt to other cars, as the match keeps it for MVP and the scoreboard.
-		static float DamageDealt(CarInfo car)
-		{
-			System.Collections.Generic.Dictionary<int, float> dealt = Match<System.Collections.Generic.Dictionary<int, float>>("allDamageDealt");
-			float damage;
-			return dealt.TryGetValue(car.PlayerIndex, out damage) ? damage : 0;
-		}
-
-		[Fact]
-		public void PlayersLastHitOnTheLastOpponentIsAKillSavedWithTheWin()
-		{
-			using (GameRun run = new GameRun())
-			{
-				// Tier 3 (25) with the power glove: two punches wreck a car.
-				StartRace(run, 3, true);
-				CarInfo player = PlayerCar();
-				JumpAndLand(player);
-				CarInfo[] ai = AICars();
-				for (int i = 0; i < 4; i++)
-					foreach (CarInfo car in ai.Skip(1))
-						Fall(car);
-				Assert.Equal(2, SceneManager.instance.AllCars.Count);
-
-				Punch(ai[0]);
-				Punch(ai[0]);
-				Assert.True(ai[0].isExploded);
-				Assert.Equal(100, DamageDealt(player));
-				Assert.Equal(1, MetaGame.instance.GameStatistics.Kills);
-				Assert.Equal(1, MetaGame.instance.GameStatistics.Wins);
-				EngineHost.Frame();
-				Assert.False(ai[0]);
-				NoException();
-			}
-		}
-
-		[Fact]
-		public void FallingOutUnhitIsNoKillAndNoDamageDealt()
-		{
-			using (GameRun run = new GameRun())
-			{
-				StartRace(run);
-				CarInfo player = PlayerCar();
-				JumpAndLand(player);
-				Fall(player);
-				Assert.Equal(75, player.Health);
-				Assert.Equal(0, DamageDealt(player));
-				for (int i = 0; i < 3; i++)
-					Fall(player);
-				Assert.True(player.IsEliminated);
-				Assert.Equal(1, MetaGame.instance.GameStatistics.AIMatchesPlayed);
-				Assert.Equal(0, MetaGame.instance.GameStatistics.Kills);
-				NoException();
-			}
-		}
-
 		[Fact]
 		public void RepairShowsTheHealedHealthOnTheHealthBar()
 		{

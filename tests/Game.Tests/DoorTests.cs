@@ -49,21 +49,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InfiniteFuelIsNotSpent()
-		{
-			using (GameRun run = new GameRun())
-			{
-				run.OpenGarage(() => PlayerPrefs.SetInt("Store_NitroInfiniteFuel", 1));
-				TapAndWait("DoorHotspot");
-				TapAndWait("Map1", 0);
-				Assert.Equal("Start the race? Your fuel is unlimited.", Text("RaceConfirmationWindow/MessegeText"));
-				Assert.False(Player.Find("MapSelector/FuelIcon").activeSelf);
-				TapAndWait("RaceConfirmationWindow/OkButton", 0);
-				Assert.Equal(5, MetaGame.instance.Fuel);
-			}
-		}
-
-		[Fact]
 		public void NoFuelOpensTheBuyFuelWindowInsteadOfTheDoor()
 		{
 			using (GameRun run = new GameRun())

@@ -243,8 +243,8 @@ namespace Game.Tests
 			}
 		}
 
-		// With infinite fuel the gauge shows its sign for the bar, the fuel button opens nothing
-		// and a confirmed race spends nothing.
+		// With infinite fuel the gauge shows its sign for the bar, the fuel button opens nothing,
+		// the race confirmation says the fuel is unlimited and a confirmed race spends nothing.
 		[Fact]
 		public void InfiniteFuelIsNeverSpent()
 		{
@@ -262,6 +262,8 @@ namespace Game.Tests
 				Tap("DoorHotspot");
 				EngineHost.Wait(1.5f);
 				Tap("Map1");
+				Assert.Equal("Start the race? Your fuel is unlimited.", Text("RaceConfirmationWindow/MessegeText"));
+				Assert.False(Player.Find("MapSelector/FuelIcon").activeSelf);
 				Tap("RaceConfirmationWindow/OkButton");
 				EngineHost.Wait(2);
 				Assert.Equal(1, Application.loadedLevel);

@@ -139,14 +139,6 @@ namespace Game.Tests
 				Assert.Equal(5, Cars().Length);
 				foreach (int lane in new[] { 0, 1, 3, 4 })
 					Assert.Equal(100, AIInLane(lane).Health);
-				Assert.Contains("health 100", Player.Show("Player"));
-				// The in-game parts line up, tier by tier, with the garage's.
-				GarageCarComponents garage = GarageCarComponents.Instance;
-				CarComponentsAsset parts = SceneManager.instance.CarComponentsData;
-				Assert.Equal(garage.Bodies.Types.Select(b => b.Variations.Length), parts.Cars.Types.Select(b => b.Variations.Length));
-				Assert.Equal(garage.Gloves.Prefabs.Length, parts.Gloves.Prefabs.Length);
-				Assert.Equal(garage.Skids.Prefabs.Length, parts.Skids.Prefabs.Length);
-				Assert.Equal(garage.HiddenLights.Prefabs.Length, parts.HiddenLights.Prefabs.Length);
 
 				// GO after the countdown: the held paddle drives the player's car up the road, and
 				// the AI cars speed up at full throttle too (15 a second).

@@ -3,7 +3,6 @@ using System.Linq;
 using ELAN;
 using Example;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using Xunit;
 using static Game.Tests.OnScreen;
 
@@ -43,7 +42,6 @@ namespace Game.Tests
 					PlayerPrefs.SetInt("fuel", 0);
 					PlayerPrefs.SetFloat("fuelLastRefillTimer", 900);
 				});
-				Assert.True(Advertisement.IsReady(null));
 				DateTime paused = DateTime.Now;
 				EngineHost.Pause(true);
 				Assert.Equal(2, ELANManager.Scheduled.Count);

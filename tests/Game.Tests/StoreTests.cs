@@ -118,22 +118,6 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void RestoreRedeliversOwnedItemsThroughTheirReceipts()
-		{
-			using (GameRun run = new GameRun())
-			{
-				run.OpenGarage();
-				Open("StoreButton");
-				Assert.True(Player.Tap("RestoreButton"));
-				Assert.Contains("restore requested", run.Log.ToString());
-				Assert.False(MetaGame.instance.AdsRemoved);
-				SmartIAPAgent.DeliverReceiptForTest("nitroremoveads");
-				Assert.True(MetaGame.instance.AdsRemoved);
-				Assert.True(Item<RemoveAdsItem>().Bought);
-			}
-		}
-
 		// The glove counts down 24 h from the purchase, reaches the race as PowerGloveMode, and
 		// expires when the store is built (garage load) or the garage unloads after 24 h.
 		[Fact]

@@ -9,8 +9,7 @@ namespace ArabicSupport
 	{
 		public static string Fix(string str) => Fix(str, false, false);
 
-		// Without showTashkeel the vowel marks (U+064B..U+0652) are dropped; useHinduNumbers writes digits
-		// as Arabic-Indic digits.
+		// Without showTashkeel the vowel marks (U+064B..U+0652) are dropped; every caller keeps Western digits.
 		public static string Fix(string str, bool showTashkeel, bool useHinduNumbers)
 		{
 			if (str == null)
@@ -24,8 +23,6 @@ namespace ArabicSupport
 					char c = lines[l][i];
 					if (!showTashkeel && c >= '\u064B' && c <= '\u0652')
 						continue;
-					if (useHinduNumbers && c >= '0' && c <= '9')
-						c = (char)('\u0660' + (c - '0'));
 					sb.Append(Mirror(c));
 				}
 				for (int i = 0, run; i < sb.Length; i = run + 1)
@@ -39,7 +36,7 @@ namespace ArabicSupport
 			return string.Join("\n", lines);
 		}
 
-		static bool IsLeftToRight(char c) => (c < 128 && char.IsLetterOrDigit(c)) || (c >= '\u0660' && c <= '\u0669');
+		static bool IsLeftToRight(char c) => c < 128 && char.IsLetterOrDigit(c);
 
 		static char Mirror(char c)
 		{

@@ -1,6 +1,5 @@
 // Stand-in for the Facebook SDK for Unity 6 (FB, FBResult, Facebook.HttpMethod and delegates): a local user
 // signs in; Graph calls are answered offline from the scores the game itself posted in this run.
-using System;
 using System.Collections.Generic;
 using Facebook;
 using Facebook.MiniJSON;
@@ -31,7 +30,6 @@ public class FBResult
 public static class FB
 {
 	const string LocalUserName = "Local User";
-	static string[] grantedScope = new string[0];
 	// Scores posted by the game in this run, by user id.
 	static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
@@ -51,7 +49,6 @@ public static class FB
 	public static void Login(string scope = "", FacebookDelegate callback = null)
 	{
 		IsLoggedIn = true;
-		grantedScope = (scope ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		Debug.Log("Facebook: logged in as " + UserId);
 		if (callback != null)
 			callback(new FBResult(Json.Serialize(new Dictionary<string, object> { { "is_logged_in", true }, { "user_id", UserId } })));
@@ -99,12 +96,7 @@ public static class FB
 				data.Add(new Dictionary<string, object> { { "score", entry.Value }, { "user", user } });
 			}
 		}
-		else if (edge == "permissions" && method == HttpMethod.GET)
-		{
-			foreach (string permission in grantedScope)
-				data.Add(new Dictionary<string, object> { { "permission", permission.Trim() }, { "status", "granted" } });
-		}
-		else if (edge != "likes" || method != HttpMethod.GET)
+		else
 			return new FBResult("", "not available offline");
 		return new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", data } }));
 	}
