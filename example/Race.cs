@@ -130,8 +130,13 @@ namespace Example
 			touchHud.TouchingLayer = 1;
 			touchHud.RaycastingCamera = uiCamera;
 
+			// The thumb's button sits at its centre, and its collider covers the strip the button
+			// slides along (MaxRadius each side), so a drag keeps hitting it.
 			scene.HorizontalThumb = HudItem<TouchController>("Thumb", ui, -4, -3);
-			Set(scene.HorizontalThumb, "Button", Obj("ThumbButton", scene.HorizontalThumb.gameObject));
+			scene.HorizontalThumb.GetComponent<BoxCollider>().size = new Vector3(2 * scene.HorizontalThumb.MaxRadius, 1, 1);
+			GameObject thumbButton = Obj("ThumbButton", scene.HorizontalThumb.gameObject);
+			thumbButton.transform.localPosition = Vector3.zero;
+			Set(scene.HorizontalThumb, "Button", thumbButton);
 			scene.PaddleBTN = HudItem<CarPaddles>("PaddleBTN", ui, 4, -3);
 			scene.ReverseBTN = HudItem<CarPaddles>("ReverseBTN", ui, 2, -3);
 			scene.PunchBTN = HudItem<CarPaddles>("PunchBTN", ui, 4, -1);
@@ -169,6 +174,13 @@ namespace Example
 			scene.MiniMap.MapMaxX = scene.MiniMap.MapMaxY = 1;
 			scene.MiniMap.WorldCenter = new Vector3(0, 0, RoadLength + 60);
 
+			// The banner of an achievement tier won in the match: it slides down from above the
+			// screen to its target, stays and goes back up.
+			AchievementsViewer achievements = HudItem<AchievementsViewer>("AchievementsViewer", ui, 0, 7);
+			achievements.TargetTransform = Obj("AchievementTarget", ui).transform;
+			achievements.TargetTransform.localPosition = new Vector3(0, 5, 10);
+			achievements.FeedbackTemplate = AchievementFeedback();
+
 			spawner.Fade.Sprite = HudItem<tk2dSprite>("Fade", ui, 0, 0);
 
 			RaceTutorial(scene, ui);
@@ -200,6 +212,20 @@ namespace Example
 			data.UI_Item.gameObject.AddComponent<tk2dSprite>();
 			Add<tk2dTextMesh>(name + "Count", data.UI_Item.gameObject);
 			data.UI_Prefab = (GameObject)EngineHost.FindAsset("BonusIcon", typeof(GameObject));
+		}
+
+		// The in-match achievement banner (AchievementsViewer's template): the icon sprite with its
+		// AchievementImage and the tier's text under it, made once a world.
+		static GameObject AchievementFeedback()
+		{
+			GameObject banner = (GameObject)EngineHost.FindAsset("AchievementFeedback", typeof(GameObject));
+			if (banner != null)
+				return banner;
+			banner = EngineHost.CreatePrefab("AchievementFeedback");
+			banner.AddComponent<tk2dSprite>();
+			banner.AddComponent<AchievementImage>();
+			Add<tk2dTextMesh>("Tier", banner);
+			return banner;
 		}
 
 		static Rewords Reward(int coins, string sprite)

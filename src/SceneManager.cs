@@ -529,6 +529,11 @@ public class SceneManager : MonoBehaviour
 	
 	public void OnExplodeCar( CarInfo whichCar, CarInfo killer, bool isEliminated=false )
 	{
+		// A kill by the player counts toward DadsGoodWhisky before the elimination below, so a
+		// last-car game over stashes and saves it with its match.
+		if ( !killer.IsAICar && killer != whichCar )
+			AchievementManager.Instance.AddProgressToAchievement( AchievementId.DadsGoodWhisky, 1.0f );
+
 		// isEliminated means elimination has already been handled, which avoids removing the car
 		// and crediting the kill twice.
 		if ( ! isEliminated )
@@ -561,8 +566,6 @@ public class SceneManager : MonoBehaviour
 			
 			}
 			BonusUIDisplayer.AddKills( 1, where );
-			
-			AchievementManager.Instance.AddProgressToAchievement( AchievementId.DadsGoodWhisky, 1.0f );
 		}
 	}
 	

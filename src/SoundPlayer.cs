@@ -19,8 +19,6 @@ public class MusicPlayer : SoundPlayer
 	
 	protected override void Start ()
 	{
-		UpdateAudioClip();
-
 		if(playAutomatically)
 		{
 			// Play(false) loops the AudioSource itself, so during autoplay with looping, the clip

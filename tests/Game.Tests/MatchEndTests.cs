@@ -110,6 +110,29 @@ namespace Game.Tests
 			}
 		}
 
+		// DadsGoodWhisky one kill short of its tier (10 kills): the wreck of the last AI car wins
+		// the match and the tier, and that match's stash holds the tier and its 100 silvers.
+		[Fact]
+		public void WinningWreckStashesTheAchievementItWinsWithItsMatch()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// Tier 3 (25) with the power glove: two punches wreck a car.
+				Start(run, 3, 5.5f, ("GCC_glove", 3), ("Store_NitroPowerGlove", 1), ("achievement_P_" + AchievementId.DadsGoodWhisky, 9f));
+				JumpAndLand(PlayerCar());
+				CarInfo[] ai = AICars();
+				for (int i = 0; i < 4; i++)
+					foreach (CarInfo car in ai.Skip(1))
+						Fall(car);
+				Punch(ai[0]);
+				Punch(ai[0]);
+				Assert.Equal(1, EncryptedPlayerPrefs.GetInt("stash_achievement_count"));
+				Assert.Equal(AchievementId.DadsGoodWhisky, EncryptedPlayerPrefs.GetInt("stash_achievements_index0"));
+				Assert.Equal(100f, Stash("coins"));
+				NoException();
+			}
+		}
+
 		// The player falls out (4 falls of 25) after a road coin and first place at the jump: a loss
 		// stashes the 51 collected silvers only (damaged, so no untouchable) and saves a played
 		// match; the scoreboard says so. Pausing is refused once the scoreboard plays.

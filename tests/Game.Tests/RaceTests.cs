@@ -14,16 +14,19 @@ namespace Game.Tests
 		static GameRun current;
 
 		// A race on a map (scene 3 to 6) past the first three races (no tutorial pauses it), on
-		// the given saved preferences (e.g. the parts "GCC_glove"); it runs that much game time
-		// (to GO by default).
-		public static void Start(GameRun run, int map = 3, float seconds = 5.5f, params (string Key, int Value)[] prefs)
+		// the given saved preferences (e.g. the parts "GCC_glove", or an achievement's progress
+		// "achievement_P_0" as a float); it runs that much game time (to GO by default).
+		public static void Start(GameRun run, int map = 3, float seconds = 5.5f, params (string Key, object Value)[] prefs)
 		{
 			current = run;
 			run.Open(map, () =>
 			{
 				PlayerPrefs.SetInt("Garage_CompletedRace", 3);
-				foreach ((string key, int value) in prefs)
-					PlayerPrefs.SetInt(key, value);
+				foreach ((string key, object value) in prefs)
+					if (value is float)
+						PlayerPrefs.SetFloat(key, (float)value);
+					else
+						PlayerPrefs.SetInt(key, (int)value);
 			});
 			EngineHost.Wait(seconds);
 		}
@@ -143,6 +146,10 @@ namespace Game.Tests
 				// GO after the countdown: the held paddle drives the player's car up the road, and
 				// the AI cars speed up at full throttle too (15 a second).
 				EngineHost.Wait(5.5f);
+				// The drag theme plays from its first track.
+				AudioSource music = Player.Find("BackgroundMusic").GetComponent<AudioSource>();
+				Assert.Equal("Music_Dragrace1", music.clip.name);
+				Assert.True(music.isPlaying);
 				Assert.True(Player.Hold("PaddleBTN", 2));
 				Assert.True(player.transform.position.z > Scenes.StartZ + 20);
 				Assert.All(AICars(), c => Assert.True(c.GetComponent<CarController>().CurrentSpeed > 30));
@@ -150,19 +157,47 @@ namespace Game.Tests
 			}
 		}
 
+		// JetPack is one boost short of its first tier (10 boosts): the pad's boost wins it, and its
+		// banner slides in to its target, stays 3 s and goes back.
 		[Fact]
 		public void SpeedPadRaisesTheSpeedCapForItsDuration()
 		{
 			using (GameRun run = new GameRun())
 			{
-				StartRace(run);
-				EngineHost.Wait(5.5f);
+				Start(run, 3, 5.5f, ("achievement_P_" + AchievementId.JetPack, 9f));
 				CarController car = SceneManager.instance.PlayerCar.GetComponent<CarController>();
 				Assert.Equal(100, car.MaxSpeed);
 				EngineHost.Contact(Player.Find("SpeedPad"), car.gameObject);
 				Assert.Equal(120, car.MaxSpeed);
 				EngineHost.Wait(1.1f);
 				Assert.Equal(100, car.MaxSpeed);
+				GameObject banner = Player.Find("AchievementFeedback(Clone)");
+				Assert.Equal("JetPack_icon", banner.GetComponent<tk2dSprite>().CurrentSprite.name);
+				Assert.Equal(Player.Find("AchievementTarget").transform.position, banner.transform.position);
+				EngineHost.Wait(3);
+				Assert.Equal(Player.Find("AchievementsViewer").transform.position, banner.transform.position);
+				NoException();
+			}
+		}
+
+		// With the paddle held after GO, a drag on the thumb to the left turns the car left (its x
+		// falls), one to the right turns it right (its x rises).
+		[Fact]
+		public void ThumbSteersLeftAndRight()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				Transform player = PlayerCar().transform;
+				Assert.True(Player.Hold("PaddleBTN", 1));
+				float x = player.position.x;
+				Assert.True(Player.Drag("Thumb", -300, 0));
+				EngineHost.Wait(0.5f);
+				Assert.True(player.position.x < x);
+				x = player.position.x;
+				Assert.True(Player.Drag("Thumb", 300, 0));
+				EngineHost.Wait(0.5f);
+				Assert.True(player.position.x > x);
 				NoException();
 			}
 		}
