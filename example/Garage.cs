@@ -89,6 +89,7 @@ namespace Example
 			garage.Fuel = fuel;
 			garage.ExperienceBar = Add<ExperienceBar>("ExperienceBar", ui);
 			Blank(garage.ExperienceBar, "glowTemplate");
+			Sound(garage.ExperienceBar.gameObject, SoundData.Catagory_Sound.CatagoryEnum.EssentialSFX).EssentialSFXCatagory = SoundData.Catagory_EssentialSFX.CatagoryEnum.LevelUp;
 			GameObject storeButton = Obj("StoreButton", ui);
 			colliders.StoreMenuCollider = storeButton.AddComponent<BoxCollider>();
 			garage.UIManager = Add<UIManager>("UIManager", ui);
@@ -99,6 +100,7 @@ namespace Example
 			Blank(garage.BuyButton);
 			garage.BuyButton.GoldButton = ShoppingItem("GoldButton", garage.BuyButton.gameObject, ShoppingCartItem.buyCurrency.Golds);
 			garage.BuyButton.SilverButton = ShoppingItem("SilverButton", garage.BuyButton.gameObject, ShoppingCartItem.buyCurrency.Silvers);
+			Sound(garage.BuyButton.gameObject, SoundData.Catagory_Sound.CatagoryEnum.EssentialSFX).EssentialSFXCatagory = SoundData.Catagory_EssentialSFX.CatagoryEnum.PremiumCurrencySpent;
 
 			garage.CarCustomizationManager = CustomizationWindows(ui);
 			garage.carSelector = Add<CarSelector>("CarSelector", ui);
@@ -121,6 +123,7 @@ namespace Example
 			garage.DailyReward.RewardBox.gameObject.AddComponent<Animation>();
 			garage.DailyReward.RewardParticals.AddComponent<ParticleSystem>();
 			garage.DailyReward.BoxCollider.transform.parent = garage.DailyReward.Window.transform;
+			Sound(garage.DailyReward.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Garage).GarageCatagory = SoundData.Catagory_Garage.CatagoryEnum.DailyGiftReceive;
 
 			garage.MapSelector = Add<MapSelector>("MapSelector", ui);
 			Blank(garage.MapSelector);

@@ -108,6 +108,7 @@ namespace Example
 			poster.Time = 0.5f;
 			poster.CameraOffsetScale = 0.5f;
 			Set(poster, "scrollArea", Scroll("ScrollArea", poster.gameObject));
+			Sound(poster.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Garage).GarageCatagory = SoundData.Catagory_Garage.CatagoryEnum.FlippingPaper;
 			EngineHost.Find(hotspot).AddComponent<StatsMenuItemTouchHandler>().NextMenu = poster;
 			return poster;
 		}

@@ -213,6 +213,11 @@ namespace Example
 			if (info)
 				parts.Add(string.Format(Invariant, "health {0:0.##}, speed {1:0.#}, at x {2:0.#} z {3:0.#}",
 					info.Health, o.GetComponent<CarController>().CurrentSpeed, o.transform.position.x, o.transform.position.z));
+			// Its sound: the clip, whether it plays, whether it is muted, and its pitch.
+			AudioSource source = o.GetComponent<AudioSource>();
+			if (source)
+				parts.Add(string.Format(Invariant, "audio {0}, playing {1}, mute {2}, pitch {3:0.##}",
+					source.clip ? source.clip.name : "(none)", source.isPlaying, source.mute, source.pitch));
 			return string.Join(", ", parts);
 		}
 

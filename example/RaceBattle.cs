@@ -51,8 +51,8 @@ namespace Example
 			fall.gameObject.AddComponent<FallTrigger>();
 		}
 
-		// A supply crate (what the spawner drops) with the ground marker it shows while falling.
-		// Made once a world.
+		// A supply crate (what the spawner drops) with the ground marker it shows while falling and
+		// the burst (and its sound) it leaves behind. Made once a world.
 		static void BattlePrefabs()
 		{
 			if (EngineHost.FindAsset("Crate", typeof(GameObject)) != null)
@@ -67,6 +67,9 @@ namespace Example
 			PickupItem pickup = crate.AddComponent<PickupItem>();
 			pickup.Type = PickupItem.ItemType.Crate;
 			Set(pickup, "whoCanTrigger", (LayerMask)(1 << CarLayer));
+			GameObject smash = Obj("CrateBurst", crate);
+			smash.AddComponent<ParticleSystem>();
+			Sound(smash, SoundData.Catagory_Sound.CatagoryEnum.Derby).DerbyCatagory = SoundData.Catagory_Derby.CatagoryEnum.CrateSmash;
 		}
 	}
 }

@@ -37,6 +37,7 @@ namespace Example
 			Swing swing = blade.gameObject.AddComponent<Swing>();
 			swing.Speed = 2;
 			swing.SpeedReduction = 0.5f;
+			Sound(blade.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Drag).DragCatagory = SoundData.Catagory_Drag.CatagoryEnum.AxeSwingHit;
 		}
 
 		// The stone guardian in the arena's middle (tagged, so its damage counts as the
@@ -52,7 +53,9 @@ namespace Example
 			guardian.JumpHeight = 10;
 			guardian.MaxShockwaveForce = 30;
 			guardian.MinShockwaveForce = 10;
-			Set(guardian, "jumpParticles", Add<ParticleSystem>("JumpDust", guardian.gameObject));
+			ParticleSystem dust = Add<ParticleSystem>("JumpDust", guardian.gameObject);
+			Set(guardian, "jumpParticles", dust);
+			Sound(dust.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Derby);
 			Sound(guardian.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Derby);
 		}
 
@@ -84,6 +87,7 @@ namespace Example
 				ledge.transform.rotation = Quaternion.Euler(0, 90 * i, 0);
 				ledge.AddComponent<BoxCollider>().size = new Vector3(ArenaHalfSize * 2, 1, ArenaHalfSize / 2);
 				ledge.AddComponent<Renderer>();
+				Sound(ledge, SoundData.Catagory_Sound.CatagoryEnum.Drag).DragCatagory = SoundData.Catagory_Drag.CatagoryEnum.WallDestroy;
 				AIWayPoints points = ledge.AddComponent<AIWayPoints>();
 				points.Waypoints = scene.WayPoints.Waypoints.FindAll(p => Vector3.Dot(p - new Vector3(0, 0, ArenaZ), outward) >= ArenaHalfSize / 2);
 				scene.WayPoints.Waypoints.RemoveAll(points.Waypoints.Contains);
@@ -110,6 +114,7 @@ namespace Example
 			Set(explosive, "explosiveType", ExplosiveScript.ExplosiveType.Barrel);
 			Set(explosive, "affectedLayer", (LayerMask)(1 << CarLayer | 1 << PickupLayer));
 			barrel.AddComponent<ExplosiveBarrel>();
+			Sound(barrel, SoundData.Catagory_Sound.CatagoryEnum.Derby).DerbyCatagory = SoundData.Catagory_Derby.CatagoryEnum.Explosion;
 
 			GameObject missile = EngineHost.CreatePrefab("CupcakeMissile");
 			missile.AddComponent<Rigidbody>();

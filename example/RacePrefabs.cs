@@ -115,7 +115,7 @@ namespace Example
 			Sound(glove, SoundData.Catagory_Sound.CatagoryEnum.Derby).DerbyCatagory = SoundData.Catagory_Derby.CatagoryEnum.LaunchingPunch;
 		}
 
-		// A road pickup that cars trigger, with the burst it leaves behind.
+		// A road pickup that cars trigger, with the burst (and its sound) it leaves behind.
 		static void Pickup(string name, PickupItem.ItemType type)
 		{
 			GameObject item = EngineHost.CreatePrefab(name);
@@ -124,7 +124,9 @@ namespace Example
 			pickup.Type = type;
 			Set(pickup, "whoCanTrigger", (LayerMask)(1 << CarLayer));
 			item.AddComponent<SphereCollider>().isTrigger = true;
-			Obj(name + "Burst", item).AddComponent<ParticleSystem>();
+			GameObject burst = Obj(name + "Burst", item);
+			burst.AddComponent<ParticleSystem>();
+			Sound(burst, SoundData.Catagory_Sound.CatagoryEnum.Drag).DragCatagory = SoundData.Catagory_Drag.CatagoryEnum.Boost;
 		}
 
 		// A mine: it arms on a car's contact and, a second later, damages the cars within 5 units.

@@ -188,6 +188,11 @@ namespace Game.Tests
 				EngineHost.Wait(5.5f);
 				Assert.True(Player.Hold("PaddleBTN", 2));
 				Assert.InRange(engine.pitch, beast.MinSpeedPitch + 0.2f, beast.MaxSpeedPitch);
+
+				// A barrel that goes off plays one of the Explosion clips.
+				ExplosiveScript barrel = Player.Find("Barrel").GetComponent<ExplosiveScript>();
+				barrel.Detonate(SceneManager.instance.PlayerCar.GetComponent<CarInfo>());
+				Assert.True(barrel.audio.isPlaying && SoundData.instance.Sound.Derby.Explosion.Contains(barrel.audio.clip));
 			}
 		}
 	}
