@@ -165,20 +165,20 @@ namespace Example
 			EngineHost.Frame();
 		}
 
-		// The raycasting camera of a TouchManager that sees the collider first along its ray.
+		// The raycasting camera of a TouchManager that sees the collider first along its ray, the
+		// managers taken from the highest touching layer down, as they take touches.
 		static Camera TouchCamera(Collider collider)
 		{
-			foreach (GameObject o in EngineHost.SceneObjects.ToList())
-				foreach (TouchManager manager in o.GetComponents<TouchManager>())
-				{
-					Camera camera = manager.RaycastingCamera;
-					if (!camera || !manager.enabled || !o.activeInHierarchy)
-						continue;
-					RaycastHit hit;
-					Ray ray = camera.ScreenPointToRay(camera.WorldToScreenPoint(collider.bounds.center));
-					if (Physics.Raycast(ray, out hit, Mathf.Infinity, camera.cullingMask) && hit.collider == collider)
-						return camera;
-				}
+			foreach (TouchManager manager in EngineHost.SceneObjects.ToList().SelectMany(o => o.GetComponents<TouchManager>()).OrderByDescending(m => m.TouchingLayer))
+			{
+				Camera camera = manager.RaycastingCamera;
+				if (!camera || !manager.enabled || !manager.gameObject.activeInHierarchy)
+					continue;
+				RaycastHit hit;
+				Ray ray = camera.ScreenPointToRay(camera.WorldToScreenPoint(collider.bounds.center));
+				if (Physics.Raycast(ray, out hit, Mathf.Infinity, camera.cullingMask) && hit.collider == collider)
+					return camera;
+			}
 			return null;
 		}
 

@@ -130,10 +130,10 @@ namespace Example
 			touchHud.TouchingLayer = 1;
 			touchHud.RaycastingCamera = uiCamera;
 
-			// The thumb's button sits at its centre, and its collider covers the strip the button
-			// slides along (MaxRadius each side), so a drag keeps hitting it.
+			// The thumb's button sits at its centre, and its flat collider covers the strip the
+			// button slides along (MaxRadius each side), so a drag keeps hitting it where it is.
 			scene.HorizontalThumb = HudItem<TouchController>("Thumb", ui, -4, -3);
-			scene.HorizontalThumb.GetComponent<BoxCollider>().size = new Vector3(2 * scene.HorizontalThumb.MaxRadius, 1, 1);
+			scene.HorizontalThumb.GetComponent<BoxCollider>().size = new Vector3(2 * scene.HorizontalThumb.MaxRadius, 1, 0);
 			GameObject thumbButton = Obj("ThumbButton", scene.HorizontalThumb.gameObject);
 			thumbButton.transform.localPosition = Vector3.zero;
 			Set(scene.HorizontalThumb, "Button", thumbButton);

@@ -180,8 +180,8 @@ namespace Game.Tests
 			}
 		}
 
-		// With the paddle held after GO, a drag on the thumb to the left turns the car left (its x
-		// falls), one to the right turns it right (its x rises).
+		// With the paddle held after GO, a drag on the thumb to the right turns the car right (its
+		// heading's x rises), then one to the left turns it left.
 		[Fact]
 		public void ThumbSteersLeftAndRight()
 		{
@@ -190,14 +190,13 @@ namespace Game.Tests
 				Start(run);
 				Transform player = PlayerCar().transform;
 				Assert.True(Player.Hold("PaddleBTN", 1));
-				float x = player.position.x;
-				Assert.True(Player.Drag("Thumb", -300, 0));
-				EngineHost.Wait(0.5f);
-				Assert.True(player.position.x < x);
-				x = player.position.x;
+				float heading = player.forward.x;
 				Assert.True(Player.Drag("Thumb", 300, 0));
+				Assert.True(player.forward.x > heading);
+				heading = player.forward.x;
 				EngineHost.Wait(0.5f);
-				Assert.True(player.position.x > x);
+				Assert.True(Player.Drag("Thumb", -300, 0));
+				Assert.True(player.forward.x < heading);
 				NoException();
 			}
 		}
