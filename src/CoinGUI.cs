@@ -73,6 +73,7 @@ public class CoinGUI : MonoBehaviour
     void OnEnable()
     {
         MetaGame.instance.Delegate_SilverChange += onCoinsChange;
+        targetValue = MetaGame.instance.Silvers;
     }
 
     void OnDisable()

@@ -118,17 +118,17 @@ public class DailyReward : MonoBehaviour
         if (IsFirstIssue == "null") // first time see this
         {
             ShowBox();
-            EncryptedPlayerPrefs.SetString("DailyBonusTime", System.DateTime.Now.ToString());
+            EncryptedPlayerPrefs.SetString("DailyBonusTime", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         else
         {
-            System.DateTime firstIssueDate = System.DateTime.Parse(IsFirstIssue);
+            System.DateTime firstIssueDate = System.DateTime.Parse(IsFirstIssue, System.Globalization.CultureInfo.InvariantCulture);
             System.TimeSpan ts = (System.DateTime.Now - firstIssueDate);
             // Exactly 24 hours does not count; the time must be strictly greater.
             if (ts.TotalHours > 24)
             {
-                EncryptedPlayerPrefs.SetString("DailyBonusTime", System.DateTime.Now.ToString());
+                EncryptedPlayerPrefs.SetString("DailyBonusTime", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 ShowBox();
             }
         }

@@ -54,6 +54,7 @@ public class DiamondGUI : MonoBehaviour {
     void OnEnable()
     {
         MetaGame.instance.Delegate_GoldChange += onDiamondsChange;
+        targetValue = MetaGame.instance.Golds;
     }
 
     void OnDisable()

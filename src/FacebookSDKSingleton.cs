@@ -241,6 +241,10 @@ public class FacebookSDKSingleton : MonoBehaviour
     /// <param name="result">The result.</param>
     private void OnLogin(FBResult result)
     {
+        if (result.Error == null)
+        {
+            PlayerPrefs.SetInt("FacebookLoggedIn", 1);
+        }
         if (facebookData.DebugMessages)
         {
             if (result.Error != null)
@@ -251,8 +255,6 @@ public class FacebookSDKSingleton : MonoBehaviour
             {
                 print("Facebook Login Successful!");
                 print("User Id   =  " + FB.UserId);
-                // The login flag is only saved when DebugMessages is on.
-                PlayerPrefs.SetInt("FacebookLoggedIn", 1);
             }
         }
     }
@@ -260,11 +262,10 @@ public class FacebookSDKSingleton : MonoBehaviour
     /// <summary>Called when [logout].</summary>
     private void OnLogout()
     {
+        PlayerPrefs.SetInt("FacebookLoggedIn", 0);
         if (facebookData.DebugMessages)
         {
             print("Facebook Logout Successful!");
-            // Like login, the flag is only cleared when DebugMessages is on.
-            PlayerPrefs.SetInt("FacebookLoggedIn", 0);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -50,7 +51,7 @@ public class Fuel : MonoBehaviour
      void Start()
      {
          DateTime savedTime;
-         savedTime = DateTime.Parse(EncryptedPlayerPrefs.GetString("lastFuelTimeStamp", DateTime.Now.ToString()));
+         savedTime = DateTime.Parse(EncryptedPlayerPrefs.GetString("lastFuelTimeStamp", DateTime.Now.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
          TimeSpan diff = DateTime.Now - savedTime;
          CalculateRemainingFuel((float)diff.TotalSeconds);
      }
@@ -98,12 +99,12 @@ public class Fuel : MonoBehaviour
      {
          if (pauseStatus == true)
          {
-             // Only the resume branch reads lastTime, so a resume with no pause before it measures
-             // from DateTime's default value.
+             // Only the resume branch reads lastTime; a resume with no pause before it (lastTime
+             // still DateTime's default) has no time away to credit.
              lastTime = DateTime.Now;
              EncryptedPlayerPrefs.SetFloat("fuelLastRefillTimer", refillingTimer);
          }
-         else
+         else if (lastTime != default(DateTime))
          {
              TimeSpan diff = DateTime.Now - lastTime;
              GameTools.Print("totalSEC" + diff.TotalSeconds.ToString());
@@ -160,7 +161,7 @@ public class Fuel : MonoBehaviour
 	/// Saves the timestamp and countdown that Start reads to work out time spent away.
 	/// </summary>
 	void OnDestroy() {
-		EncryptedPlayerPrefs.SetString("lastFuelTimeStamp", DateTime.Now.ToString());
+		EncryptedPlayerPrefs.SetString("lastFuelTimeStamp", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		EncryptedPlayerPrefs.SetFloat("fuelLastRefillTimer",refillingTimer);
 	}
 

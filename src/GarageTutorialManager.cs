@@ -207,9 +207,9 @@ public class GarageTutorialManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Disable is not a Unity callback; nothing here calls it.
+    /// Removes the handlers that OnEnable adds, so a re-enable does not add them twice.
     /// </summary>
-    void Disable()
+    void OnDisable()
     {
         NextButton.OnClick -= NextButton_OnClick;
         SkipButton.OnClick -= SkipButton_OnClick;

@@ -100,8 +100,16 @@ public class MapSelector : MonoBehaviour
 	private void OnEnable()
 	{
 		// Subscribed on enable and removed in OnDisable, so level changes are only tracked while
-		// the picker is active.
+		// the picker is active. The map clicks are hooked by Start the first time, and here again
+		// after a disable.
 		MetaGame.instance.Delegate_LevelGain += new MetaGame.LevelGainDelegate(instance_Delegate_LevelGain);
+		if (maps != null)
+		{
+			foreach (tk2dUIItem item in maps)
+			{
+				item.OnClickUIItem += Map_OnClickUIItem;
+			}
+		}
 	}
 	private void instance_Delegate_LevelGain(int newLevel)
 	{
@@ -156,8 +164,7 @@ public class MapSelector : MonoBehaviour
 	}
 	private void OnDisable()
 	{
-		// Handlers are only removed here, while Start adds them once, so after a disable and
-		// re-enable the map clicks stay unhooked.
+		// OnEnable hooks the map clicks again after a re-enable.
 		foreach (tk2dUIItem item in maps)
 		{
 			item.OnClickUIItem -= Map_OnClickUIItem;

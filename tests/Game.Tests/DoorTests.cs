@@ -48,6 +48,21 @@ namespace Game.Tests
 			}
 		}
 
+		// The map picker hidden and shown again still answers its map taps.
+		[Fact]
+		public void MapsAnswerAfterThePickerIsShownAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.OpenGarage();
+				TapAndWait("DoorHotspot");
+				GarageManager.instance.MapSelector.gameObject.SetActive(false);
+				GarageManager.instance.MapSelector.gameObject.SetActive(true);
+				TapAndWait("Map1", 0);
+				Assert.True(GarageManager.instance.IsRaceConfirmationOpened);
+			}
+		}
+
 		[Fact]
 		public void NoFuelOpensTheBuyFuelWindowInsteadOfTheDoor()
 		{

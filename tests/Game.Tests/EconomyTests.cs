@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -85,6 +87,25 @@ namespace Game.Tests
 				Assert.True(sound.isPlaying);
 				EngineHost.Wait(4);
 				Assert.Equal("1100", Text("Silvers/Count"));
+			}
+		}
+
+		// A counter hidden while its balance changes shows the new balance once it is shown again.
+		[Fact]
+		public void HiddenCountersCatchUpWhenShownAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.OpenGarage(() => PlayerPrefs.SetInt("diamonds", 4));
+				Player.Find("Silvers").SetActive(false);
+				Player.Find("Golds").SetActive(false);
+				MetaGame.instance.Silvers += 100;
+				MetaGame.instance.Golds += 6;
+				Player.Find("Silvers").SetActive(true);
+				Player.Find("Golds").SetActive(true);
+				EngineHost.Wait(4);
+				Assert.Equal("1100", Text("Silvers/Count"));
+				Assert.Equal("10", Text("Golds/Count"));
 			}
 		}
 
@@ -191,6 +212,52 @@ namespace Game.Tests
 				Assert.Equal(cap, PlayerPrefs.GetInt("fuel"));
 				Assert.Equal(cap / 5f, GarageManager.instance.Fuel.Progress, 3);
 				Assert.Equal(1200f, Fuel.TimeleftToRefill);
+			}
+		}
+
+		// The resume a phone sends at the app's start, with no pause before it, has no time away
+		// to credit (it used to measure from year 1 and never finish).
+		[Fact]
+		public void ResumeWithNoPauseBeforeItCreditsNothing()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.OpenGarage(() => PlayerPrefs.SetInt("fuel", 3));
+				float left = Fuel.TimeleftToRefill;
+				Thread resume = new Thread(() => EngineHost.Pause(false)) { IsBackground = true };
+				resume.Start();
+				Assert.True(resume.Join(5000));
+				Assert.Equal(3, MetaGame.instance.Fuel);
+				Assert.Equal(left, Fuel.TimeleftToRefill);
+			}
+		}
+
+		// Times saved while the phone was set to the US region are read after it moved to Germany:
+		// the fuel and the daily box, saved long ago, are both credited.
+		[Fact]
+		public void SavedTimesAreReadAfterTheRegionChanges()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				using (GameRun run = new GameRun())
+				{
+					string saved = new DateTime(2026, 1, 13, 15, 0, 0).ToString(new CultureInfo("en-US"));
+					CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+					run.OpenGarage(() =>
+					{
+						PlayerPrefs.SetInt("fuel", 2);
+						PlayerPrefs.SetString("lastFuelTimeStamp", saved);
+						PlayerPrefs.SetString("DailyBonusTime", saved);
+					});
+					EngineHost.Wait(0.6f);
+					Assert.Equal(5, MetaGame.instance.Fuel);
+					Assert.True(GarageManager.instance.DailyReward.Window.activeSelf);
+				}
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
 			}
 		}
 

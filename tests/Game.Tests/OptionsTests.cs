@@ -106,11 +106,13 @@ namespace Game.Tests
 				TapAndWait("SocialFlag", 0);
 				Assert.True(FB.IsLoggedIn);
 				Assert.Equal(1, PlayerPrefs.GetInt("Options_FacebookLoggedIn"));
+				Assert.Equal(1, PlayerPrefs.GetInt("FacebookLoggedIn"));
 				Assert.Equal("Log out of Facebook", FlagLabel("SocialFlag"));
 
 				TapAndWait("SocialFlag", 0);
 				Assert.False(FB.IsLoggedIn);
 				Assert.Equal(0, PlayerPrefs.GetInt("Options_FacebookLoggedIn"));
+				Assert.Equal(0, PlayerPrefs.GetInt("FacebookLoggedIn", -1));
 				Assert.Equal("Log in with Facebook", FlagLabel("SocialFlag"));
 			}
 		}

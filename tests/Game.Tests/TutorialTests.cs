@@ -95,6 +95,20 @@ namespace Game.Tests
 			}
 		}
 
+		// The tutorial hidden and shown again: one Next press goes one step on.
+		[Fact]
+		public void NextGoesOneStepAfterTheTutorialIsShownAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenGarage(run);
+				Manager().gameObject.SetActive(false);
+				Manager().gameObject.SetActive(true);
+				Assert.True(Player.Tap("NextButton"));
+				Assert.Equal(1, Step());
+			}
+		}
+
 		[Fact]
 		public void SkipEndsTheTutorialForGood()
 		{
