@@ -75,6 +75,7 @@ public class AchievementItem : MonoBehaviour {
                 // The English font is forced so the digits display correctly; FlipIfArabic orders
                 // "current/target" for the active language, e.g. 3 and 10 give "3/10".
                 Progress.font = GameInfo.Instance.EnglishFont;
+                Progress.color = Color.white;
                 Progress.text = GameTools.FlipIfArabic(((int)achievementValue).ToString(), "/", tier.Value.ToString());
             }
             else
@@ -95,6 +96,7 @@ public class AchievementItem : MonoBehaviour {
         {
             if (RewardText)
             {
+                RewardText.gameObject.SetActive(true);
                 if (tier.IsSilverReward())
                 {
                     RewardText.text = tier.Silvers.ToString();
@@ -106,6 +108,7 @@ public class AchievementItem : MonoBehaviour {
             }
             if (RewardIcon)
             {
+                RewardIcon.gameObject.SetActive(true);
                 if (tier.IsSilverReward())
                 {
                     RewardIcon.SetSprite(SilverSpriteID);

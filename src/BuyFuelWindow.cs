@@ -228,7 +228,7 @@ public class BuyFuelWindow : MonoBehaviour {
         {
             Timer.gameObject.SetActive(true);
             TimerLabel.gameObject.SetActive(true);
-            FreebiesButton.GetComponent<BoxCollider>().enabled = true;
+            FreebiesButton.GetComponent<BoxCollider>().enabled = !MetaGame.instance.InfiniteFuel;
         }
         else
         {

@@ -20,7 +20,7 @@ public class DisplayFuel : MonoBehaviour {
             }
             else
             {
-                color.a = 100;
+                color.a = 1;
             }
 
             ChargeSprites[i].color = color;

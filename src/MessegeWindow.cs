@@ -116,9 +116,9 @@ public class MessegeWindow : MonoBehaviour
         GarageManager.instance.ShowMessegeWindow(true);
         SelectCurrency(currencyType, amount);
 
-        // Writes the gold amount whatever currency was chosen, so a non-gold OK dialog can still
-        // leave a gold amount in its text.
-        GoldAmount.text = amount > 0 ? "- " + amount.ToString() : string.Empty;
+        // Writes the gold amount only for a gold OK dialog, so no other currency's cost shows as gold.
+        if (currencyType == CurrencyType.Golds)
+            GoldAmount.text = amount > 0 ? "- " + amount.ToString() : string.Empty;
         YesButton.gameObject.SetActive(false);
         NoButton.gameObject.SetActive(false);
         OkButton.gameObject.SetActive(true);

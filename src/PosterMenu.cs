@@ -62,11 +62,15 @@ public class PosterMenu : MonoBehaviour
 
                 IsMenuOpened = true;
                 gameObject.SetActive(true);
+                // A close still running is stopped, so its rotation end cannot hide this poster.
+                iTween.Stop(gameObject);
+                iTween.Stop(LowerMask.gameObject);
 
-                Vector3 A = (GarageManager.instance.CameraRelocator.statsTransform.transform.position - transform.position);
+                Vector3 A = (GarageManager.instance.CameraRelocator.statsTransform.transform.position - OriginalPosition);
                 // Only the X offset is scaled, so the poster stops part way across while keeping
-                // the full height and depth change toward the camera.
-                A = new Vector3(A.x * CameraOffsetScale, A.y, A.z);
+                // the full height and depth change toward the camera; the move is taken from where
+                // the poster now is, so a reopen during a close ends at the same place.
+                A = new Vector3(A.x * CameraOffsetScale, A.y, A.z) + OriginalPosition - transform.position;
 
                 GarageManager.instance.SetLightIntensity((int)eLights.spost, 0);
                 iTween.MoveAdd(gameObject, iTween.Hash("space", Space.World, "amount", A, "looktarget", GarageManager.instance.CameraRelocator.statsTransform.transform.position, "time", Time));
