@@ -97,6 +97,7 @@ public class RangeValue
         set
         {
             _Value = value;
+            isGenerated = true;
         }
     }
 

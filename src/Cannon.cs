@@ -202,7 +202,7 @@ public class Cannon : MonoBehaviour {
 		if (ForceReset || State == CannonState.InActive) {
 			State = CannonState.Idle;
 			CurrentCooldown = 0.0f;
-			Target = null;
+			LoseTarget();
 
 			OnCannonActivated();
 		}
@@ -341,7 +341,7 @@ public class Cannon : MonoBehaviour {
 
 		var t = new GameObject();
 		t.transform.parent = transform;
-		t.transform.localRotation = Quaternion.Euler(cannonBody.transform.rotation.eulerAngles.x, cannonHandle.transform.rotation.eulerAngles.y, 0);
+		t.transform.rotation = Quaternion.Euler(cannonBody.transform.rotation.eulerAngles.x, cannonHandle.transform.rotation.eulerAngles.y, 0);
 
 		var f = t.transform.forward;
 		Destroy(t);

@@ -176,7 +176,7 @@ public class HealthIndicator : MonoBehaviour {
         {
             if (i == alpha.Length - 1)
             {
-                if (t >= alpha[i].Time && t <= alpha[i - 1].Time)
+                if (i > 0 && t >= alpha[i].Time && t <= alpha[i - 1].Time)
                 {
                     return Mathf.Lerp(alpha[i - 1].Value, alpha[i].Value, (t - alpha[i - 1].Time) / (alpha[i].Time - alpha[i - 1].Time));
                 }

@@ -72,9 +72,9 @@ public class MiniMap : MonoBehaviour
     }
     private void Initialize()
     {
-        // Copied, so cars added to the scene later are not tracked. Indexes here match
-        // carMapIndicator only while no entry was null at this point.
-        allCars = new List<CarInfo>(SceneManager.instance.AllCars);
+        // Copied, so cars added to the scene later are not tracked. Null or destroyed entries
+        // are left out, so indexes here match carMapIndicator.
+        allCars = SceneManager.instance.AllCars.FindAll(car => car != null);
 
         terrainMinBounds = new Vector2(TerrainMinX,TerrainMinZ);
         terrainMaxBounds = new Vector2(TerrainMaxX, TerrainMaxZ);
@@ -96,8 +96,7 @@ public class MiniMap : MonoBehaviour
         Vector3 outputLocation = transform.position;
         for (int i = 0; i < allCars.Count; ++i)
         {
-            // The index i is shared with carMapIndicator. This lines up only if no car was null
-            // when the indicators were built.
+            // The index i is shared with carMapIndicator: every tracked car got an indicator.
             if (allCars[i] != null && allCars[i] == whichCar)
             {
                 outputLocation = carMapIndicator[i].transform.position;

@@ -55,11 +55,14 @@ public class ParticlesMultiplier : MonoBehaviour
                 particleSystem.startSpeed *= SpeedFactor;
         }
 
-        // GetComponentsInChildren also returns a ParticleSystem on this object itself.
+        // GetComponentsInChildren also returns a ParticleSystem on this object itself, which is
+        // skipped: it was multiplied above.
         ParticleSystem[] particles = GetComponentsInChildren<ParticleSystem>();
 
         foreach (ParticleSystem ps in particles)
         {
+            if (ps == particleSystem)
+                continue;
             if (MultiplySize)
                 ps.startSize *= SizeFactor;
             if (MultiplyLifeTime)

@@ -176,9 +176,9 @@ public class PlayerSpawner : MonoBehaviour
 	void Start()
 	{
 
-		foreach (Transform child in transform)
+		for (int i = transform.childCount - 1; i >= 0; i--)
 		{
-			DestroyImmediate(child.gameObject);
+			DestroyImmediate(transform.GetChild(i).gameObject);
 		}
 
 
@@ -258,14 +258,14 @@ public class PlayerSpawner : MonoBehaviour
 			GameObject AiPrefab = profilesList[0].AICarPrefab;
 
 			// Skips the player's lane. With SpawnLaneIndex 1 and AICount 3, cars go to lanes 0, 2
-			// and 3.
+			// and 3; spawning stops when the lanes run out.
 			if (lane == SpawnLaneIndex)
 			{
 				lane++;
-				if (lane >= SceneManager.instance.DragRoad.NumberOfLanes)
-				{
-					break;
-				}
+			}
+			if (lane >= SceneManager.instance.DragRoad.NumberOfLanes)
+			{
+				break;
 			}
 
 			GameObject aiCar = SpawnCarAtIndex(AiPrefab, lane, false);

@@ -128,13 +128,12 @@ public class SceneManager : MonoBehaviour
 	void Awake( )
 	{
 
-		// Awake assigns CurrentCamObject only when PlayerCam is active. If PlayerCam starts
-		// inactive, SetActive two lines below runs on a null reference.
+		// PlayerCam becomes the current camera object, and is activated below if it starts
+		// inactive.
 		instance = this;
 		allDamageDealt = new Dictionary<int, float>();
 
-		if ( PlayerCam.gameObject.activeSelf )
-			CurrentCamObject = PlayerCam.gameObject;
+		CurrentCamObject = PlayerCam.gameObject;
 	
 		CamBehavior = PlayerCam.GetComponentInChildren< PlayerCameraBehavior >( );
 		CurrentCamObject.SetActive(true);

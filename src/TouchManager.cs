@@ -79,7 +79,7 @@ public class TouchManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Each name may be registered only once. Dictionary.Add throws if two enabled managers share a
-	/// Name.
+	/// Name. OnDisable takes the name out, so a manager enabled again registers anew.
 	/// </summary>
 	void OnEnable() {
 		if(managers == null)
@@ -87,6 +87,10 @@ public class TouchManager : MonoBehaviour {
 		managers.Add(Name, this);
 		
 		TouchListener = new TouchEvent(touchEvent);
+	}
+	
+	void OnDisable() {
+		managers.Remove(Name);
 	}
 
 	// Use this for initialization

@@ -102,8 +102,10 @@ public class Tutorial : MonoBehaviour
 			// When the tween finishes, iTween calls OnHide by name, so that method name must not
 			// change.
 			iTween.ScaleTo(gameObject,iTween.Hash("scale",Vector3.zero,"islocal",true,"time",0.5f,"ignoretimescale",true,"easetype",iTween.EaseType.easeInQuart,"oncomplete","OnHide"));
-			// Time is resumed at once. If the tutorial was opened from the pause menu, Pause(true)
-			// freezes time again and shows the menu.
+			// Time is resumed at once, and a freeze still pending from the opening is cancelled. If
+			// the tutorial was opened from the pause menu, Pause(true) freezes time again and shows
+			// the menu.
+			CancelInvoke("FreezeTime");
 			Time.timeScale = 1;
 
 			if(SceneManager.instance.PauseMenu.AlreadyPaused)
@@ -131,8 +133,8 @@ public class Tutorial : MonoBehaviour
 		DisplayedPage.Clear();
 		DisplayedPage.AddRange(DragRacePages);
 		DisplayedPage[CurrentPage].SetActive(true);
-		// Invoke runs on scaled time, so FreezeTime only fires if time is running when this is
-		// called. The opening tween starts first and keeps going after the freeze.
+		// Invoke runs on scaled time, so FreezeTime only fires once time runs, unless the window
+		// is closed first. The opening tween starts first and keeps going after the freeze.
 		Invoke("FreezeTime",0.1f);
 
 		DoneButton.gameObject.SetActive(false);

@@ -97,7 +97,8 @@ namespace UnityEngine
 		public Transform root { get { return parent_ == null ? this : parent_.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		/// Live, by index, as Unity's: a child removed during the loop lets the next one slip past.
+		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 
 		/// A direct child by name, or a descendant by "a/b/c" path (inactive ones too).
 		public Transform Find(string name)
