@@ -201,6 +201,78 @@ namespace Game.Tests
 			}
 		}
 
+		// Map 1 as its builder lays it, changed by tweak before anything in it wakes.
+		static void OpenMap(GameRun run, System.Action tweak)
+		{
+			run.NewRun(() => PlayerPrefs.SetInt("Garage_CompletedRace", 3));
+			System.Action build = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), typeof(Scenes).GetMethod("BuildRace", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic));
+			EngineHost.RegisterScene(3, "Map1", () => { build(); tweak(); });
+			EngineHost.Boot(3);
+			EngineHost.Frames(2);
+		}
+
+		// A map whose player camera starts inactive, whose spawner holds two leftover children,
+		// on a four-lane road with the player in lane 1: the camera is the current one and
+		// active, the leftovers are gone and the AI cars fill lanes 0, 2 and 3 only.
+		[Fact]
+		public void SceneSetUpTakesAnInactiveCameraLeftoversAndFewLanes()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenMap(run, () =>
+				{
+					Player.Find("PlayerCam").SetActive(false);
+					GameObject spawner = Player.Find("PlayerSpawner");
+					Scenes.Obj("Leftover", spawner);
+					Scenes.Obj("Leftover", spawner);
+					spawner.GetComponent<PlayerSpawner>().SpawnLaneIndex = 1;
+					Scenes.Set(Player.Find("DragRoad").GetComponent<DragRoad>(), "numberOfLanes", 4);
+				});
+				Assert.Equal(SceneManager.instance.PlayerCam.gameObject, SceneManager.instance.CurrentCamObject);
+				Assert.True(SceneManager.instance.CurrentCamObject.activeSelf);
+				Assert.DoesNotContain(Player.Find("PlayerSpawner").transform.Cast<Transform>(), t => t.name == "Leftover");
+				foreach (int lane in new[] { 0, 2, 3 })
+					Assert.Equal(100, AIInLane(lane).Health);
+				Assert.Equal(3, AICars().Length);
+				Assert.DoesNotContain("Exception:", run.Log.ToString());
+			}
+		}
+
+		// A car gone before the minimap tracks the cars (2 s in): every other car keeps its own
+		// indicator, and the last one's is where that car is.
+		[Fact]
+		public void MiniMapTracksTheCarsLeftWhenOneIsGone()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run, 3, 1);
+				CarInfo last = Cars().Last();
+				Object.DestroyImmediate(Cars()[1].gameObject);
+				EngineHost.Wait(1.5f);
+				MiniMap map = Player.Find("MiniMap").GetComponent<MiniMap>();
+				Assert.NotEqual(map.transform.position, map.GetCarLocationInHud(last));
+				NoException();
+			}
+		}
+
+		// The HUD's touch manager switched off and on again in play still takes the thumb.
+		[Fact]
+		public void HudTouchManagerTakesTouchesAfterItIsEnabledAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				Transform player = PlayerCar().transform;
+				Player.Find("TouchManagerHud").SetActive(false);
+				Player.Find("TouchManagerHud").SetActive(true);
+				Assert.True(Player.Hold("PaddleBTN", 1));
+				float heading = player.forward.x;
+				Assert.True(Player.Drag("Thumb", 300, 0));
+				Assert.True(player.forward.x > heading);
+				NoException();
+			}
+		}
+
 		[Fact]
 		public void RankIsOnePlusTheAICarsAhead()
 		{
