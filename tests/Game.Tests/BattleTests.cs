@@ -156,5 +156,44 @@ namespace Game.Tests
 				NoException();
 			}
 		}
+
+		// Alpha keys of one entry, once the time reaches that key: a floating text and a low
+		// health pulse show at full alpha.
+		[Fact]
+		public void OneAlphaKeyGivesFullAlpha()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				FloatingText text = Scenes.Add<tk2dTextMesh>("Text").gameObject.AddComponent<FloatingText>();
+				text.StartFloating(1, new[] { new FloatingText.ValueByTime(0.5f, 0) }, Vector3.zero);
+
+				HealthIndicator health = Scenes.Add<HealthIndicator>("HealthIndicator");
+				tk2dSprite pulse = Scenes.Add<tk2dSprite>("Pulse", health.gameObject);
+				Scenes.Set(health, "pulseSprite", pulse);
+				health.PulseAnimation.Alpha = new[] { new FloatingText.ValueByTime(0.5f, 0) };
+				health.PulseAnimation.Scale = new[] { new FloatingText.ValueByTime(1, 0) };
+				health.Health = 40;
+				HealthIndicator.isDisplayed = true;
+				EngineHost.Wait(0.5f);
+				HealthIndicator.isDisplayed = false;
+				Assert.Equal(1, text.GetComponent<tk2dTextMesh>().color.a);
+				Assert.Equal(1, pulse.color.a);
+				NoException();
+			}
+		}
+
+		// A car turned a quarter right: its idle cannon points where the car does.
+		[Fact]
+		public void CannonForwardIsTheTurnedCarsForward()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CarInfo player = PlayerCar();
+				player.transform.rotation = Quaternion.Euler(0, 90, 0);
+				Assert.True(Vector3.Distance(player.transform.forward, player.GloveCannon.GetCannonForward()) < 0.01f);
+			}
+		}
 	}
 }

@@ -270,5 +270,25 @@ namespace Game.Tests
 				Assert.Equal("Car0Paint1", body.materials[1].name);
 			}
 		}
+
+		// A skid whose particle multiplier sits beside its own particle system, over a child
+		// system: the width factor scales each system once.
+		[Fact]
+		public void ParticlesMultiplierScalesEachSystemOnce()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.OpenGarage();
+				ParticleSystem own = Scenes.Add<ParticleSystem>("Skid");
+				ParticleSystem child = Scenes.Add<ParticleSystem>("Smoke", own.gameObject);
+				own.startSize = child.startSize = 1;
+				ParticlesMultiplier multiplier = own.gameObject.AddComponent<ParticlesMultiplier>();
+				multiplier.MultiplySize = true;
+				multiplier.SizeFactor = 1.5f;
+				EngineHost.Frame();
+				Assert.Equal(1.5f, own.startSize);
+				Assert.Equal(1.5f, child.startSize);
+			}
+		}
 	}
 }

@@ -180,5 +180,14 @@ namespace Game.Tests
 				NoException();
 			}
 		}
+
+		// A damage range given its value before any read keeps that value.
+		[Fact]
+		public void DamageValueSetBeforeItsFirstReadIsKept()
+		{
+			RangeValue damage = new RangeValue(10, 20);
+			damage.Value = 30;
+			Assert.Equal(30, damage.Value);
+		}
 	}
 }

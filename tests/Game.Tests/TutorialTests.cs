@@ -169,6 +169,26 @@ namespace Game.Tests
 			}
 		}
 
+		// A first race left as its drag pages open, and come back to: closing the pages and then
+		// the pause menu lets the race run on, with no freeze left pending.
+		[Fact]
+		public void PagesClosedAfterAPauseLeaveNoFreezeBehind()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Player.NewRun(run.PrefsFile);
+				EngineHost.Boot(3);
+				EngineHost.Frames(2);
+				EngineHost.Pause(true);
+				EngineHost.Pause(false);
+				Assert.True(Player.Tap("NextButton"));
+				Assert.True(Player.Tap("DoneButton"));
+				Assert.True(Player.Tap("resumeButton"));
+				EngineHost.Frames(30);
+				Assert.Equal(1f, Time.timeScale);
+			}
+		}
+
 		// A first race: the drag pages open as the player's car is spawned and freeze time; Next
 		// steps to the last page, where Done closes them and time runs again.
 		[Fact]
