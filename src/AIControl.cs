@@ -101,6 +101,8 @@ public class AIControl : MonoBehaviour {
 			if (carInfo.IsStunned)
 			{
 				carAI.SetTarget(null);
+				// A new destination is picked on the first frame after the stun.
+				timeSinceLastSetTarget = 0;
 				break;
 			}
 			ProcessBattleState();
@@ -176,9 +178,9 @@ public class AIControl : MonoBehaviour {
 	public void AllocateNewDestination() {
 		// Integer overload, so the wait is 3 to 6 seconds whole.
 		timeSinceLastSetTarget = Random.Range(3, 7);
-		// Integer Random.Range excludes the max, so the last waypoint is never picked; a list of
-		// one or zero waypoints gives an empty or invalid range.
-		int iden = Random.Range(0, SceneManager.instance.WayPoints.Waypoints.Count-1);
+		// Integer Random.Range excludes the max, so any waypoint can be picked; an empty list
+		// gives an invalid index.
+		int iden = Random.Range(0, SceneManager.instance.WayPoints.Waypoints.Count);
 		Vector3 pos = new Vector3(SceneManager.instance.WayPoints.Waypoints[iden].x, 0f, SceneManager.instance.WayPoints.Waypoints[iden].z);
 		
 		targetObject.transform.position = pos;

@@ -76,7 +76,7 @@ public class AIProfilesData : ScriptableObject {
 		for (int i = 0; i < Profiles.Length; i++)
 		{
 			// Random insert position shuffles the copies as they are added.
-			int					index		= Random.Range(0, randomizedBuffer.Count);
+			int					index		= Random.Range(0, randomizedBuffer.Count + 1);
 			// Insertion sort keeps copyOfBuffer ordered by rising Difficulty, so its first entry
 			// is always the easiest remaining profile.
 			if (copyOfBuffer.Count == 0 || Profiles[i].Difficulty >= copyOfBuffer[copyOfBuffer.Count - 1].Difficulty)

@@ -42,9 +42,9 @@ public class CarPaddles : TouchHandler
 			case AlphaFadeType.OnTap:
 				if (firstTick)
 				{
-					// OnTap fades only on the first tick. Update restores full alpha after 0.25 s,
+					// OnTap fades only on the first tick. Update restores full alpha after TapFadeTime,
 					// even if the press is still held.
-					timer = 0.25f;
+					timer = TapFadeTime;
 					targetAlpha = FadeAlpha;
 				}
 				break;

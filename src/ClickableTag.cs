@@ -241,13 +241,13 @@ public class ClickableTag : TouchHandler
             textMesh.text = GarageManager.instance.GetWordByID(TextId);
             if (collider)
             {
-                var bounds = textMesh.renderer.bounds;
+                var bounds = textMesh.GetComponent<MeshFilter>().mesh.bounds;
 
-                boxCollider.size = bounds.size;
+                boxCollider.size = Vector3.Scale(bounds.size, textMesh.transform.localScale);
 
                 // The collider is fitted to the text so touches land on the label rather than on
                 // the anchor.
-                boxCollider.center = transform.InverseTransformPoint(bounds.center);
+                boxCollider.center = transform.InverseTransformPoint(textMesh.transform.TransformPoint(bounds.center));
             }
         }
     }

@@ -74,7 +74,7 @@ public class CollectablesSpawner : MonoBehaviour {
 			Gizmos.DrawWireSphere(transform.position, radius);
 		}
 		else {
-			Gizmos.DrawWireCube(transform.position, new Vector3(maxX - minX, 1, maxZ - minZ));
+			Gizmos.DrawWireCube(transform.position + new Vector3((minX + maxX) / 2, 0, (minZ + maxZ) / 2), new Vector3(maxX - minX, 1, maxZ - minZ));
 		}
 	}
 	#endregion MONOBEHAVIOR

@@ -259,9 +259,9 @@ public class CollectablesUIManager : MonoBehaviour
 			}
 			if(textMesh)
 			{
-				// Peek reads the oldest queued amount without removing it; the completion callback
-				// removes it.
-				textMesh.text = data.QueuedBonuses.Peek().ToString();
+				// Shows the amount just queued for this icon; the completion callbacks remove the
+				// oldest one.
+				textMesh.text = data.QueuedBonuses.ToArray()[data.QueuedBonuses.Count - 1].ToString();
 			}
 
 			item.transform.parent = transform;

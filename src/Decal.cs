@@ -14,6 +14,7 @@ public class Decal : MonoBehaviour {
 	public float Delay;
 
 	public float smoothtime = 0.5f;
+	private float flashSmoothtime;
 
 
 	[SerializeField] bool shouldShowDecal = false;
@@ -22,6 +23,7 @@ public class Decal : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		DecalSprite = GetComponent<tk2dBaseSprite>();
+		flashSmoothtime = smoothtime;
 	}
 	
 	// Update is called once per frame
@@ -32,6 +34,7 @@ public class Decal : MonoBehaviour {
 		if (shouldShowDecal) {
 			currentAlpha = 1;
 			targetAlpha = 0;
+			smoothtime = flashSmoothtime;
 			
 
 			shouldShowDecal = false;

@@ -134,7 +134,7 @@ public class DragRaceCountDown : MonoBehaviour
 		animator.SetFrame(performedTicks);
 		
 		// Both branches call SetFrame first, so frame indices must cover the ticks shown.
-		if(performedTicks == numberOfTicks)
+		if(performedTicks == numberOfTicks - 1)
 		{
 			iTween.ScaleTo( gameObject, iTween.Hash("islocal", true, "scale", new Vector3(1.5f,1.5f,1.5f), "time", 0.06f, "easetype", iTween.EaseType.linear));
 		}

@@ -229,8 +229,7 @@ public class DragRoad : MonoBehaviour {
         float roadLength = GetRoadLength();
         float roadWidth = GetRoadWidth();
 
-        // Here RoadPadding is an absolute width. OnDrawGizmos instead treats it as a fraction of
-        // road width, so the drawn lanes can differ from the lanes actually used.
+        // Here RoadPadding is an absolute width, as in OnDrawGizmos.
         float laneWidth = (roadWidth - RoadPadding) / numberOfLanes;
 
         float xPosition = roadTransform.x - roadWidth / 2 + RoadPadding / 2 + laneWidth / 2;
@@ -352,9 +351,9 @@ public class DragRoad : MonoBehaviour {
         }
 
 
-        // Padding as a fraction of width: with width 20, RoadPadding 0.1 and 6 lanes, each lane is
-        // 18 / 6 = 3 wide.
-        float padding = roadWidth * RoadPadding;
+        // Padding as an absolute width, as in IndexToLane: with width 20, RoadPadding 1 and 6 lanes,
+        // each lane is 19 / 6 wide.
+        float padding = RoadPadding;
         float laneWidth = (roadWidth - padding) / numberOfLanes;
         float xPosition = roadTransform.x - roadWidth / 2 + padding / 2 + laneWidth / 2;
         if (ShowLanesGizmo)

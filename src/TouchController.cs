@@ -125,8 +125,8 @@ public class TouchController : TouchHandler
 			Gizmos.color = Color.red;
 			if(Button) {
 				if(ControlAxis == Axis.Horizontal) {
-					Vector3 start = Button.transform.TransformPoint(Button.transform.localPosition - new Vector3(MaxRadius,0f,0f));
-					Vector3 end = Button.transform.TransformPoint(Button.transform.localPosition + new Vector3(MaxRadius,0f,0f));
+					Vector3 start = Button.transform.position - new Vector3(MaxRadius,0f,0f);
+					Vector3 end = Button.transform.position + new Vector3(MaxRadius,0f,0f);
 					Gizmos.DrawLine(start, end);
 				}
 				else{
