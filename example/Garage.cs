@@ -237,7 +237,6 @@ namespace Example
 			GameObject text = Obj("Text", tag);
 			text.AddComponent<tk2dTextMesh>();
 			text.AddComponent<Renderer>();
-			text.AddComponent<MeshFilter>();
 		}
 
 		// A car body prefab: GarageCar with its part slots (body with its model's renderer, glove,

@@ -241,7 +241,7 @@ public class ClickableTag : TouchHandler
             textMesh.text = GarageManager.instance.GetWordByID(TextId);
             if (collider)
             {
-                var bounds = textMesh.GetComponent<MeshFilter>().mesh.bounds;
+                var bounds = textMesh.GetComponent<MeshFilter>().sharedMesh.bounds;
 
                 boxCollider.size = Vector3.Scale(bounds.size, textMesh.transform.localScale);
 

@@ -68,8 +68,10 @@ namespace Game.Tests
 				foreach (CarInfo ai in AICars())
 					JumpAndLand(ai);
 				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Jumping, 5);
-				// It lands 2 units from the player and 8 from a barrel.
+				// It lands 2 units from the player and 8 from a barrel, the AI cars 40 away.
 				player.transform.position = guardian.TargetPoint + new Vector3(2, 0.5f, 0);
+				foreach (CarInfo ai in AICars())
+					ai.transform.position = guardian.TargetPoint + new Vector3(0, 0.5f, 40);
 				GameObject barrel = Player.Find("Barrel");
 				barrel.transform.position = guardian.TargetPoint + new Vector3(-8, 0.5f, 0);
 				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Idle, 1);
