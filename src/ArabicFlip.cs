@@ -32,23 +32,25 @@ public class ArabicFlip : MonoBehaviour {
         float max =  Mathf.Max( transform.position.x, flipWith.transform.position.x );
             
         // LanguageSelected 1 is Arabic elsewhere in this code; when the language matches
-        // otherOnLeft, this object goes to the left position and both anchors are mirrored,
-        // otherwise the original anchors are restored.
+        // otherOnLeft, this object goes to the left position, otherwise to the right. The
+        // original anchors are restored, and mirrored in Arabic.
         if( ((MetaGame.instance.LanguageSelected == 1) == otherOnLeft))
         {
             transform.position = new Vector3(min, transform.position.y, transform.position.z);
             flipWith.transform.position = new Vector3(max, flipWith.transform.position.y, flipWith.transform.position.z);
-
-            flipAnchor(gameObject.GetComponent<tk2dTextMesh>());
-            flipAnchor(flipWith.GetComponent<tk2dTextMesh>());
         }
         else
         {
             transform.position = new Vector3(max, transform.position.y, transform.position.z);
             flipWith.transform.position = new Vector3(min, flipWith.transform.position.y, flipWith.transform.position.z);
+        }
 
-            gameObject.GetComponent<tk2dTextMesh>().anchor = (TextAnchor)thisAnchor;
-            flipWith.GetComponent<tk2dTextMesh>().anchor = (TextAnchor)otherAnchor;
+        gameObject.GetComponent<tk2dTextMesh>().anchor = (TextAnchor)thisAnchor;
+        flipWith.GetComponent<tk2dTextMesh>().anchor = (TextAnchor)otherAnchor;
+        if (MetaGame.instance.LanguageSelected == 1)
+        {
+            flipAnchor(gameObject.GetComponent<tk2dTextMesh>());
+            flipAnchor(flipWith.GetComponent<tk2dTextMesh>());
         }
     }
 

@@ -115,6 +115,7 @@ public class EndGameWindow : MonoBehaviour
 		this.untouchable = untouchable;
 
 		this.windowCallBackFunc = callback;
+		this.skipped = false;
 
 		if (winner)
 		{
@@ -137,7 +138,7 @@ public class EndGameWindow : MonoBehaviour
 
 	/// <summary>
 	/// Ends the reveal at once: it applies the total XP in one step, removes the shown items and
-	/// shows the garage button. The skipped flag makes only the first call take effect.
+	/// shows the garage button. The skipped flag makes only the first call of each play take effect.
 	/// </summary>
 	public void Skip ()
 	{
@@ -379,6 +380,7 @@ public class EndGameWindow : MonoBehaviour
 			// The tags are scene objects rather than clones, so Skip only deactivates them instead
 			// of destroying them.
 			MVP_Tag.gameObject.SetActive(true);
+			MVP_Tag.color = new Color(MVP_Tag.color.r, MVP_Tag.color.g, MVP_Tag.color.b, 1);
 
 			sp = MVP_Tag.GetComponent<SoundPlayer>();
 			sp.Play(true);
@@ -398,6 +400,7 @@ public class EndGameWindow : MonoBehaviour
 		if (untouchable)
 		{
 			Untouchable_Tag.gameObject.SetActive(true);
+			Untouchable_Tag.color = new Color(Untouchable_Tag.color.r, Untouchable_Tag.color.g, Untouchable_Tag.color.b, 1);
 
 			sp = Untouchable_Tag.GetComponent<SoundPlayer>();
 			sp.Play(true);

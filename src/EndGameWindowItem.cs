@@ -182,6 +182,11 @@ public class EndGameWindowItem : MonoBehaviour
 				selfTextMesh.color = new Color(selfTextMesh.color.r, selfTextMesh.color.g, selfTextMesh.color.b, currentAlpha);
 			}
 		}
+		else
+		{
+			targetAlpha = 1.0f;
+			currentAlpha = 1.0f;
+		}
 		if (scaleTo == true)
 		{
 			if (fade == false)

@@ -71,8 +71,8 @@ public class FinishRaceHUDManager : MonoBehaviour
 		// above.
 		SceneManager.instance.OnCarCollectCoin(SceneManager.instance.PlayerCar.GetComponent<CarInfo>(), coinsToAdd, SceneManager.instance.PlayerCar.transform.position);
 		
-		// Hides the rank and icon once the delay ends, as the shrink begins.
-		Invoke("TurnOffObjects", delaytime);
+		// Hides the rank and icon once the delayed shrink has ended.
+		Invoke("TurnOffObjects", delaytime + timeTOMove);
 
 
 	}

@@ -357,7 +357,7 @@ public static class GameTools
     {
         // "^c" followed by one hex digit per channel in r, g, b, a order.
         string tag = "^c";
-        tag += Grayscale2Hex(whichColor.r) +
+        tag += Grayscale2Hex(whichColor.r).ToString() +
                 Grayscale2Hex(whichColor.g) +
                 Grayscale2Hex(whichColor.b) +
                 Grayscale2Hex(whichColor.a);

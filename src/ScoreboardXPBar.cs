@@ -83,18 +83,20 @@ public class ScoreboardXPBar : MonoBehaviour {
 				soundPlayer.StopSound();
 			}
 
-			// Overflow rolls over a level: subtracting 1 keeps the remainder. This assumes the
-			// next level spans the same XP range as the one just completed.
+			// Overflow rolls over one level: subtracting 1 keeps the remainder, and the target is
+			// taken again from the next level's XP range.
 			if (percentage > 1f)
 			{
 				percentage--;
-				targetPercentage--;
-				UpdateLevelText();
+				currentLevel++;
+				LevelText.text = currentLevel.ToString();
 				UpdateLevelExtremeXP();
+				targetPercentage = (currentXP - levelMinXP) / (levelMaxXP - levelMinXP);
 			}
 
 			yield return new WaitForEndOfFrame();
 		}
+		soundPlayer.StopSound();
 	}
 
 	public void AddXPToOriginalInstantly (float xp)

@@ -19,7 +19,7 @@ public class MusicPlayer : SoundPlayer
 	
 	protected override void Start ()
 	{
-		if(playAutomatically)
+		if(playAutomatically && !playOnEnabled)
 		{
 			// Play(false) loops the AudioSource itself, so during autoplay with looping, the clip
 			// repeats on its own and Update never sees it stop.

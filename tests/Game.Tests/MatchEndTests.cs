@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -162,6 +164,81 @@ namespace Game.Tests
 				Assert.False(Player.Find("Scoreboard/Untouchable_Tag").activeSelf);
 				Assert.True(Player.Find("GarageButton").activeSelf);
 				NoException();
+			}
+		}
+
+		// The XP bar's AddXP run frame by frame to its end: the levels it shows on the way.
+		static List<string> AddXP(ScoreboardXPBar bar, float xp)
+		{
+			List<string> levels = new List<string> { bar.LevelText.text };
+			IEnumerator add = bar.AddXP(xp);
+			while (add.MoveNext())
+			{
+				EngineHost.Frame();
+				if (levels.Last() != bar.LevelText.text)
+					levels.Add(bar.LevelText.text);
+			}
+			return levels;
+		}
+
+		// The scoreboard's XP bar from 900 of level 1's 1000 XP, the next levels 500 XP wide: 300
+		// XP rolls over to 200 of level 2's 500; 1100 more goes through level 3 to 300 of level
+		// 4's 500. The counting sound stops with the bar.
+		[Fact]
+		public void XPBarRollsOverOneLevelAtATimeIntoEachLevelsRangeAndStopsCounting()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run, xp: 900);
+				GeneralSettings.Instance.Experience.LevelIncrement = 500;
+				ScoreboardXPBar bar = SceneManager.instance.Scoreboard.XP_Bar;
+				Assert.Equal(new[] { "1", "2" }, AddXP(bar, 300));
+				Assert.InRange(bar.Filling.ClipRect.width, 0.39f, 0.41f);
+				Assert.False(bar.audio.isPlaying);
+				Assert.Equal(new[] { "2", "3", "4" }, AddXP(bar, 1100));
+				Assert.InRange(bar.Filling.ClipRect.width, 0.59f, 0.61f);
+				Assert.False(bar.audio.isPlaying);
+				NoException();
+			}
+		}
+
+		// A skipped scoreboard played again on its window skips again: the garage button at once.
+		[Fact]
+		public void ScoreboardPlayedAgainSkipsAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				StartRace(run);
+				CoinJumpFirstAndLand();
+				for (int i = 0; i < 4; i++)
+					Fall(PlayerCar());
+				EndGameWindow window = SceneManager.instance.Scoreboard;
+				for (int play = 0; play < 2; play++)
+				{
+					if (play == 1)
+						window.PlayScoreboard(false, 0, 0, false, true, 51, 0, false, false);
+					EngineHost.Wait(2);
+					Assert.False(window.GarageButton.activeSelf);
+					Assert.True(Player.Tap("Scoreboard/Background"));
+					Assert.True(window.GarageButton.activeSelf);
+				}
+				NoException();
+			}
+		}
+
+		// A scoreboard item shown by scaling alone, without a fade, stays visible.
+		[Fact]
+		public void ScoreboardItemShownWithoutFadeIsVisible()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewRun();
+				tk2dSprite sprite = Scenes.Add<tk2dSprite>("Item");
+				EndGameWindowItem item = sprite.gameObject.AddComponent<EndGameWindowItem>();
+				Scenes.Set(item, "useNumberCounter", false);
+				item.Show(false, false, true, 0.5f, 1, 2);
+				EngineHost.Wait(1);
+				Assert.Equal(1f, sprite.color.a);
 			}
 		}
 

@@ -95,6 +95,31 @@ namespace Game.Tests
 			}
 		}
 
+		// A label pair whose ArabicFlip is on the left label (the other starts on the right): in
+		// Arabic the two swap sides and mirror their anchors; back in English both are as laid out.
+		[Fact]
+		public void ArabicFlipMirrorsTheAnchorsInArabicOnly()
+		{
+			using (GameRun run = new GameRun())
+			{
+				OpenOptions(run);
+				tk2dTextMesh left = Scenes.Add<tk2dTextMesh>("Left"), right = Scenes.Add<tk2dTextMesh>("Right");
+				left.transform.position = new Vector3(-1, 0, 0);
+				left.anchor = TextAnchor.MiddleRight;
+				right.transform.position = new Vector3(1, 0, 0);
+				right.anchor = TextAnchor.MiddleLeft;
+				left.gameObject.AddComponent<ArabicFlip>().flipWith = right.gameObject;
+				EngineHost.Frame();
+
+				TapAndWait("LanguageFlag", 0);
+				Assert.Equal(new[] { 1f, -1f }, new[] { left.transform.position.x, right.transform.position.x });
+				Assert.Equal(new[] { TextAnchor.MiddleLeft, TextAnchor.MiddleRight }, new[] { left.anchor, right.anchor });
+				TapAndWait("LanguageFlag", 0);
+				Assert.Equal(new[] { -1f, 1f }, new[] { left.transform.position.x, right.transform.position.x });
+				Assert.Equal(new[] { TextAnchor.MiddleRight, TextAnchor.MiddleLeft }, new[] { left.anchor, right.anchor });
+			}
+		}
+
 		[Fact]
 		public void SocialFlagLogsInToFacebookAndOut()
 		{

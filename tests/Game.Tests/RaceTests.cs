@@ -333,6 +333,13 @@ namespace Game.Tests
 			}
 		}
 
+		// The colour tag a pickup's racing message starts with: one hex digit a channel.
+		[Fact]
+		public void RacingMessageColourTagHasOneHexDigitAChannel()
+		{
+			Assert.Equal("^c0f0f", GameTools.Color2TK2dCode(Color.green));
+		}
+
 		[Fact]
 		public void JumpFreezesTheRankAndPaysItsReward()
 		{
