@@ -89,9 +89,9 @@ public class CarCustomization_BuyCurrency : CarCustomization
         GarageManager.instance.CarCustomizationManager.linkedComponentType = type;
         
         // the price of the component updates the price texts
-        GarageCarComponents.Price carPrice = GarageManager.instance.GarageCarAsset.Bodies.CarPrices[type].CreateACopy();
-        // The copy starts from the body price at index type, and every case below overwrites both
-        // currencies; unknown components keep the body price.
+        GarageCarComponents.Price carPrice = new GarageCarComponents.Price();
+        // The price starts free, and every case below overwrites both currencies; unknown
+        // components stay free.
         switch (comp)
         {
             case CarComponents.Carbody:
@@ -99,9 +99,9 @@ public class CarCustomization_BuyCurrency : CarCustomization
                 carPrice.Gold = GarageManager.instance.GarageCarAsset.Bodies.CarPrices[type].Gold;
                 break;
             case CarComponents.CarTexture:
-                // The same type value indexes both the body type and its variation list.
-                carPrice.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[type].VariationPrices[type].Silver;
-                carPrice.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[type].VariationPrices[type].Gold;
+                // The current car's body type picks the variation list; type indexes inside it.
+                carPrice.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].VariationPrices[type].Silver;
+                carPrice.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].VariationPrices[type].Gold;
                 break;
             case CarComponents.Glove:
                 carPrice.Silver = GarageManager.instance.GarageCarAsset.Gloves.Prices[type].Silver;
@@ -120,8 +120,8 @@ public class CarCustomization_BuyCurrency : CarCustomization
                 carPrice.Gold = GarageManager.instance.GarageCarAsset.TCores.Prices[type].Gold;
                 break;
             case CarComponents.Wheel:
-                carPrice.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[type].WheelPrices[type].Silver;
-                carPrice.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[type].WheelPrices[type].Gold;
+                carPrice.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].WheelPrices[type].Silver;
+                carPrice.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].WheelPrices[type].Gold;
                 break;
             default:
                 break;

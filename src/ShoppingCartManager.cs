@@ -256,9 +256,9 @@ public class ShoppingCartManager : MonoBehaviour {
         linkedComponent = comp;
         linkedComponentType = type;
 
-        // Starts from a copy of the body price so the asset's values are not changed; each case
-        // then overwrites both amounts.
-        GarageCarComponents.Price PriceData= GarageManager.instance.GarageCarAsset.Bodies.CarPrices[type].CreateACopy();
+        // Starts from a new price, so the asset's values are not changed and a part's tier needs
+        // no body price at its index; each case then overwrites both amounts.
+        GarageCarComponents.Price PriceData= new GarageCarComponents.Price();
         switch (comp)
         {
             case CarComponents.Carbody:
@@ -267,9 +267,9 @@ public class ShoppingCartManager : MonoBehaviour {
                 PriceData.Gold = GarageManager.instance.GarageCarAsset.Bodies.CarPrices[type].Gold;
                 break;
             case CarComponents.CarTexture:
-                // The same index picks both the body type and the entry inside it.
-                PriceData.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[type].VariationPrices[type].Silver;
-                PriceData.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[type].VariationPrices[type].Gold;
+                // The current car's body type picks the list; the index picks the entry inside it.
+                PriceData.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].VariationPrices[type].Silver;
+                PriceData.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].VariationPrices[type].Gold;
                 break;
             case CarComponents.Glove:
                 
@@ -289,8 +289,8 @@ public class ShoppingCartManager : MonoBehaviour {
                 PriceData.Gold = GarageManager.instance.GarageCarAsset.TCores.Prices[type].Gold;
                 break;
             case CarComponents.Wheel:
-                PriceData.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[type].WheelPrices[type].Silver;
-                PriceData.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[type].WheelPrices[type].Gold;
+                PriceData.Silver = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].WheelPrices[type].Silver;
+                PriceData.Gold = GarageManager.instance.GarageCarAsset.Bodies.Types[GarageManager.instance.CurrentCar.Body.Type].WheelPrices[type].Gold;
                 break;
         }
         

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -253,6 +254,53 @@ namespace Game.Tests
 				Assert.Equal(0, GarageManager.instance.CurrentCar.Glove.Type);
 				Assert.Equal("Glove0(Clone)", Glove());
 				Assert.Equal(0, PlayerPrefs.GetInt("GCC_glove"));
+			}
+		}
+
+		// Paint and wheel tiers are priced from the current body's own lists (here body 0's, made
+		// dearer than body 2's), in the buy window and in the shop's buttons.
+		[Fact]
+		public void PaintAndWheelTiersArePricedFromTheCurrentBody()
+		{
+			using (GameRun run = new GameRun())
+			{
+				AtCarStation(run);
+				GarageCarComponents.Body.CarBody body = GarageManager.instance.GarageCarAsset.Bodies.Types[0];
+				body.VariationPrices[2] = new GarageCarComponents.Price { Silver = 3000, Gold = 30 };
+				body.WheelPrices[2] = new GarageCarComponents.Price { Silver = 4000, Gold = 40 };
+				Tap("CustomizationItem(Clone)#0");
+				Tap("TierItem(Clone)#2/BuyIcon");
+				Assert.Equal("3000", Text("BuyCurrency/SilverButton/PriceText"));
+				Assert.Equal("30", Text("BuyCurrency/GoldButton/PriceText"));
+				Player.Find("BuyCurrency").GetComponent<CarCustomization_BuyCurrency>().LinkToCarComponent(CarComponents.Wheel, 2);
+				Assert.Equal("4000", Text("BuyCurrency/SilverButton/PriceText"));
+
+				ShoppingCartManager shop = GarageManager.instance.BuyButton;
+				shop.LinkToCarComponent(CarComponents.CarTexture, 2);
+				Assert.Equal(30, shop.GoldButton.Price);
+				shop.LinkToCarComponent(CarComponents.Wheel, 2);
+				Assert.Equal(4000, shop.SilverButton.Price);
+			}
+		}
+
+		// A catalogue grown to six glove tiers (more than its five bodies), each named, prices the sixth.
+		[Fact]
+		public void AGloveTierPastTheBodyCountHasItsPrice()
+		{
+			using (GameRun run = new GameRun())
+			{
+				AtCarStation(run);
+				GarageCarComponents asset = GarageManager.instance.GarageCarAsset;
+				GarageCarComponents.Price price = new GarageCarComponents.Price { Silver = 9000, Gold = 90 };
+				for (int i = 0; i < 2; i++)
+					asset.AddNewTier(asset.Bodies.Types.Select(t => t.Variations[0]).ToArray(), asset.Bodies.Types.Select(t => price).ToArray(),
+						asset.Gloves.Prefabs[3], price, asset.Skids.Prefabs[3], price, asset.HiddenLights.Prefabs[3], price);
+				asset.TierNames = asset.TierNames.Append(new GarageCarComponents.TierNameStruct()).ToArray();
+				Tap("CustomizationItem(Clone)#1");
+				Tap("TierItem(Clone)#5/BuyIcon");
+				Assert.Equal("9000", Text("BuyCurrency/SilverButton/PriceText"));
+				GarageManager.instance.BuyButton.LinkToCarComponent(CarComponents.Glove, 5);
+				Assert.Equal(90, GarageManager.instance.BuyButton.GoldButton.Price);
 			}
 		}
 
