@@ -64,17 +64,24 @@ public class CameraRelocator : MonoBehaviour
             return;
         }
 
+        // A refused door leaves the camera, its running move and the rotator as they are.
+        bool doorRefused = location == CameraLocations.Door && !GarageDoor.GoToDoor();
+
         // Any running move and rotate tweens are stopped first so that two tweens never fight over
         // the camera.
-        iTween.Stop(Camera.main.gameObject, "move");
-        iTween.Stop(Camera.main.gameObject, "rotate");
+        if (!doorRefused)
+        {
+            iTween.Stop(Camera.main.gameObject, "move");
+            iTween.Stop(Camera.main.gameObject, "rotate");
         
-        rotator.DeactiveRotator();
+            rotator.DeactiveRotator();
+        }
         
         Vector3 pos;
         Transform rot;
 		// The Car spot has no Transform to rotate toward, so a temporary object carries the
-		// rotator's camera angle; it is destroyed once the tweens have been started.
+		// rotator's camera angle; it is destroyed once the tweens have been started or the door
+		// refused.
 		GameObject rotParent = new GameObject();
         
         switch (location)
@@ -105,7 +112,7 @@ public class CameraRelocator : MonoBehaviour
 
         // If the door refuses, the camera stays put and the fuel window opens, and targetCamLoc is
         // left unchanged so a later Door request is not ignored.
-        if (location == CameraLocations.Door && !GarageDoor.GoToDoor())
+        if (doorRefused)
         {
             GarageManager.instance.ShowBuyFuelWindow(true);
         }
@@ -118,8 +125,8 @@ public class CameraRelocator : MonoBehaviour
             iTween.MoveTo(Camera.main.gameObject, moveHash);
             iTween.RotateTo(Camera.main.gameObject, iTween.Hash("time", TransitionTime, "rotation", rot, "easetype", iTween.EaseType.linear));
             targetCamLoc = location;
-            Destroy(rotParent);
         }
+        Destroy(rotParent);
 		
         // The sound still plays when the door was refused, because this block runs on both
         // branches.

@@ -76,6 +76,32 @@ namespace Game.Tests
 			}
 		}
 
+		// A refused door while the camera heads home from the car lets the move finish; at the car
+		// station a refused door leaves the turned car with its rotator.
+		[Fact]
+		public void ARefusedDoorLeavesTheCameraMoveAndTheRotator()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.OpenGarage(() => PlayerPrefs.SetInt("fuel", 0));
+				GarageManager garage = GarageManager.instance;
+				TapAndWait("CarHotspot");
+				TapAndWait("BackButton", 0.3f);
+				TapAndWait("DoorHotspot");
+				Assert.True(garage.IsBuyFuelWindowOpened);
+				Assert.False(garage.CameraTransiting);
+				Assert.Equal(garage.CameraRelocator.defaultTransform.position, Camera.main.transform.position);
+
+				garage.ShowBuyFuelWindow(false);
+				TapAndWait("CarHotspot");
+				Transform car = garage.CarHolderManager.transform;
+				car.rotation = Quaternion.Euler(0, 90, 0);
+				garage.CameraRelocator.PanToLocation(CameraLocations.Door);
+				EngineHost.Wait(1);
+				Assert.Equal(90, car.eulerAngles.y, 1);
+			}
+		}
+
 		[Fact]
 		public void LockedMapIsBoughtWithGold()
 		{
