@@ -79,7 +79,9 @@ public class Rotator : MonoBehaviour
 
     }
 
-    void OnDisable()
+    // Released at destroy, not on disable: Start, which added the listener, does not run again
+    // when the rotator is re-enabled.
+    void OnDestroy()
     {
         if (Application.isPlaying)
         {

@@ -33,10 +33,6 @@ public class ShoppingCartItem : MonoBehaviour {
 
 	void Start () {
 		shoppingCartManager = GetComponentInParent<ShoppingCartManager>();
-		
-		YesButton.OnClick += YesButton_OnClick;
-		NoButton.OnClick += NoButton_OnClick;
-        CurrencyIcon.OnClick += CurrencyIcon_OnClick;
 
         // Open is offset only on x from where the window sits in the scene.
         openLocation = ConfirmationWindow.transform.localPosition + new Vector3(OpenConfirmationXLocation, 0, 0);
@@ -138,6 +134,14 @@ public class ShoppingCartItem : MonoBehaviour {
         // The window slides toward its target every frame; toggling only changes the target.
         ConfirmationWindow.transform.localPosition = Vector3.SmoothDamp(ConfirmationWindow.transform.localPosition, targetLocation, ref vel, smoothTime);
     }
+
+	// Handlers are added on every enable, so the buttons answer again after OnDisable removed them.
+	void OnEnable()
+	{
+		YesButton.OnClick += YesButton_OnClick;
+		NoButton.OnClick += NoButton_OnClick;
+        CurrencyIcon.OnClick += CurrencyIcon_OnClick;
+	}
 
 	void OnDisable()
 	{

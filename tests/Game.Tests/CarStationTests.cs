@@ -304,6 +304,25 @@ namespace Game.Tests
 			}
 		}
 
+		// The shop's currency and Yes buttons answer after the shop was disabled and enabled again.
+		[Fact]
+		public void TheShopButtonsAnswerAfterTheShopIsEnabledAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				AtCarStation(run, () => PlayerPrefs.SetInt("coins", 1500));
+				ShoppingCartManager shop = GarageManager.instance.BuyButton;
+				shop.gameObject.SetActive(false);
+				shop.gameObject.SetActive(true);
+				shop.LinkToCarComponent(CarComponents.Glove, 1);
+				Tap("BuyButton/SilverButton/CurrencyIcon");
+				Assert.True(shop.SilverButton.ConfirmationDisplayed);
+				Tap("BuyButton/SilverButton/YesButton");
+				Assert.Equal(500, PlayerPrefs.GetInt("coins"));
+				Assert.Equal(1, PlayerPrefs.GetInt("Owned_Gloves1"));
+			}
+		}
+
 		// A body whose paint is its second material shows the chosen texture there (GarageCar).
 		[Fact]
 		public void ATextureTierPaintsTheSecondMaterialOfATwoMaterialBody()
