@@ -101,9 +101,9 @@ public class GarageCarComponents : ScriptableObject
     {
         if(Bodies.Types == null || Bodies.Types.Length == 0)
         {
-            // With no bodies, one empty slot is made so the first material has a place; its
-            // element may be null until set in the inspector.
-            Bodies.Types = new Body.CarBody[1];
+            // With no bodies, one empty body is made so the first material has a place; its
+            // prefab stays unset until set in the inspector.
+            Bodies.Types = new Body.CarBody[] { new Body.CarBody() };
         }
         for(int i = 0; i < Bodies.Types.Length; i++)
         {
@@ -553,8 +553,8 @@ public class GarageCarComponents : ScriptableObject
 
         public void SetComponentPossesion(CarComponents comp, int index, bool isPossessed)
         {
-            // Indexes at or past the array length are ignored without error.
-            int limitIndex = Mathf.Abs(index);
+            // Negative indexes and those at or past the array length are ignored without error.
+            int limitIndex = index < 0 ? int.MaxValue : index;
 
             switch(comp)
             {
@@ -610,8 +610,8 @@ public class GarageCarComponents : ScriptableObject
 
         public bool IsOwned(CarComponents comp, int index)
         {
-            // Unknown categories and out-of-range indexes report not owned.
-            int limitIndex = Mathf.Abs(index);
+            // Unknown categories and out-of-range indexes, negative ones too, report not owned.
+            int limitIndex = index < 0 ? int.MaxValue : index;
 
             switch (comp)
             {

@@ -304,6 +304,24 @@ namespace Game.Tests
 			}
 		}
 
+		// A tier added to a catalogue with no car bodies gets one body to hold its paint.
+		[Fact]
+		public void ATierAddedWithoutBodiesGetsABodyForItsPaint()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.OpenGarage();
+				GarageCarComponents asset = GarageManager.instance.GarageCarAsset;
+				Material paint = asset.Bodies.Types[0].Variations[1];
+				GarageCarComponents.Price price = new GarageCarComponents.Price { Silver = 9000, Gold = 90 };
+				asset.Bodies.Types = new GarageCarComponents.Body.CarBody[0];
+				asset.AddNewTier(new[] { paint }, new[] { price }, asset.Gloves.Prefabs[3], price, asset.Skids.Prefabs[3], price, asset.HiddenLights.Prefabs[3], price);
+				Assert.Same(paint, Assert.Single(asset.Bodies.Types).Variations[0]);
+				Assert.Same(price, asset.Bodies.Types[0].VariationPrices[0]);
+				Assert.Equal(5, asset.Gloves.Prices.Length);
+			}
+		}
+
 		// The shop's currency and Yes buttons answer after the shop was disabled and enabled again.
 		[Fact]
 		public void TheShopButtonsAnswerAfterTheShopIsEnabledAgain()
