@@ -108,15 +108,21 @@ public class GarageCar : MonoBehaviour
 
         currentBody.AddTierAttachment(Body.Texture);
 
-        // Renderer.materials returns a copy, so the changed array is assigned back.
+        // Renderer.materials returns a copy, so the changed array is assigned back. The material
+        // replaced is this renderer's own instance (its first read's or the last rebuild's), so it
+        // is destroyed.
         Material[] materials = currentBodyRenderer.materials;
         if (materials.Length > 1)
         {
+            Destroy(materials[1]);
             materials[1] = textureMaterial;
             currentBodyRenderer.materials = materials;
         }
         else
+        {
+            Destroy(currentBodyRenderer.material);
             currentBodyRenderer.material = textureMaterial;
+        }
 
         // set up new TCore
         if (currentTCore != null)
