@@ -42,7 +42,7 @@ namespace Example
 
 		// The stone guardian in the arena's middle (tagged, so its damage counts as the
 		// guardian's); it leaps 10 high, within 45 of its start, and its shockwave pushes bodies
-		// away at 10 to 30 a second.
+		// away at 10 to 30 a second (a force of 500 to 1500 over a 0.02 s physics step).
 		static void Guardian()
 		{
 			TempleGuardian guardian = Add<TempleGuardian>("TempleGuardian");
@@ -51,8 +51,8 @@ namespace Example
 			guardian.DamageLayers = guardian.ShockwaveLayers = 1 << CarLayer | 1 << PickupLayer;
 			guardian.ArenaRadius = 45;
 			guardian.JumpHeight = 10;
-			guardian.MaxShockwaveForce = 30;
-			guardian.MinShockwaveForce = 10;
+			guardian.MaxShockwaveForce = 1500;
+			guardian.MinShockwaveForce = 500;
 			ParticleSystem dust = Add<ParticleSystem>("JumpDust", guardian.gameObject);
 			Set(guardian, "jumpParticles", dust);
 			Sound(dust.gameObject, SoundData.Catagory_Sound.CatagoryEnum.Derby);

@@ -133,7 +133,7 @@ public class CupcakeMonster : MonoBehaviour {
 			iTween.Hash("y", 360, "space", Space.Self, "time", Properties.ShootAnimationTime));
 
 		// Start launching missiles
-		int numOfMissiles = Random.Range(Properties.NumberOfMissiles_Min, Properties.NumberOfMissiles_Max);
+		int numOfMissiles = Random.Range(Properties.NumberOfMissiles_Min, Properties.NumberOfMissiles_Max + 1);
 		for (int i = 0; i < numOfMissiles; i++) {
 			LaunchMissile();
 		}
@@ -169,12 +169,12 @@ public class CupcakeMonster : MonoBehaviour {
 	}
 
 	void NextLocation() {
-		// Angles are counted in whole AngleSteps. With 30, 180 and step 30, Random.Range(1, 6)
-		// gives 1 to 5 steps, so 30 to 150 degrees.
+		// Angles are counted in whole AngleSteps. With 30, 180 and step 30, Random.Range(1, 7)
+		// gives 1 to 6 steps, so 30 to 180 degrees.
 		int MinAngle = Properties.MoveAngle_Min / Properties.AngleStep;
 		int MaxAngle = Properties.MoveAngle_Max / Properties.AngleStep;
 
-		relocationBufferedAngle = Random.Range(MinAngle, MaxAngle) * Properties.AngleStep;
+		relocationBufferedAngle = Random.Range(MinAngle, MaxAngle + 1) * Properties.AngleStep;
 	}
 	#endregion INTERNAL
 

@@ -51,10 +51,13 @@ public class FallTrigger : MonoBehaviour {
 
     void TriggerExplode(CarInfo whichCar) {
         // Only cars that the fall damage would finish are damaged and exploded. Healthier cars are
-        // left untouched.
+        // respawned, as in a Losing volume.
         if (whichCar.Health <= damage) {
             whichCar.ApplyDamage(whichCar.gameObject, damage);
             whichCar.ExplodeInstantly();
         }	
+        else {
+            SceneManager.instance.PlayersSpawner.RespawnCar(whichCar, true, false);
+        }
     }
 }

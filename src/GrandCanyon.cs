@@ -108,9 +108,9 @@ public class GrandCanyon : MonoBehaviour
 		// Levels are consumed from the end of the list, so list order in the inspector is the
 		// crumbling order.
 		var crackableLevel = crackableParts[crackableParts.Count - 1];
-		// The int overload of Random.Range excludes the upper bound, so the last chunk of a level
-		// is never chosen while others remain. With one chunk, Range(0, 0) returns 0.
-		int randomChunkIndex = Random.Range(0, crackableLevel.Chunks.Count - 1);
+		// The int overload of Random.Range excludes the upper bound, so any chunk of the level can
+		// be chosen.
+		int randomChunkIndex = Random.Range(0, crackableLevel.Chunks.Count);
 		var chunk = crackableLevel.Chunks[randomChunkIndex];
         SoundPlayer soundPlayer = chunk.GetComponent<SoundPlayer>();
         if (soundPlayer != null)
@@ -131,7 +131,7 @@ public class GrandCanyon : MonoBehaviour
         this.Invoke("AddRigidBodyInvoke", crackingDelay);
 		if (crackingParticlePrefab != null)
 		{
-			var instantiated = Instantiate(crackingParticlePrefab) as GameObject;
+			var instantiated = Instantiate(crackingParticlePrefab, chunk.transform.position, crackingParticlePrefab.transform.rotation) as GameObject;
 			Destroy(instantiated, 5.0f);
 		}
 		crackableLevel.Chunks.RemoveAt(randomChunkIndex);

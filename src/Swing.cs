@@ -52,16 +52,15 @@ public class Swing : MonoBehaviour
         switch (Axis)
         {
             case ERotationAxis.X:
-                // localRotation.x, .y and .z are quaternion components, not Euler angles, so the
-                // other two axes are fed small quaternion values rather than degrees.
-                this.transform.localRotation = Quaternion.Euler(currentAngle, transform.localRotation.y, transform.localRotation.z);
+                // The other two axes keep their Euler angles.
+                this.transform.localRotation = Quaternion.Euler(currentAngle, transform.localEulerAngles.y, transform.localEulerAngles.z);
                 break;
             case ERotationAxis.Y:
 
-                this.transform.localRotation = Quaternion.Euler(transform.localRotation.x, currentAngle, transform.localRotation.z);
+                this.transform.localRotation = Quaternion.Euler(transform.localEulerAngles.x, currentAngle, transform.localEulerAngles.z);
                 break;
             case ERotationAxis.Z:
-                this.transform.localRotation = Quaternion.Euler(transform.localRotation.x, transform.localRotation.y,  currentAngle);
+                this.transform.localRotation = Quaternion.Euler(transform.localEulerAngles.x, transform.localEulerAngles.y,  currentAngle);
                 break;
             default:
                 break;

@@ -185,9 +185,9 @@ public class TempleGuardian : MonoBehaviour
 		switch(GuardianState)
 		{
 		case EGuardianState.Asleep:
-			// startNow lets the guardian wake without a SceneManager; otherwise the check waits
-			// for one to exist.
-			if(startNow || SceneManager.instance != null)
+			// The later states need the SceneManager's cars, so the guardian waits for one to exist;
+			// startNow then wakes it without waiting for the cars to reach the arena.
+			if(SceneManager.instance != null)
 			{
 				// Wakes only once the count of cars in the arena equals the total car count.
 				if(startNow || (SceneManager.instance.CarsReachedArena == SceneManager.instance.AllCars.Count) )
@@ -302,10 +302,9 @@ public class TempleGuardian : MonoBehaviour
 		// Linear horizontal travel over AirTime; its completion is what ends the jump, sent back
 		// to this object because the tween runs on the pivot.
 		iTween.MoveTo(motionParent.gameObject,  iTween.Hash("position", TargetPoint, "time", AirTime, "easetype", iTween.EaseType.linear, "oncomplete", "OnJumpImpact", "oncompletetarget", this.gameObject));
-		// The rise uses 75% of AirTime and the fall 50%, so the total hop is 1.25 x AirTime and
-		// the landing bounce finishes after impact; with AirTime 0.5 the rise is 0.375 s and the
-		// fall 0.25 s.
-		iTween.MoveAdd(gameObject, iTween.Hash("y", JumpHeight, "time", AirTime * 0.75f, "space", Space.World, "easetype", iTween.EaseType.easeOutCubic, "oncomplete", "OnFinishJumpingUp"));
+		// The rise and the fall take half of AirTime each, so the guardian is back on the floor
+		// when the horizontal travel ends and the impact fires; with AirTime 0.5 each takes 0.25 s.
+		iTween.MoveAdd(gameObject, iTween.Hash("y", JumpHeight, "time", AirTime * 0.5f, "space", Space.World, "easetype", iTween.EaseType.easeOutCubic, "oncomplete", "OnFinishJumpingUp"));
 		
 		if(soundplayer)
 		{
@@ -422,9 +421,10 @@ public class TempleGuardian : MonoBehaviour
 				// quarter of the way toward Min.
 				float force = GameTools.MapValueToRange(sqrMaginute, 0, ShockwaveRadius * ShockwaveRadius, MaxShockwaveForce, MinShockwaveForce);
 			
-				// Scaling by mass gives every body the same velocity change whatever its weight.
+				// Scaling by mass gives every body the same velocity change whatever its weight: a
+				// force over one physics step, e.g. 1000 x 0.02 s = 20 units/s.
 				Vector3 forceVec = direction.normalized * force * carRigidbody.mass;
-				carRigidbody.AddForce( forceVec, ForceMode.Impulse );
+				carRigidbody.AddForce( forceVec, ForceMode.Force );
 			
 				CarInfo tempCar = carRigidbody.GetComponent<CarInfo>();
 			

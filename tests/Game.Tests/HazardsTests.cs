@@ -55,6 +55,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SwingKeepsItsTiltOnTheOtherAxes()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				// The axe turned a quarter about the vertical swings about its own Z and stays turned.
+				Transform axe = Player.Find("Axe").transform;
+				axe.localRotation = Quaternion.Euler(0, 90, 0);
+				EngineHost.Wait(1);
+				Assert.Equal(90, axe.localEulerAngles.y, 1);
+				Assert.Equal(0, axe.localEulerAngles.x, 1);
+				NoException();
+			}
+		}
+
+		[Fact]
 		public void GuardianWakesWithAllCarsInAndItsLandingDamagesAndArmsBarrels()
 		{
 			using (GameRun run = new GameRun())
@@ -80,6 +96,27 @@ namespace Game.Tests
 				Assert.True(barrel.rigidbody.velocity.x < 0);
 				EngineHost.Wait(3.1f);
 				Assert.False(barrel);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void GuardianLandsBeforeItsImpactAndPushesBodiesByTheirMass()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run, 4);
+				TempleGuardian guardian = Player.Find("TempleGuardian").GetComponent<TempleGuardian>();
+				foreach (CarInfo car in SceneManager.instance.AllCars.ToArray())
+					JumpAndLand(car);
+				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Jumping, 5);
+				GameObject barrel = Player.Find("Barrel");
+				barrel.transform.position = guardian.TargetPoint + new Vector3(-8, 0.5f, 0);
+				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Idle, 1);
+				// On the floor when the impact fires, and the barrel (mass 20) 8 units off is pushed
+				// at 1500 - 1000 x 0.66 (its squared distance over 10²) x 0.02 s = 16.7 a second.
+				Assert.True(guardian.transform.position.y < 0.5f);
+				Assert.InRange(barrel.rigidbody.velocity.magnitude, 10, 20);
 				NoException();
 			}
 		}
@@ -142,6 +179,28 @@ namespace Game.Tests
 				EngineHost.Wait(1.1f);
 				Assert.Equal(75, player.Health);
 				// Put within 20 of the region's centre.
+				Vector3 at = player.transform.position;
+				Assert.True(new Vector2(at.x, at.z - Scenes.ArenaZ).magnitude <= 20);
+				NoException();
+			}
+		}
+
+		[Fact]
+		public void ExplodeVolumeRespawnsACarTheFallDoesNotFinish()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				CarInfo player = PlayerCar();
+				JumpAndLand(player);
+				GameObject fall = Player.Find("ArenaFall");
+				typeof(FallTrigger).GetField("type", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.SetValue(fall.GetComponent<FallTrigger>(), FallTrigger.TriggerType.Explode);
+				player.transform.position = new Vector3(0, -30, Scenes.ArenaZ + 200);
+				EngineHost.Contact(fall, player.gameObject);
+				EngineHost.Wait(1.1f);
+				Assert.True(player);
+				Assert.Equal(75, player.Health);
 				Vector3 at = player.transform.position;
 				Assert.True(new Vector2(at.x, at.z - Scenes.ArenaZ).magnitude <= 20);
 				NoException();
