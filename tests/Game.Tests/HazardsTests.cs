@@ -84,39 +84,24 @@ namespace Game.Tests
 				foreach (CarInfo ai in AICars())
 					JumpAndLand(ai);
 				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Jumping, 5);
-				// It lands 2 units from the player and 8 from a barrel, the AI cars 40 away.
+				// It lands 2 units from the player and 8 from a barrel, the AI cars and other barrels 40 away.
 				player.transform.position = guardian.TargetPoint + new Vector3(2, 0.5f, 0);
 				foreach (CarInfo ai in AICars())
 					ai.transform.position = guardian.TargetPoint + new Vector3(0, 0.5f, 40);
+				foreach (ExplosiveBarrel other in All<ExplosiveBarrel>())
+					other.transform.position = guardian.TargetPoint + new Vector3(0, 0.5f, -40);
 				GameObject barrel = Player.Find("Barrel");
 				barrel.transform.position = guardian.TargetPoint + new Vector3(-8, 0.5f, 0);
 				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Idle, 1);
 				Assert.Equal(80, player.Health);
 				Assert.Equal(20, Match<float>("totalGuardianDamage"));
-				Assert.True(barrel.rigidbody.velocity.x < 0);
-				EngineHost.Wait(3.1f);
-				Assert.False(barrel);
-				NoException();
-			}
-		}
-
-		[Fact]
-		public void GuardianLandsBeforeItsImpactAndPushesBodiesByTheirMass()
-		{
-			using (GameRun run = new GameRun())
-			{
-				Start(run, 4);
-				TempleGuardian guardian = Player.Find("TempleGuardian").GetComponent<TempleGuardian>();
-				foreach (CarInfo car in SceneManager.instance.AllCars.ToArray())
-					JumpAndLand(car);
-				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Jumping, 5);
-				GameObject barrel = Player.Find("Barrel");
-				barrel.transform.position = guardian.TargetPoint + new Vector3(-8, 0.5f, 0);
-				Until(() => guardian.GuardianState == TempleGuardian.EGuardianState.Idle, 1);
 				// On the floor when the impact fires, and the barrel (mass 20) 8 units off is pushed
 				// at 1500 - 1000 x 0.66 (its squared distance over 10²) x 0.02 s = 16.7 a second.
 				Assert.True(guardian.transform.position.y < 0.5f);
+				Assert.True(barrel.rigidbody.velocity.x < 0);
 				Assert.InRange(barrel.rigidbody.velocity.magnitude, 10, 20);
+				EngineHost.Wait(3.1f);
+				Assert.False(barrel);
 				NoException();
 			}
 		}
