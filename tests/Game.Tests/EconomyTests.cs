@@ -9,12 +9,12 @@ using static Game.Tests.OnScreen;
 namespace Game.Tests
 {
 	// Profile, XP and counters (issue 14), fuel (issue 8), timed rewards (issue 9). Time away is
-	// given as saved timestamps, as the game keeps them in local time text.
+	// given as saved timestamps, as the game keeps them: local time in invariant-culture text.
 	public class EconomyTests
 	{
 		static string Ago(double seconds)
 		{
-			return DateTime.Now.AddSeconds(-seconds).ToString();
+			return DateTime.Now.AddSeconds(-seconds).ToString(CultureInfo.InvariantCulture);
 		}
 
 		// Issue 14 ---------------------------------------------------------------------------

@@ -16,7 +16,7 @@ namespace Game.Tests
 		{
 			run.Open(2, () =>
 			{
-				PlayerPrefs.SetString("DailyBonusTime", DateTime.Now.ToString());
+				PlayerPrefs.SetString("DailyBonusTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				if (savedPrefs != null)
 					savedPrefs();
 			});
