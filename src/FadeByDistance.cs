@@ -23,13 +23,13 @@ public class FadeByDistance : MonoBehaviour {
 	{
 		if (TargetTransform != null && sprite != null)
 		{
-			float maxDistanceSqrt = MaxDistance*MaxDistance;
-			float minDistanceSqrt = MinDistance*MinDistance;
-			float currentDistanceSqrt = (TargetTransform.position - transform.position).sqrMagnitude;
+			float maxDistanceSqr = MaxDistance*MaxDistance;
+			float minDistanceSqr = MinDistance*MinDistance;
+			float currentDistanceSqr = (TargetTransform.position - transform.position).sqrMagnitude;
 			
 			// Comparing squared values avoids a square root. MaxDistance must differ from
 			// MinDistance, or this divides by zero.
-			float alpha = Mathf.Clamp01( (currentDistanceSqrt - minDistanceSqrt) / (maxDistanceSqrt - minDistanceSqrt) );
+			float alpha = Mathf.Clamp01( (currentDistanceSqr - minDistanceSqr) / (maxDistanceSqr - minDistanceSqr) );
 			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
 		}
 	}
