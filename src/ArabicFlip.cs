@@ -34,7 +34,7 @@ public class ArabicFlip : MonoBehaviour {
         // LanguageSelected 1 is Arabic elsewhere in this code; when the language matches
         // otherOnLeft, this object goes to the left position, otherwise to the right. The
         // original anchors are restored, and mirrored in Arabic.
-        if( ((MetaGame.instance.LanguageSelected == 1) == otherOnLeft))
+        if( ((MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic) == otherOnLeft))
         {
             transform.position = new Vector3(min, transform.position.y, transform.position.z);
             flipWith.transform.position = new Vector3(max, flipWith.transform.position.y, flipWith.transform.position.z);
@@ -47,7 +47,7 @@ public class ArabicFlip : MonoBehaviour {
 
         gameObject.GetComponent<tk2dTextMesh>().anchor = (TextAnchor)thisAnchor;
         flipWith.GetComponent<tk2dTextMesh>().anchor = (TextAnchor)otherAnchor;
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             flipAnchor(gameObject.GetComponent<tk2dTextMesh>());
             flipAnchor(flipWith.GetComponent<tk2dTextMesh>());

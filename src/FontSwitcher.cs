@@ -21,7 +21,7 @@ public class FontSwitcher : MonoBehaviour {
 
     void instance_FontChanged(object sender, System.EventArgs e)
     {
-        if(MetaGame.instance.LanguageSelected == 1){
+        if(MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic){
             ChangeFont(ArabicFontData);
         }
         else
@@ -57,7 +57,7 @@ public class FontSwitcher : MonoBehaviour {
     /// </summary>
     public void FontChanged(tk2dTextMesh text)
     {
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             ChangeFont(text, ArabicFontData);
 

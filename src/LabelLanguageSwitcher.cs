@@ -12,7 +12,7 @@ public class LabelLanguageSwitcher : MonoBehaviour {
         TextMesh = GetComponent<tk2dTextMesh>();
         GarageManager.instance.LanguageChanged += new EventHandler(instance_LanguageChanged);
 
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             // LanguageSelected 1 means Arabic: glyphs are shaped by ArabicFixer, then lines
             // flipped for right-to-left display.
@@ -33,7 +33,7 @@ public class LabelLanguageSwitcher : MonoBehaviour {
     void instance_LanguageChanged(object sender, EventArgs e)
     {
 
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             TextMesh.text = ArabicFixer.Fix(GarageManager.instance.languageData.GetTextForID(textId, User.Languages.Arabic), false, false);
             GameTools.FlipLines(TextMesh, TextMesh.text);

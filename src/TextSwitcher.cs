@@ -10,7 +10,7 @@ public class TextSwitcher : MonoBehaviour {
 	void Start () {
 		TextMesh = this.GetComponent<tk2dTextMesh>();
 		// Language value 1 selects Arabic; any other value falls back to English text.
-		if(MetaGame.instance.LanguageSelected == 1)
+		if(MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
 		{
 			TextMesh.text = ArabicSupport.ArabicFixer.Fix(SceneManager.instance.languageData.GetTextForID(textId,User.Languages.Arabic),false,false);
 			// Reads the already reshaped text, so it must run after the Fix assignment above.
