@@ -428,7 +428,7 @@ public static class GameTools
     {
         string result = leftSide + mid + rightSide;
         // Only language index 1 flips the order.
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
             result = rightSide + mid + leftSide;
 
         return result;
@@ -439,7 +439,7 @@ public static class GameTools
     /// </summary>
     public static void FlipIfArabic(ref string leftSide, ref string rightSide)
     {
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             string temp = leftSide;
             leftSide = rightSide;
