@@ -533,10 +533,10 @@ public class CarInfo : Punchable {
 					}
 				}  
 				float dentFactor = 10f;
-				float damageType = alteredDamageAmount * 0.25f;
+				float scaledDamage = alteredDamageAmount * 0.25f;
 				// A located hit adds damage*0.025 to one side. Example: 40 damage gives 1.0, a
 				// full dent.
-				finalDent = damageType / dentFactor;
+				finalDent = scaledDamage / dentFactor;
 				// Exact float equality works here because the values were set or clamped to these
 				// very bounds.
 				if (localDamageLocation.x == xMax) // right
@@ -563,10 +563,10 @@ public class CarInfo : Punchable {
 			else
 			{
 				float dentFactor = 10f;
-				float damageType = alteredDamageAmount * 0.2f;
+				float scaledDamage = alteredDamageAmount * 0.2f;
 				// A hit without a location adds damage*0.02 to every side, so 40 damage gives 0.8
 				// on each.
-				finalDent = damageType / dentFactor;
+				finalDent = scaledDamage / dentFactor;
 				prevDent = dentMaterial.GetFloat("_rightAmount");
 				dentMaterial.SetFloat("_rightAmount", Mathf.Min(prevDent + finalDent, 1));
 				
