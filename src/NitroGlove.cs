@@ -96,18 +96,18 @@ public class NitroGlove : MonoBehaviour
             if (Target != null)
             {
                 CarInfo carTarget = Target.GetComponent<CarInfo>();
-                Vector3 dir;
+                Vector3 targetPoint;
                 if (carTarget)
                 {
                    // Homes on the car's custom point rather than its pivot.
-                   dir = carTarget.WorldCustomPoint;
+                   targetPoint = carTarget.WorldCustomPoint;
                 }
                 else
                 {
-                    dir = Target.transform.position;
+                    targetPoint = Target.transform.position;
                 }
 
-                Vector3 targetDir = (dir - transform.position);
+                Vector3 targetDir = (targetPoint - transform.position);
                 targetDir = targetDir.normalized;
                 // Turns at most AttractionSpeed radians per second toward the target.
                 Vector3 newDirection = Vector3.RotateTowards
