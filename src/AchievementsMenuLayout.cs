@@ -147,7 +147,7 @@ public class AchievementsMenuLayout : PosterMenu {
 	}
 	
 	private GameObject CreateItem(int index){
-		GameObject obj = Instantiate((AchievementItemPrefab as Component).gameObject) as GameObject;
+		GameObject obj = Instantiate(AchievementItemPrefab.gameObject) as GameObject;
 		obj.transform.parent = Content.transform;
 		obj.transform.localPosition = new Vector3(0f, -index * CellOffset, 0f);
 		obj.transform.localRotation = Quaternion.identity;
