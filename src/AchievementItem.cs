@@ -35,11 +35,11 @@ public class AchievementItem : MonoBehaviour {
 	
 	}
 
-    public void SetupAchievement(AchievementInfo.AchievementData data, int achievementId)
+    public void SetupAchievement(AchievementInfo.AchievementData data, int tierIndex)
     {
-        // achievementId indexes the tier list rather than identifying the achievement;
+        // tierIndex indexes the tier list rather than identifying the achievement;
         // data.AchievementId is used for progress.
-        AchievementInfo.AchievementTier tier = data.GetElements()[achievementId];
+        AchievementInfo.AchievementTier tier = data.GetElements()[tierIndex];
         float achievementValue = AchievementManager.Instance.GetAchievementProgress(data.AchievementId);
         if (Icon)
         {

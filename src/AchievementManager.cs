@@ -168,19 +168,19 @@ public class AchievementManager
 		unlockedAchievementsID.Clear();
 	}
 
-	private void OnAchievementUnlocked(AchievementInfo.AchievementData data, int achievementId)
+	private void OnAchievementUnlocked(AchievementInfo.AchievementData data, int tierIndex)
 	{
-		var achievement = data.GetElements()[achievementId];
+		var achievement = data.GetElements()[tierIndex];
 		achievementSilversReward += achievement.Silvers;
 		achievementGoldsReward += achievement.Golds;
 
 		// These two lists stay parallel, and the same index pairs a tier with its achievement.
-		unlockedAchievementsID.Add(achievementId);
+		unlockedAchievementsID.Add(tierIndex);
 		unlockedAchievementsIndexInArray.Add(data.AchievementId);
 
 	}
 
-	public delegate void AchievementUnlockedEvent(AchievementInfo.AchievementData data, int achievementId);
+	public delegate void AchievementUnlockedEvent(AchievementInfo.AchievementData data, int tierIndex);
 	public struct AchievementProgress
 	{
 		public float Progress;

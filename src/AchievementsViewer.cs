@@ -138,12 +138,12 @@ public class AchievementsViewer : MonoBehaviour
 		                                                    "onstart", "OnAchievementTransitionStart", "onstarttarget", this.gameObject, "oncomplete", "OnAchievementTransitionStay", "oncompletetarget", this.gameObject));
 	}
 
-	void OnAchievementUnlocked(AchievementInfo.AchievementData achievement, int achievementId)
+	void OnAchievementUnlocked(AchievementInfo.AchievementData achievement, int tierIndex)
 	{
 		GameTools.Print("Achievement Unlocked - " + achievement.Title);
 		
 		achievementsQueue.Enqueue(achievement);
-		achievementIndexQueue.Enqueue(achievementId);
+		achievementIndexQueue.Enqueue(tierIndex);
 	}
 
 	void OnAchievementTransitionStart()
