@@ -18,13 +18,13 @@ public class AchievementManager
 	private int achievementGoldsReward;
 
 	private List<int> unlockedAchievementsIndexInArray;
-	private List<int> unlockedAchievementsID;
+	private List<int> unlockedAchievementsTierID;
 
 	public AchievementManager()
 	{
 		Load();
 
-		unlockedAchievementsID = new List<int>(3);
+		unlockedAchievementsTierID = new List<int>(3);
 		unlockedAchievementsIndexInArray = new List<int>(3);
 
 		AchievementUnlockedDelegate += OnAchievementUnlocked;
@@ -146,12 +146,12 @@ public class AchievementManager
 	public void AddUnlockedAchievementsToStash()
 	{
 		// Copies are passed because both lists are cleared below.
-		MetaGame.instance.SaveAchievementsToStash(new List<int>(unlockedAchievementsIndexInArray),new List<int>(unlockedAchievementsID));
+		MetaGame.instance.SaveAchievementsToStash(new List<int>(unlockedAchievementsIndexInArray),new List<int>(unlockedAchievementsTierID));
 
 		for(int i = 0; i < unlockedAchievementsIndexInArray.Count; i++)
 		{
 			int indexInArray = unlockedAchievementsIndexInArray[i];
-			int id = unlockedAchievementsID[i];
+			int id = unlockedAchievementsTierID[i];
 
 			// Unlocks are reported only when the user is signed in. The queue is cleared either
 			// way, so nothing here retries them.
@@ -165,7 +165,7 @@ public class AchievementManager
 			}
 		}
 		unlockedAchievementsIndexInArray.Clear();
-		unlockedAchievementsID.Clear();
+		unlockedAchievementsTierID.Clear();
 	}
 
 	private void OnAchievementUnlocked(AchievementInfo.AchievementData data, int tierIndex)
@@ -175,7 +175,7 @@ public class AchievementManager
 		achievementGoldsReward += achievement.Golds;
 
 		// These two lists stay parallel, and the same index pairs a tier with its achievement.
-		unlockedAchievementsID.Add(tierIndex);
+		unlockedAchievementsTierID.Add(tierIndex);
 		unlockedAchievementsIndexInArray.Add(data.AchievementId);
 
 	}

@@ -35,7 +35,7 @@ public class AchievementsViewer : MonoBehaviour
 	/// <summary>
 	/// This stays in step with achievementsQueue; both are always enqueued and dequeued together.
 	/// </summary>
-	private Queue<int> achievementIndexQueue;
+	private Queue<int> tierIndexQueue;
 	private AchievementImage feedBackImage;
 	private ParticleSystem feedBackParticles;
 
@@ -48,7 +48,7 @@ public class AchievementsViewer : MonoBehaviour
 	void Start()
 	{
 		achievementsQueue = new Queue<AchievementInfo.AchievementData>(10);
-		achievementIndexQueue = new Queue<int>(10);
+		tierIndexQueue = new Queue<int>(10);
 
 		if (FeedbackTemplate)
 		{
@@ -116,7 +116,7 @@ public class AchievementsViewer : MonoBehaviour
 		// The entry is peeked, not dequeued, until the move-out finishes, so Count stays above
 		// zero and isPlaying blocks a replay.
 		var firstAchievement = achievementsQueue.Peek();
-		var achievementIndex = achievementIndexQueue.Peek();
+		var tierIndex = tierIndexQueue.Peek();
 
 		if (firstAchievement.IsOneTierAchievement())
 		{
@@ -125,7 +125,7 @@ public class AchievementsViewer : MonoBehaviour
 		else
 		{
 			// The id from the unlock event is used as an index into the tier list.
-			AchievementInfo.AchievementTier currentTier = firstAchievement.GetElements()[achievementIndex];
+			AchievementInfo.AchievementTier currentTier = firstAchievement.GetElements()[tierIndex];
 			feedBackImage.Text = currentTier.Value.ToString();
 		}
 
@@ -143,7 +143,7 @@ public class AchievementsViewer : MonoBehaviour
 		GameTools.Print("Achievement Unlocked - " + achievement.Title);
 		
 		achievementsQueue.Enqueue(achievement);
-		achievementIndexQueue.Enqueue(tierIndex);
+		tierIndexQueue.Enqueue(tierIndex);
 	}
 
 	void OnAchievementTransitionStart()
@@ -157,7 +157,7 @@ public class AchievementsViewer : MonoBehaviour
 	void OnAchievementTransitionEnd()
 	{
 		achievementsQueue.Dequeue();
-		achievementIndexQueue.Dequeue();
+		tierIndexQueue.Dequeue();
 
 		delayTimer = DelayBetweenAchievements;
 		isPlaying = false;
