@@ -160,9 +160,9 @@ public class LeaderboardMenuLayout : PosterMenu
 
     private LeaderboardItem SetupLeaderboardItem(int indexInArray, string playerName, string score)
     {
-        GameObject shipItemGameObject = (Instantiate(ItemPrefab.gameObject) as GameObject);
+        GameObject itemGameObject = (Instantiate(ItemPrefab.gameObject) as GameObject);
 
-        LeaderboardItem leaderboardItem = shipItemGameObject.GetComponent<LeaderboardItem>();
+        LeaderboardItem leaderboardItem = itemGameObject.GetComponent<LeaderboardItem>();
 
         leaderboardItem.transform.parent = Container.transform;
         leaderboardItem.transform.localPosition = new Vector3(0, -indexInArray * CellOffset, 0);
