@@ -29,8 +29,7 @@ public class GameNotification : MonoBehaviour {
     {
         if(MetaGame.instance.LanguageSelected == 1)
         {
-            string retVal = languageAsset.GetTextForID(ID, User.Languages.Arabic);
-            return retVal;
+            return languageAsset.GetTextForID(ID, User.Languages.Arabic);
         }
         else
         {
