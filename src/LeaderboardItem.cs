@@ -51,7 +51,7 @@ public class LeaderboardItem : MonoBehaviour {
             if (picture != null)
             {
                 //set the profile picture
-                ProfileMaterial.SetTexture("_MainTex", (Texture)picture);
+                ProfileMaterial.SetTexture("_MainTex", picture);
                 isPictureUpdated = true;
             }
         }
