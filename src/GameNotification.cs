@@ -27,7 +27,7 @@ public class GameNotification : MonoBehaviour {
 
     public string GetWordByID(int ID)
     {
-        if(MetaGame.instance.LanguageSelected == 1)
+        if(MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             return languageAsset.GetTextForID(ID, User.Languages.Arabic);
         }

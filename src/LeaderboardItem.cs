@@ -63,7 +63,7 @@ public class LeaderboardItem : MonoBehaviour {
     /// </summary>
     public void UpdateLayoutToMatchLanguage()
     {
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             rank.anchor = TextAnchor.MiddleRight;
             score.anchor = TextAnchor.MiddleRight;

@@ -98,7 +98,7 @@ public class LeaderboardMenuLayout : PosterMenu
         }
     }
     void SetupTitlesBasedOnLanguage() {
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             RankTitle.transform.localPosition = new Vector3(Mathf.Abs(RankTitle.transform.localPosition.x) * -1, RankTitle.transform.localPosition.y, RankTitle.transform.localPosition.z);
             NameTitle.transform.localPosition = new Vector3(Mathf.Abs(NameTitle.transform.localPosition.x) * -1, NameTitle.transform.localPosition.y, NameTitle.transform.localPosition.z);
