@@ -353,7 +353,7 @@ public class DragControl : MonoBehaviour
 	public void OnReachDragEnd()
 	{
 		
-		if((gameObject as GameObject) == SceneManager.instance.PlayerCar)
+		if(gameObject == SceneManager.instance.PlayerCar)
 		{
 			cinematic.SetCamType(PlayerCameraBehavior.CamType.Battle);
 		}
