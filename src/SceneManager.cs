@@ -814,7 +814,7 @@ public class SceneManager : MonoBehaviour
 		}
 	}
 	
-	public void OnDetonateBarrel( CarInfo whichCar, ExplosiveBarrel whichMine )
+	public void OnDetonateBarrel( CarInfo whichCar, ExplosiveBarrel whichBarrel )
 	{
 		if ( whichCar != null && ! whichCar.IsAICar )
 		{
