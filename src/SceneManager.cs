@@ -366,7 +366,7 @@ public class SceneManager : MonoBehaviour
 
 			if(!whichCar.IsAICar)
 			{
-				if(MetaGame.instance.CompletedRacesCount < 3)
+				if(MetaGame.instance.CompletedRacesCount < MetaGame.SHOW_TUTORIAL_COUNT)
 				{					
 					Tutorial.ShowDragRaceTutorial();
 				}
@@ -461,7 +461,7 @@ public class SceneManager : MonoBehaviour
 					}
 				}
 			}
-			if( MetaGame.instance.CompletedRacesCount < 3 )
+			if( MetaGame.instance.CompletedRacesCount < MetaGame.SHOW_TUTORIAL_COUNT )
 			{
 				StartCoroutine( "ShowBattleArenaTutorial" );
 			}
