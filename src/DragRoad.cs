@@ -266,13 +266,10 @@ public class DragRoad : MonoBehaviour {
     }
     float GetRoadWidth()
     {
-        float result = 0;
-        result = roadBounds.size.x;
-        return result;
+        return roadBounds.size.x;
     }
     float GetRoadWidth(GameObject obj)
     {
-        float result = 0;
         Bounds theBounds = new Bounds(obj.transform.position, Vector3.zero);
         var childRenderers = obj.GetComponentsInChildren<Renderer>();
         foreach (Renderer render in childRenderers)
@@ -283,8 +280,7 @@ public class DragRoad : MonoBehaviour {
         // calls to the parameterless getters rely on.
         this.childRenderers = childRenderers;
         roadBounds = theBounds;
-        result = theBounds.size.x;
-        return result;
+        return theBounds.size.x;
     }
 	public float RoadLength {
 		get {
