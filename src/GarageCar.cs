@@ -137,8 +137,8 @@ public class GarageCar : MonoBehaviour
         }
 
         // set new HiddenLight
-        GameObject phz = GarageManager.instance.GarageCarAsset.HiddenLights.Prefabs[HiddenLight.Type];
-        GameObject newhlObject = Instantiate(phz) as GameObject;
+        GameObject hiddenLightObject = GarageManager.instance.GarageCarAsset.HiddenLights.Prefabs[HiddenLight.Type];
+        GameObject newhlObject = Instantiate(hiddenLightObject) as GameObject;
         newhlObject.transform.parent = currentHiddenLight.transform;
         newhlObject.transform.position = currentHiddenLight.transform.position;
         newhlObject.transform.rotation = currentHiddenLight.transform.rotation;
@@ -156,8 +156,8 @@ public class GarageCar : MonoBehaviour
                 currentSkid.Skids[i].SkidObject = null;
             }
 
-            GameObject psz = GarageManager.instance.GarageCarAsset.Skids.Prefabs[Skid.Type];
-            GameObject newSkidObject = Instantiate(psz, currentSkid.transform.position, Quaternion.identity) as GameObject;
+            GameObject skidObject = GarageManager.instance.GarageCarAsset.Skids.Prefabs[Skid.Type];
+            GameObject newSkidObject = Instantiate(skidObject, currentSkid.transform.position, Quaternion.identity) as GameObject;
 
             // bound the skids to the car transform
             Vector3 originalScale = newSkidObject.transform.localScale;
