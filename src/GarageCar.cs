@@ -89,9 +89,8 @@ public class GarageCar : MonoBehaviour
         Destroy(currentHiddenLight.ObservedObject);
 
         // set new glove
-        int gi = Glove.Type;
         // Glove.Type must be a valid index in the glove prefab array or this throws.
-        GameObject gloveObject = GarageManager.instance.GarageCarAsset.Gloves.Prefabs[gi];
+        GameObject gloveObject = GarageManager.instance.GarageCarAsset.Gloves.Prefabs[Glove.Type];
         GameObject newGloveObject = Instantiate(gloveObject) as GameObject;
         newGloveObject.transform.parent = currentGlove.transform;
         newGloveObject.transform.position = currentGlove.transform.position;
