@@ -397,8 +397,7 @@ public class GarageCarComponents : ScriptableObject
             }
             else
             {
-                bool[] temp = CarTexture;
-                List<bool> boolList = new List<bool>(temp);
+                List<bool> boolList = new List<bool>(CarTexture);
                 boolList.Add(false);
                 CarTexture = boolList.ToArray();
             }
@@ -409,8 +408,7 @@ public class GarageCarComponents : ScriptableObject
             }
             else
             {
-                bool[] temp = Gloves;
-                List<bool> boolList = new List<bool>(temp);
+                List<bool> boolList = new List<bool>(Gloves);
                 boolList.Add(false);
                 Gloves = boolList.ToArray();
             }
@@ -421,8 +419,7 @@ public class GarageCarComponents : ScriptableObject
             }
             else
             {
-                bool[] temp = Skids;
-                List<bool> boolList = new List<bool>(temp);
+                List<bool> boolList = new List<bool>(Skids);
                 boolList.Add(false);
                 Skids = boolList.ToArray();
             }
@@ -433,8 +430,7 @@ public class GarageCarComponents : ScriptableObject
             }
             else
             {
-                bool[] temp = HiddenLights;
-                List<bool> boolList = new List<bool>(temp);
+                List<bool> boolList = new List<bool>(HiddenLights);
                 boolList.Add(false);
                 HiddenLights = boolList.ToArray();
             }
@@ -451,8 +447,7 @@ public class GarageCarComponents : ScriptableObject
             }
             else
             {
-                bool[] temp = CarBody;
-                List<bool> boolList = new List<bool>(temp);
+                List<bool> boolList = new List<bool>(CarBody);
                 boolList.Add(false);
                 CarBody = boolList.ToArray();
             }
