@@ -23,9 +23,9 @@ public class CustomizationMenuItem : TouchHandler
 	// Use this for initialization
 	void Start ()
 	{
-        // For language 1 the lock and check sit on the right and the text moves left; for other
+        // For Arabic the lock and check sit on the right and the text moves left; for other
         // languages the layout is mirrored.
-        if ( MetaGame.instance.LanguageSelected == 1 )
+        if ( MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic )
         {
             if (LockObject != null)
             {
