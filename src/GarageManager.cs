@@ -209,8 +209,7 @@ public class GarageManager : MonoBehaviour
         {
             // Arabic text goes through ArabicFixer to join the letter forms before display. Every
             // other language falls back to English.
-            string arabicString = ArabicFixer.Fix(languageData.GetTextForID(ID, User.Languages.Arabic), false, false);
-            return arabicString;
+            return ArabicFixer.Fix(languageData.GetTextForID(ID, User.Languages.Arabic), false, false);
         }
 
         return languageData.GetTextForID(ID, User.Languages.English);
@@ -392,7 +391,7 @@ public class GarageManager : MonoBehaviour
             default:
                 {
                     // Tier numbers are 1-based in event names, so compType 0 is reported as tier1.
-                    eventName += comp.ToString() + ":tier" + ((int)compType + 1).ToString();
+                    eventName += comp.ToString() + ":tier" + (compType + 1).ToString();
                 }
                 break;
         }
