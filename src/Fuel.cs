@@ -63,15 +63,15 @@ public class Fuel : MonoBehaviour
      void CalculateRemainingFuel(float diffSeconds)
      {
          // 1200 s is the default when nothing was saved.
-         refillingTimer = EncryptedPlayerPrefs.GetFloat("fuelLastRefillTimer", 1200f);
+         refillingTimer = EncryptedPlayerPrefs.GetFloat("fuelLastRefillTimer", MetaGame.FUEL_REFILL_TIME);
          if (diffSeconds >= refillingTimer)
          {
              MetaGame.instance.Fuel++;
              diffSeconds -= refillingTimer;
              refillingTimer = 0;
          }
-         while (diffSeconds >= 1200f) {
-             diffSeconds -= 1200f;
+         while (diffSeconds >= MetaGame.FUEL_REFILL_TIME) {
+             diffSeconds -= MetaGame.FUEL_REFILL_TIME;
              MetaGame.instance.Fuel++;
          }
          // Offline catch-up does not clamp at CurrentMaxFuel, and != lets fuel above max keep a
@@ -86,12 +86,12 @@ public class Fuel : MonoBehaviour
              {
                  // Reached after the first branch reset the timer to 0, so the leftover seconds
                  // count into the next 1200 s unit.
-                 refillingTimer = 1200f - diffSeconds;
+                 refillingTimer = MetaGame.FUEL_REFILL_TIME - diffSeconds;
              }
          }
          else
          {
-             refillingTimer = 1200f;
+             refillingTimer = MetaGame.FUEL_REFILL_TIME;
          }
      }
      DateTime lastTime;
@@ -115,7 +115,7 @@ public class Fuel : MonoBehaviour
      void OnFuelChange(int oldfuel,int newfuel) {
          // Reaching max restarts the countdown at a full 1200 s for the next time fuel is spent.
          if (newfuel == MetaGame.instance.CurrentMaxFuel)
-             refillingTimer = 1200f;
+             refillingTimer = MetaGame.FUEL_REFILL_TIME;
             Progress = newfuel / 5f;
      }
     void Update() {
@@ -123,7 +123,7 @@ public class Fuel : MonoBehaviour
         {
             refillingTimer -= Time.deltaTime;
             if (refillingTimer <= 0f) {
-                refillingTimer = 1200f;
+                refillingTimer = MetaGame.FUEL_REFILL_TIME;
                 MetaGame.instance.Fuel += 1;
             }
         }
@@ -142,7 +142,7 @@ public class Fuel : MonoBehaviour
     public void UpgradeFuel()
     {
         // Sets both max and current to 15 in one step.
-        MetaGame.instance.Fuel = MetaGame.instance.CurrentMaxFuel = 15;
+        MetaGame.instance.Fuel = MetaGame.instance.CurrentMaxFuel = MetaGame.UPGRADEDMAXFUEL;
 		print (MetaGame.instance.Fuel);
 		OpenFuelUpgrade ();
     }
