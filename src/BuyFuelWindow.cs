@@ -178,7 +178,7 @@ public class BuyFuelWindow : MonoBehaviour {
 
     void RefillFuelBlinking()
     {
-        if (MetaGame.instance.Fuel < 5)
+        if (MetaGame.instance.Fuel < MetaGame.MAXFUEL)
         {
             // The blinking bar shows one more fuel unit (0.2) above the current fill and fades
             // between 0 and 0.5 alpha.
@@ -244,7 +244,7 @@ public class BuyFuelWindow : MonoBehaviour {
 		FuelCurrencyWindow.SetActive(false);
 		CurrenyWindowOpened = false;
 		// Sets fuel to 5 outright, not CurrentMaxFuel.
-		MetaGame.instance.Fuel = 5;
+		MetaGame.instance.Fuel = MetaGame.MAXFUEL;
 		UpdateBuyFuelWindow();
 	}
 	
@@ -260,7 +260,7 @@ public class BuyFuelWindow : MonoBehaviour {
 		
 		FuelCurrencyWindow.SetActive(false);
 		CurrenyWindowOpened = false;
-		MetaGame.instance.Fuel = 5;
+		MetaGame.instance.Fuel = MetaGame.MAXFUEL;
 		UpdateBuyFuelWindow();
 	}
 	
