@@ -123,8 +123,7 @@ public class BuyFuelWindow : MonoBehaviour {
 		buywithGold = true;
 		if (MetaGame.instance.Golds >= FuelGolds)
 		{
-			string message = GarageManager.instance.GetWordByID(51);
-			GarageManager.instance.MessegeWindow.ShowYesNoMessege(message, CurrencyType.Golds, FuelGolds, FillTank);	
+			GarageManager.instance.MessegeWindow.ShowYesNoMessege(GarageManager.instance.GetWordByID(51), CurrencyType.Golds, FuelGolds, FillTank);	
 		}
 		else
 		{
@@ -278,10 +277,8 @@ public class BuyFuelWindow : MonoBehaviour {
 	// these are updated by the propertes userProfile without events
 	void Update () {
         RefillFuelBlinking();
-		string label = GarageManager.instance.GetWordByID(48);
-		string value = GameTools.FormatSecondsToMinutes(Fuel.TimeleftToRefill);
-        TimerLabel.text = label;
-		Timer.text = value;
+        TimerLabel.text = GarageManager.instance.GetWordByID(48);
+		Timer.text = GameTools.FormatSecondsToMinutes(Fuel.TimeleftToRefill);
         Progress = MetaGame.instance.Fuel/5f;
     }
 	
