@@ -126,7 +126,7 @@ public class DailyReward : MonoBehaviour
             System.DateTime firstIssueDate = System.DateTime.Parse(IsFirstIssue, System.Globalization.CultureInfo.InvariantCulture);
             System.TimeSpan ts = (System.DateTime.Now - firstIssueDate);
             // Exactly 24 hours does not count; the time must be strictly greater.
-            if (ts.TotalHours > 24)
+            if (ts.TotalHours > MetaGame.DAILY_REWARD_TIME)
             {
                 EncryptedPlayerPrefs.SetString("DailyBonusTime", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 ShowBox();
