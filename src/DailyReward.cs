@@ -113,9 +113,9 @@ public class DailyReward : MonoBehaviour
     /// </summary>
     public void DialyRewardAvailability()
     {
-        string IsFirstIssue = EncryptedPlayerPrefs.GetString("DailyBonusTime", "null"); ;
+        string lastIssueTime = EncryptedPlayerPrefs.GetString("DailyBonusTime", "null"); ;
 
-        if (IsFirstIssue == "null") // first time see this
+        if (lastIssueTime == "null") // first time see this
         {
             ShowBox();
             EncryptedPlayerPrefs.SetString("DailyBonusTime", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -123,8 +123,8 @@ public class DailyReward : MonoBehaviour
 
         else
         {
-            System.DateTime firstIssueDate = System.DateTime.Parse(IsFirstIssue, System.Globalization.CultureInfo.InvariantCulture);
-            System.TimeSpan ts = (System.DateTime.Now - firstIssueDate);
+            System.DateTime lastIssueDate = System.DateTime.Parse(lastIssueTime, System.Globalization.CultureInfo.InvariantCulture);
+            System.TimeSpan ts = (System.DateTime.Now - lastIssueDate);
             // Exactly 24 hours does not count; the time must be strictly greater.
             if (ts.TotalHours > MetaGame.DAILY_REWARD_TIME)
             {
