@@ -395,7 +395,7 @@ public class GarageTutorialManager : MonoBehaviour {
         }
 
         MessegeText.text = GarageManager.instance.GetWordByID(tutorialInstruction.MessageId);
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)eLanguages.Arabic)
         {
             // Arabic text is flipped line by line after it is assigned.
             GameTools.FlipLines(MessegeText, MessegeText.text);

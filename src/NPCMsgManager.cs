@@ -81,7 +81,7 @@ public class NPCMsgManager : MonoBehaviour {
 			{
 				MessegeText.text =GarageManager.instance.GetWordByID(NPCHelperMsgAsset.HelperMessages[i].MsgIndex);	
 				// Language 1 has its lines flipped by GameTools after the text is set.
-				if(MetaGame.instance.LanguageSelected == 1)
+				if(MetaGame.instance.LanguageSelected == (int)eLanguages.Arabic)
 				{
 					GameTools.FlipLines(MessegeText, MessegeText.text);
 				}
@@ -98,7 +98,7 @@ public class NPCMsgManager : MonoBehaviour {
         // array; an empty array fails here.
         int tempIndex = Random.Range(0, NPCHelperMsgAsset.RandomMessages.Length);
         MessegeText.text = GarageManager.instance.GetWordByID(NPCHelperMsgAsset.RandomMessages[tempIndex]);
-        if (MetaGame.instance.LanguageSelected == 1)
+        if (MetaGame.instance.LanguageSelected == (int)eLanguages.Arabic)
         {
             GameTools.FlipLines(MessegeText, MessegeText.text);
         }
