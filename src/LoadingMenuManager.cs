@@ -39,7 +39,7 @@ public class LoadingMenuManager : MonoBehaviour
     public string GetWordByID(int ID)
     {
         // Arabic text goes through ArabicFixer before it is shown; English text is used as it is.
-        if (MetaGame.instance.LanguageSelected == User.Languages.Arabic.GetHashCode())
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             return ArabicSupport.ArabicFixer.Fix(LanguageAsset.GetTextForID(ID, User.Languages.Arabic), false, false);
         }
@@ -54,7 +54,7 @@ public class LoadingMenuManager : MonoBehaviour
     {
         MetaGame.InitializeInstance();
         Radar.ClearDetectableList();
-        if (MetaGame.instance.LanguageSelected == User.Languages.Arabic.GetHashCode())
+        if (MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
         {
             Logo.SetSprite("arabic_nitro_logo");
         }
@@ -160,13 +160,13 @@ public class LoadingMenuManager : MonoBehaviour
     void ArabicBTN_OnClick()
     {
         isTouched = true;
-        MetaGame.instance.LanguageSelected = User.Languages.Arabic.GetHashCode();
+        MetaGame.instance.LanguageSelected = (int)User.Languages.Arabic;
     }
 
     void EnglishBTN_OnClick()
     {
         isTouched = true;
-        MetaGame.instance.LanguageSelected = User.Languages.English.GetHashCode();
+        MetaGame.instance.LanguageSelected = (int)User.Languages.English;
     }
     void OnApplicationQuit()
     {
