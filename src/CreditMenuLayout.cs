@@ -50,20 +50,20 @@ public class CreditMenuLayout : PosterMenu
 
         for (int i = 0; i < NamesID.Length; i++)
         {
-            GameObject temp = Instantiate(CreditItemPrefab) as GameObject;
-            temp.transform.parent = CreditContainer.transform;
+            GameObject creditItem = Instantiate(CreditItemPrefab) as GameObject;
+            creditItem.transform.parent = CreditContainer.transform;
             // Rows go downward from the container; the first sits one CellOffset below the top, so
             // with CellOffset 0.5 row 2 is at -1.5.
-            temp.transform.localPosition = new Vector3(0,-(i + 1) * CellOffset,0);
-            temp.transform.localRotation = Quaternion.identity;
+            creditItem.transform.localPosition = new Vector3(0,-(i + 1) * CellOffset,0);
+            creditItem.transform.localRotation = Quaternion.identity;
 
-            temp.transform.FindChild("Label").GetComponent<tk2dTextMesh>().text = GarageManager.instance.GetWordByID(NamesID[i]);
+            creditItem.transform.FindChild("Label").GetComponent<tk2dTextMesh>().text = GarageManager.instance.GetWordByID(NamesID[i]);
 
             if (NamesID[i] == 81)
             {
                 // The negative x scale mirrors this one label horizontally.
-                temp.transform.FindChild("Label").GetComponent<tk2dTextMesh>().scale = new Vector3(-0.23f, 0.23f, 0.23f);
-                temp.transform.FindChild("Label").GetComponent<tk2dTextMesh>().Commit();
+                creditItem.transform.FindChild("Label").GetComponent<tk2dTextMesh>().scale = new Vector3(-0.23f, 0.23f, 0.23f);
+                creditItem.transform.FindChild("Label").GetComponent<tk2dTextMesh>().Commit();
             }
             
         }

@@ -263,12 +263,12 @@ public class OptionItemTouchHandler : TouchHandler
 
         if (Mode == InteractionMode.Activation && Type == OptionType.Social)
         {
-            int tmpInt = CurrentIndex;
+            int previousIndex = CurrentIndex;
             // The login label follows the SDK state every frame: 0 when logged out, 1 when logged
             // in, and it is redrawn only when that changes.
             CurrentIndex = System.Convert.ToInt32(FacebookSDKSingleton.Instance.isLoggedIn);
 
-            if (tmpInt != CurrentIndex)
+            if (previousIndex != CurrentIndex)
             {
                 UpdateSettingsLabel(OptionValues[CurrentIndex]);
                 // The first login earns the one-time Facebook coin.

@@ -66,14 +66,14 @@ public class PosterMenu : MonoBehaviour
                 iTween.Stop(gameObject);
                 iTween.Stop(LowerMask.gameObject);
 
-                Vector3 A = (GarageManager.instance.CameraRelocator.statsTransform.transform.position - OriginalPosition);
+                Vector3 moveAmount = (GarageManager.instance.CameraRelocator.statsTransform.transform.position - OriginalPosition);
                 // Only the X offset is scaled, so the poster stops part way across while keeping
                 // the full height and depth change toward the camera; the move is taken from where
                 // the poster now is, so a reopen during a close ends at the same place.
-                A = new Vector3(A.x * CameraOffsetScale, A.y, A.z) + OriginalPosition - transform.position;
+                moveAmount = new Vector3(moveAmount.x * CameraOffsetScale, moveAmount.y, moveAmount.z) + OriginalPosition - transform.position;
 
                 GarageManager.instance.SetLightIntensity((int)eLights.spost, 0);
-                iTween.MoveAdd(gameObject, iTween.Hash("space", Space.World, "amount", A, "looktarget", GarageManager.instance.CameraRelocator.statsTransform.transform.position, "time", Time));
+                iTween.MoveAdd(gameObject, iTween.Hash("space", Space.World, "amount", moveAmount, "looktarget", GarageManager.instance.CameraRelocator.statsTransform.transform.position, "time", Time));
                 iTween.MoveTo(LowerMask.gameObject, iTween.Hash("islocal", true, "y", lowerMaskPosition, "time", Time, "easetype", iTween.EaseType.linear));
 
                 GarageManager.instance.CurrentPosterMenu = this;
