@@ -107,11 +107,11 @@ public class DiamondGUI : MonoBehaviour {
         }
         else if (FloatingTextPrefab != null)
         {
-            GameObject center = (GameObject)Instantiate(FloatingTextPrefab, transform.position, Quaternion.identity);
-            center.transform.parent = transform;
-            center.transform.Translate(spawnOffset, Space.Self);
+            GameObject floatingTextObject = (GameObject)Instantiate(FloatingTextPrefab, transform.position, Quaternion.identity);
+            floatingTextObject.transform.parent = transform;
+            floatingTextObject.transform.Translate(spawnOffset, Space.Self);
 
-            FloatingText floatingText = center.GetComponent<FloatingText>();
+            FloatingText floatingText = floatingTextObject.GetComponent<FloatingText>();
             if (floatingText != null)
             {
                 int delta = newVal - oldVal;
@@ -122,7 +122,7 @@ public class DiamondGUI : MonoBehaviour {
                     textToDisplay = "+" + textToDisplay;
                 }
 
-                tk2dTextMesh textMesh = center.GetComponent<tk2dTextMesh>();
+                tk2dTextMesh textMesh = floatingTextObject.GetComponent<tk2dTextMesh>();
                 textMesh.text = textToDisplay;
                 floatingText.SetColor(this.textMesh.color, this.textMesh.color2);
                 floatingText.StartFloating(lifeSpan, alpha, velocity);

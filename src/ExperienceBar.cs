@@ -168,20 +168,20 @@ public class ExperienceBar : MonoBehaviour {
 
         if (glowTemplate)
         {
-            GameObject center = (GameObject)Instantiate(glowTemplate);
+            GameObject glow = (GameObject)Instantiate(glowTemplate);
             // The scale is copied before parenting, so the glow matches the bar's scale while
             // sitting inside it.
-            center.transform.localScale = transform.localScale;
-            center.transform.parent = transform;
-            center.transform.localPosition = Vector3.zero;
+            glow.transform.localScale = transform.localScale;
+            glow.transform.parent = transform;
+            glow.transform.localPosition = Vector3.zero;
 
-            tk2dBaseSprite[] sprites = center.GetComponentsInChildren<tk2dBaseSprite>();
+            tk2dBaseSprite[] sprites = glow.GetComponentsInChildren<tk2dBaseSprite>();
             if (sprites.Length >= 1)
             {
                 // The glow fades in over half the pause and fades out over the other half, and
                 // then it is destroyed. Without any sprites it is simply removed after 3 seconds.
                 iTween.ValueTo(
-                    center,
+                    glow,
                     iTween.Hash(
                         "from", 0,
                         "to", 1,
@@ -205,7 +205,7 @@ public class ExperienceBar : MonoBehaviour {
             }
             else
             {
-                Destroy(center, 3);
+                Destroy(glow, 3);
             }
         }
 
