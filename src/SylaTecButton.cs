@@ -16,7 +16,7 @@ public class SylaTecButton : TouchHandler
 	public float FadeSpeed = 100f;
 	
 	
-	[ShowIfInt("FadingType", 1)]
+	[ShowIfInt("FadingType", (int)AlphaFadeType.OnTap)]
 	public float TapFadeTime = 0.25f;
 	float currentAlpha;
 	float targetAlpha;
