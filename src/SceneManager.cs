@@ -1143,7 +1143,7 @@ public class SceneManager : MonoBehaviour
 	public string GetWordByID(int ID)
 	{
 
-		if(MetaGame.instance.LanguageSelected == 1)
+		if(MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
 		{
 
 			return ArabicFixer.Fix(this.languageData.GetTextForID(ID, User.Languages.Arabic),false,false);
