@@ -58,7 +58,7 @@ public class AchievementItem : MonoBehaviour {
             // truncated to an int.
             Description.text = string.Format(GarageManager.instance.GetWordByID(Mathf.Max(data.GetDescriptionIndex(), 1)), (int)tier.Value);
 
-            if(MetaGame.instance.LanguageSelected == 1)
+            if(MetaGame.instance.LanguageSelected == (int)User.Languages.Arabic)
             {
                 GameTools.FlipLines(Description, Description.text);
             }
