@@ -148,7 +148,7 @@ public class DragRaceCountDown : MonoBehaviour
 		}
 	}
 	
-	private void fun()
+	private void OnHideComplete()
 	{
 	}
 
@@ -158,7 +158,7 @@ public class DragRaceCountDown : MonoBehaviour
 		
 		animator.SetFrame(performedTicks);
 		SceneManager.instance.StartDragPhase();
-		iTween.MoveTo(gameObject, iTween.Hash("position", worldHidePosition, "time", transitionOutTime, "delay", delayAfterFinishTicking, "oncomplete", "fun"));
+		iTween.MoveTo(gameObject, iTween.Hash("position", worldHidePosition, "time", transitionOutTime, "delay", delayAfterFinishTicking, "oncomplete", "OnHideComplete"));
 		
 		if(soundPlayer != null)
 		{
