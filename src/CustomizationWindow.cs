@@ -129,9 +129,9 @@ public class CustomizationWindow : MonoBehaviour
             Vector3 cameraWorld = new Vector3(0.75f, 0.8f, DistanceFromCamera);
             transform.position = Camera.main.ViewportToWorldPoint(cameraWorld);
 
-            Vector3 x = Vector3.Cross((Camera.main.transform.position - transform.position).normalized,
+            Vector3 up = Vector3.Cross((Camera.main.transform.position - transform.position).normalized,
                 Vector3.left);
-            transform.LookAt(Camera.main.transform, x);
+            transform.LookAt(Camera.main.transform, up);
         } 
     }
 
@@ -256,8 +256,8 @@ public class CustomizationWindow : MonoBehaviour
         transform.position = Vector3.SmoothDamp(transform.position, Camera.main.ViewportToWorldPoint(viewport), ref vel, smoothTime);
 
         Vector3 normalized = (Camera.main.transform.position - transform.position).normalized;
-        Vector3 rot = Vector3.Cross(normalized, Vector3.left);
-        transform.LookAt(Camera.main.transform, rot);
+        Vector3 up = Vector3.Cross(normalized, Vector3.left);
+        transform.LookAt(Camera.main.transform, up);
 
         // check if we want to update our points
         if (lineVertices > 0)
